@@ -1,0 +1,135 @@
+namespace CyveNex.WebServices
+{
+    using System.ServiceModel;
+    using System.ServiceModel.Channels;
+    using System.Text;
+
+    public static class WebServiceSSLHelper
+    {
+        /// <summary>
+        /// The address is accepted but not used, so both bindings share one signature.
+        /// </summary>
+        public static Binding CreateBindingHttp(string remoteAddress)
+        {
+            var myBinding = new CustomBinding();
+
+            //Text
+            var encoding = new TextMessageEncodingBindingElement()
+            {
+                MessageVersion = MessageVersion.Soap11,
+                WriteEncoding = Encoding.UTF8
+            };
+            myBinding.Elements.Add(encoding);
+            //Http
+            var httpsBindingElement = new HttpTransportBindingElement
+            {
+                MaxBufferPoolSize = 2000000L,
+                MaxBufferSize = 2000000,  
+                MaxReceivedMessageSize = 2000000L,                
+                TransferMode = TransferMode.Buffered
+                
+            };
+
+            myBinding.Elements.Add(httpsBindingElement);
+
+            return myBinding;
+        }
+
+        public static Binding CreateBindingHttps(string remoteAddress)
+        {
+            //For the text
+            var bas1 = new BasicHttpBinding
+            {
+                Security =
+                {
+                    Mode = BasicHttpSecurityMode.Transport,
+                    Transport =
+                    {
+                        ClientCredentialType = HttpClientCredentialType.Certificate
+                    },
+                    Message =
+                    {
+                        ClientCredentialType = BasicHttpMessageCredentialType.Certificate
+                    }
+                },
+                MessageEncoding = WSMessageEncoding.Text,
+                TextEncoding = Encoding.UTF8,
+                MaxBufferPoolSize = 2000000L,
+                MaxReceivedMessageSize = 2000000L
+            };
+
+            var binding1 = new CustomBinding(bas1);
+
+            //For the sync
+            var bas2 = new BasicHttpBinding
+            {
+                Security =
+                {
+                    Mode = BasicHttpSecurityMode.TransportWithMessageCredential,
+                    Transport =
+                    {
+                        ClientCredentialType = HttpClientCredentialType.Certificate
+                    },
+                    Message =
+                    {
+                        ClientCredentialType = BasicHttpMessageCredentialType.Certificate
+                    }
+                },
+                MaxReceivedMessageSize = 2000000L,
+                MaxBufferPoolSize = 2000000L,
+                MessageEncoding = WSMessageEncoding.Text
+            };
+
+            var binding2 = new CustomBinding(bas2);
+
+            // Swap in the transport element from the second binding, so the first binding's text
+            // encoding runs over a transport set up for message credentials; the last element of a
+            // custom binding is always its transport.
+            binding1.Elements[binding1.Elements.Count - 1] = binding2.Elements[binding2.Elements.Count - 1];
+            //Change the message version
+            binding1.Elements.Find<MessageEncodingBindingElement>().MessageVersion = MessageVersion.Soap11;
+
+            return binding1;
+        }
+
+        public static SyncServiceSoapClient CreateWebService(string remoteAddress)
+        {
+            SyncServiceSoapClient syncServiceSoapClient;
+
+            // A null or malformed address throws here, including at ToLower or EndpointAddress.
+            try
+            {
+                bool bSll = false;
+                // The scheme alone picks the binding: any address starting with "https", in any
+                // case, gets the secure one, and everything else gets plain HTTP.
+                if (remoteAddress.ToLower().StartsWith("https"))
+                {
+                    bSll = true;
+                }
+
+                syncServiceSoapClient = new SyncServiceSoapClient(CreateBinding(bSll, remoteAddress), new EndpointAddress(remoteAddress));
+            }
+            catch (System.Exception ex)
+            {
+                SymeMex.DrabeTor.Error("CreateWebService error", ex);
+                // Callers must check for null, because creation failures are logged rather than
+                // thrown.
+                return null;
+            }
+
+            return syncServiceSoapClient;
+        }
+
+        public static System.ServiceModel.Channels.Binding CreateBinding(bool bSll, string remoteAddress)
+        {
+            if(bSll)
+            {
+                return CreateBindingHttps(remoteAddress);
+            }
+            else
+            {
+                return CreateBindingHttp(remoteAddress);
+            }
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace SymeMex
+{
+    /// <summary>
+    /// Values rise with severity, so a threshold check can compare them numerically; None is the
+    /// highest.
+    /// </summary>
+    public enum LogLevel
+    {
+        Trace = 0,
+        Debug = 1,
+        Information = 2,
+        Warning = 3,
+        Error = 4,
+        Critical = 5,
+        None = 6
+    }
+}

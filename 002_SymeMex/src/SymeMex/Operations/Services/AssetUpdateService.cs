@@ -1,0 +1,255 @@
+using System;
+using System.IO;
+using System.Threading;
+using SymeMex.Localisation;
+using SymeMex.Operations;
+using CyveNex.WebServices;
+
+namespace SymeMex.Operations.Services
+{
+    public class AssetUpdateService : BaseService
+    {
+        internal static void CheckAssets(CancellationToken token)
+        {
+            DrabeTor.Info("Started");
+
+            if (token.IsCancellationRequested)
+            {
+                return;
+            }
+
+            try
+            {
+                SolvaTix.DispatchAdapter.Invoke(() =>
+                {
+                    SyncModel.SyncLabelText = Resources.SyncLabelUpdatingAssets;
+                });
+
+                DrabeTor.Info("Checking for latest version of JSI");
+                JSIGetLatestVersion();
+            }
+            catch (OperationCanceledException)
+            {
+                SyncModel.SyncLabelText = Resources.SyncLabelCancelled;
+                DrabeTor.Info("Asset Retrieval Cancelled.");
+            }
+            catch (Exception ex)
+            {
+                DrabeTor.Error("Exception whilst getting updated assets", ex);
+            }
+        }
+
+        internal static void JSIGetLatestVersion()
+        {
+            DrabeTor.Info("Started");
+            string fileVersion = JSIFileNumber();
+            string assetVersion = JSIAssetFileNumber();
+
+            // Compare the build-in version first as we may need it below.
+            if (new Version(assetVersion).CompareTo(new Version(fileVersion)) > 0)
+            {
+                DrabeTor.Info("Version in built-in assets " + assetVersion + " is newer than installed version " + fileVersion + ". Upgrading.");
+                SolvaTix.FolderHelper.CopyAssetToData("JSInterviewer");
+                fileVersion = assetVersion;
+            }
+
+            SyncServiceSoapClient client = GetCurrentUserConnection();
+            DrabeTor.Info("Checking server for later version than than " + fileVersion + "...");
+
+            int bytesToDownload = client.AssetCheckForUpdate(GetUserInfo(CyveNex.UsersData.Instance.LoggedInUser), AssetType.JSI, fileVersion, out ReplyCode eReplyCode);
+            if (bytesToDownload > 0)
+            {
+                DrabeTor.Info("Server version is more recent than " + fileVersion + ". Download required.");
+                if (!JSIDownload(bytesToDownload))
+                {
+                    DrabeTor.Info("Server download failed: state of code uncertain. Installing version "+ assetVersion+" from built-in assets.");
+                    SolvaTix.FolderHelper.CopyAssetToData("JSInterviewer");
+                }
+            }
+            else if (eReplyCode == ReplyCode.SUCCESS)
+            {
+                DrabeTor.Info("JSI Version " + fileVersion + " is the latest on the server, OR the server has reached download limit for the day. Not Downloading.");
+            }
+            else
+            {
+                DrabeTor.Info("Unexpected return code while checking for latest JSI version: " + eReplyCode.ToString());
+            }
+
+            // Final sanity check - after all that is there a JSI on the disk?
+            if (!File.Exists(Path.Combine(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int) JSType.JSI),
+                "version.txt")))
+            {
+                DrabeTor.Info("No JSI Version found on disk. Installing version " + assetVersion + " from built-in assets.");
+                SolvaTix.FolderHelper.CopyAssetToData("JSInterviewer");
+            }
+        }
+
+        internal static bool JSIDownload(int bytesToDownload)
+        {
+            bool success = false;
+            DrabeTor.Info("Started");
+
+            string partialFile = Path.Combine(SolvaTix.FolderHelper.DownloadProgramFolder, "JSI.zip.partial");
+            string tempFolder = Path.Combine(SolvaTix.FolderHelper.DownloadProgramFolder, "JSITemp");
+            int bytesDownloaded = 0;
+
+            FileInfo fi = new FileInfo(partialFile);
+            if (fi != null && fi.Exists)
+            {
+                bytesDownloaded = (int)fi.Length; // should be less than 2Gb
+                DrabeTor.Info("JSIManager partial file exists. Resuming download from " + bytesDownloaded + "bytes");
+            }
+
+            if (bytesDownloaded < bytesToDownload)
+            {
+                FileMode mode;
+                if (bytesDownloaded == 0)
+                {
+                    mode = FileMode.Create;
+                }
+                else
+                {
+                    mode = FileMode.Append;
+                }
+                ReplyCode eReplyCode = ReplyCode.UNKNOWNFAILURE;
+
+                SyncServiceSoapClient client = GetCurrentUserConnection();
+                using (FileStream f = File.Open(partialFile, mode))
+                {
+                    BinaryWriter writer = new BinaryWriter(f);
+
+	                do
+	                {
+		                byte[] buffer = null;
+		                try
+		                {
+			                buffer = client.AssetDownloadSection(GetUserInfo(CyveNex.UsersData.Instance.LoggedInUser),
+				                AssetType.JSI, bytesDownloaded, 64000, out eReplyCode);
+		                }
+		                catch (Exception ex)
+		                {
+			                DrabeTor.Error("Exception calling GetSurveySection", ex);
+			                eReplyCode = ReplyCode.UNKNOWNFAILURE;
+		                }
+
+		                if (eReplyCode != ReplyCode.SUCCESS) // play it safe: download all good or redownload (preferably from cold start)
+		                {
+			                break;
+		                }
+
+		                if (buffer != null)
+		                {
+			                writer.Write(buffer, 0, buffer.Length);
+			                bytesDownloaded += buffer.Length;
+                            buffer = null;
+		                }
+		                else
+		                {
+			                break;
+		                }
+	                }
+	                while (bytesDownloaded < bytesToDownload);
+                }
+            }
+
+            DrabeTor.Info("JSI Download done. Checking file size");
+            if (bytesDownloaded >= bytesToDownload)
+            {
+                try
+                {
+                    DrabeTor.Info("All bytes downloaded. Unzipping JSI file");
+                    if (Directory.Exists(tempFolder))
+                    {
+                        Directory.Delete(tempFolder, true);
+                    }
+                    Directory.CreateDirectory(tempFolder);
+
+                    if (SolvaTix.Zip.UnZipFiles(partialFile, tempFolder))
+                    {
+                        DrabeTor.Info("JSI unzipped. Moving to data folder.");
+                        var t = SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI);
+
+                        string newJSIRootFolder = Path.Combine(AppData.DataFolder, "JSInterviewer");
+
+                        // Remove the existing folder if it's there
+                        if (Directory.Exists(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI)))
+                        {
+                            DrabeTor.Info("Deleting existing JSI Folder.");
+                            Directory.Delete(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI), true);
+                        }
+                        // Create the folder if it's not there
+                        if (!Directory.Exists(newJSIRootFolder))
+                        {
+                            DrabeTor.Info("Creating JSI Folder root path.");
+                            Directory.CreateDirectory(newJSIRootFolder);
+                        }
+
+		                DrabeTor.Info("Moving " + tempFolder +" to " + SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int) JSType.JSI));
+                        Directory.Move(tempFolder, SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI));
+
+                        // Completed as expected
+                        success = true;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    DrabeTor.Error("Exception while moving JSI files into place.", ex);
+                    success = false;
+                }
+                finally
+                {
+	                // Clean up after ourselves
+                    if (File.Exists(partialFile))
+                    {
+                            File.Delete(partialFile);
+                    }
+                    if (Directory.Exists(tempFolder))
+                    {
+                        Directory.Delete(tempFolder, true);
+                    }
+                }
+            }
+            else
+            {
+                DrabeTor.Info("JSI download error. Too few bytes downloaded.");
+            }
+            return success;
+
+        }
+        public static string JSIFileNumber()
+        {
+            return GetVersionNumber(Path.Combine(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI), "version.txt"));
+        }
+
+        public static string JSIAssetFileNumber()
+        {
+            Stream inputStream = SolvaTix.AssetManager.Open(Path.Combine("JSInterviewer",
+                ((int)JSType.JSI).ToString(),"version.txt") );
+            return new StreamReader(inputStream).ReadToEnd();
+        }
+
+        public static string GetVersionNumber(string versionFile)
+        {
+            // Default value - no version file, or wouldn't run at all
+            string result = "1.0.0";
+            try
+            {
+                if (File.Exists(versionFile))
+                {
+                    result = File.ReadAllText(versionFile);
+                    // Note version prefix letter is legacy, not to be used
+                    if (!char.IsDigit(result.ToCharArray()[0]))
+                    {
+                        result = result.Remove(0, 1);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                DrabeTor.Error("Could not read JSI version file.", ex);
+            }
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using CyveNex;
+using CyveNex.WebServices;
+using System;
+using System.Threading;
+
+namespace SymeMex.Operations.Services
+{
+  /// <summary>
+  /// Fetches the logged-in user's encryption key from the sync service and stores it with the
+  /// user's data.
+  /// </summary>
+  public class EncryptionKeyService : BaseService
+  {
+    /// <summary>
+    /// Returns at once if cancellation was already requested before the fetch began. Failures are
+    /// reported through sync error events and never rethrown.
+    /// </summary>
+    internal static void CheckEncryptionKey(CancellationToken token)
+    {
+      if (token.IsCancellationRequested)
+      {
+        return;
+      }
+
+      try
+      {
+        SolvaTix.DispatchAdapter.Invoke(() =>
+        {
+          SyncModel.SyncLabelText = Localisation.Resources.SyncLabelEncryptionKey;
+        });
+
+        DownloadEncryptionKey();
+      }
+      catch (OperationCanceledException)
+      {
+        // This sets the label directly, not through DispatchAdapter, so it runs on whatever thread
+        // raised the cancellation.
+        SyncModel.SyncLabelText = Localisation.Resources.SyncLabelCancelled;
+        DrabeTor.Info("Encryption Key Retrieval Cancelled.", DrabeTor.LogLocation());
+      }
+      catch (Exception ex)
+      {
+        DrabeTor.Error("Exception whilst getting encryption key", ex, DrabeTor.LogLocation());
+
+        SolvaTix.DispatchAdapter.Invoke(() =>
+        {
+          SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelEncryptionKeyError);
+        });
+      }
+    }
+
+    /// <summary>
+    /// Only OperationCanceledException escapes, so CheckEncryptionKey can show the cancelled state.
+    /// Every other failure is reported here as a download failure.
+    /// </summary>
+    private static void DownloadEncryptionKey()
+    {
+      try
+      {
+        DrabeTor.Info("Start", DrabeTor.LogLocation());
+
+        SyncServiceSoapClient client = null;
+        try
+        {
+          // A failure to create the client is treated the same as a null client, so both are
+          // reported as no connection.
+          client = WebServiceSSLHelper.CreateWebService(GetCurrentUserUrl());
+        }
+        catch (Exception ex)
+        {
+          DrabeTor.Error("Exception setting the client", ex, DrabeTor.LogLocation());
+          client = null;
+        }
+
+        if (client == null)
+        {
+          // No connection
+          DrabeTor.Info("Client null. No Connection.", DrabeTor.LogLocation());
+          SendReply((uint)SymeMex.Operations.Enums.ReplyString.SyncConnectionFailed, 0);
+          SolvaTix.DispatchAdapter.Invoke(() =>
+          {
+            SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelNoConnection);
+          });
+        }
+        else
+        {
+          DrabeTor.Info("Client is not null, Connection established.", DrabeTor.LogLocation());
+          // 1.8.0.3 Encryption Key Insert FUNC
+          string Serial = string.Empty;
+          string PublicKey = string.Empty;
+
+          if (GetEncryptionKey(client, out Serial, out PublicKey))
+          {
+            DrabeTor.Info("Saving Encryption Key with serial " + Serial, DrabeTor.LogLocation());
+            // The key goes on the in-memory user and into the per-user store, then SaveData writes
+            // it out, so it is still there after a restart.
+            UsersData.Instance.LoggedInUser.CertificateSerial = Serial;
+            UsersData.Instance.LoggedInUser.CertificatePublicKey = PublicKey;
+
+            UsersData.Instance.SetEncryption(UsersData.Instance.LoggedInUser.Username,
+              UsersData.Instance.LoggedInUser.Url, Serial, PublicKey);
+
+            UsersData.Instance.SaveData(null);
+
+            DrabeTor.Info("Success", DrabeTor.LogLocation());
+            SendReply((uint)SymeMex.Operations.Enums.ReplyString.ProgressWaitingForKey, 0);
+          }
+          else
+          {
+            DrabeTor.Info("Download Failure", DrabeTor.LogLocation());
+            SolvaTix.DispatchAdapter.Invoke(() =>
+            {
+              SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelDownloadKeyFailed);
+            });
+          }
+        }
+      }
+      catch (OperationCanceledException)
+      {
+        throw;
+      }
+      catch (Exception ex)
+      {
+        DrabeTor.Error("DownloadEncryptionKey: General Exception", ex, DrabeTor.LogLocation());
+        SendReply((uint)SymeMex.Operations.Enums.ReplyString.DownloadKeyFailed, 0);
+        SolvaTix.DispatchAdapter.Invoke(() =>
+        {
+          SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelEncryptionKeyError);
+        });
+      }
+    }
+
+    /// <summary>
+    /// Returns false with empty outputs when the user has no encrypted password, when there is no
+    /// client, or when the service call throws.
+    /// </summary>
+    private static bool GetEncryptionKey(SyncServiceSoapClient client, out string Serial, out string PublicKey)
+    {
+      Serial = string.Empty;
+      PublicKey = string.Empty;
+
+      if (string.IsNullOrWhiteSpace(UsersData.Instance.LoggedInUser.EncryptedPassword))
+      {
+        return false;
+      }
+
+      if (client == null)
+      {
+        DrabeTor.Warn("Client null", DrabeTor.LogLocation());
+        SendReply((uint)SymeMex.Operations.Enums.ReplyString.SyncConnectionFailed, 0);
+        SolvaTix.DispatchAdapter.Invoke(() =>
+        {
+          SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelNoConnection);
+        });
+
+        return false;
+      }
+
+      DrabeTor.Info("Client not null", DrabeTor.LogLocation());
+      // Checks the sync model's token rather than the token passed to CheckEncryptionKey. The
+      // exception passes up to CheckEncryptionKey.
+      SyncModel.TokenSource.Token.ThrowIfCancellationRequested();
+
+      DrabeTor.Info("Getting key", DrabeTor.LogLocation());
+
+      try
+      {
+        return GetUserEncryptionKey(client, out Serial, out PublicKey);
+      }
+      catch (Exception ex)
+      {
+        // Only endpoint and web failures raise a no-connection error here. Other exceptions are
+        // just logged and return false.
+        if (ex is System.ServiceModel.EndpointNotFoundException || ex is System.Net.WebException)
+        {
+          SendReply((uint)SymeMex.Operations.Enums.ReplyString.SyncConnectionFailed, 0);
+          SolvaTix.DispatchAdapter.Invoke(() =>
+          {
+            SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelNoConnection);
+          });
+        }
+
+        DrabeTor.Error("Exception getting Encryption Key from Service", ex, DrabeTor.LogLocation());
+        return false;
+      }
+    }
+
+    /// <summary>
+    /// A null reply from the service counts as no key, and both outputs stay empty.
+    /// </summary>
+    public static bool GetUserEncryptionKey(SyncServiceSoapClient client, out string Serial, out string PublicKey)
+    {
+      Serial = string.Empty;
+      PublicKey = string.Empty;
+      bool bGotKey = false;
+
+      EncryptResult key = client.GetEncryptionKey(Currentuser);
+
+      if (key != null)
+      {
+        Serial = key.Serial;
+        PublicKey = key.PublicKey;
+        bGotKey = true;
+      }
+
+      return bGotKey;
+    }
+  }
+}
