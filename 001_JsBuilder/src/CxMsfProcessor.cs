@@ -5,6 +5,7 @@ using System.Text;
 using System.IO;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace JsBuilder
 {
@@ -51,6 +52,7 @@ namespace JsBuilder
         private Dictionary<string, string> extraFeatures;                  // features by variable name
         private Dictionary<int, PageTimerInfo> pageTimers;                 // pageNum -> timer info
         private HashSet<string> ratingChecks;                              // name of variables with rating checks
+        private List<int> purgeLines;                                      // legacy script lines whose settings moved into the js
         private string patterns = null;                                    // for free text input validations
         private List<string> weights;                                      // for category codes scoring
         private List<string> messageProfileList;                           // for message generation and assignment
@@ -90,7 +92,7 @@ namespace JsBuilder
             }
             fileTitle = mInFileName.Substring(0, mInFileName.LastIndexOf("."));
             mOutFileName = fileTitle + ".js";
-            fileTitle = fileTitle.Substring(fileTitle.LastIndexOf('\\') + 1);
+            fileTitle = fileTitle.Substring(fileTitle.LastIndexOfAny(new[] { '\\', '/' }) + 1);
             fileIn = new List<string>();
             fileOut = new List<string>();
             pageBlocks = new List<string>();
@@ -116,6 +118,7 @@ namespace JsBuilder
             surveyFeatures = new Dictionary<string, string>();
             extraFeatures = new Dictionary<string, string>();
             ratingChecks = new HashSet<string>();
+            purgeLines = new List<int>();
             vNameToGeolocation = new Dictionary<string, string>();
             pageTimers = new Dictionary<int, PageTimerInfo>();
             weights = new List<string>();
@@ -796,13 +799,15 @@ namespace JsBuilder
                 }
             }
             // Parameter variables that no page variable consumed are inserted at the top of the
-            // variable list, ahead of the page variables. Each pass must remove the first entry,
-            // and makeParadataBlock is what removes it. Clearing item 14 drops their html.
+            // variable list, ahead of the page variables. Each pass removes the first entry:
+            // makeParadataBlock removes it when it has a parameter id, the loop otherwise.
+            // Clearing item 14 drops their html.
             while (vNameToParadata.Count > 0)
             {
                 KeyValuePair<string, List<string>> entry = vNameToParadata.First();
                 entry.Value[14] = "";
                 fileOut.Insert(posQuestionnaireStart++, "\t\t\t" + makeVariable(entry.Key, entry.Value));
+                vNameToParadata.Remove(entry.Key);
             }
             // Language labels go in at the same original start position as the parameter
             // variables, after those were inserted, so in the output the labels come before them.
@@ -813,7 +818,7 @@ namespace JsBuilder
             fileOut.Add("\t\t\tquestionnaire.start();");
             fileOut.Add("\t\t}");
             fileOut.Add("\t});");
-            fileOut.Add("})(SNAPEXEC);");
+            fileOut.Add("})(LORSAVEX);");
 
             for (int i = 0; i < fileOut.Count; i++)
             {
@@ -1029,9 +1034,9 @@ namespace JsBuilder
             item[0] = vNameParts[1];
             if (item.Count > 14)
             {
-                // Item 14 is re-taken as the rest of the line, so html containing commas stays
-                // whole. It is found by the first occurrence of its first comma slice.
-                item[14] = line.Substring(line.IndexOf(item[14]));
+                // Item 14 is re-taken as the rest of the line after the 14th comma, so html
+                // containing commas stays whole.
+                item[14] = string.Join(",", line.Split(',').Skip(14));
             }
             vNameIsVariable.Add(vName, true);
             return makeVariable(vName, item);
@@ -1889,7 +1894,7 @@ namespace JsBuilder
 
             for (int i = 0; i < messageList.Count; i++)
             {
-                tokens = messageList[i].Split('=').ToList();//  #0=EF,"E101",This is a valid entry!
+                tokens = messageList[i].Split(new[] { '=' }, 2).ToList();//  #0=EF,"E101",This is a valid entry!
                 // The message index follows the "#" in lines like #0=EF,"E101",text. It selects an
                 // entry of messageProfileList, and indexes outside that list are ignored.
                 index = int.Parse(tokens[0].Substring(1));  // get index of message type in list above
@@ -2051,8 +2056,8 @@ namespace JsBuilder
             try
             {
                 redirLabels = vNameToTextSub[vName];
-                redirLabels = changeLInsertToV(redirLabels);
                 resolvLabels = resolveLabels(redirLabels);
+                resolvLabels = changeLInsertToV(resolvLabels);
                 result = "[" + resolvLabels + "]";
             }
             catch { }
@@ -2579,6 +2584,7 @@ namespace JsBuilder
             // Drag-and-drop specs are keyed by the GRID entry. Only rank types carry an index.
             string vName = findAndReplace(item[1], "\"", "").Trim() + "GRID";
             vNameToDragDropSpec[vName] = dragDrop;
+            purgeLines.Add(lineNumber);
         }
 
         private void getRatingCheckFrom(string line, int lineNumber)
@@ -2594,6 +2600,7 @@ namespace JsBuilder
                 // Rating checks also apply to the GRID entry and are read by makeGridAnswerRules.
                 vName = vName.Trim() + "GRID";
                 ratingChecks.Add(vName);
+                purgeLines.Add(lineNumber);
             }
         }
 
@@ -2666,7 +2673,7 @@ namespace JsBuilder
                     switch (type)
                     {
                         case 1: values += "type: 'M'"; break;
-                        case 3: values += "type: 'R', value: " + Math.Round(double.Parse(item[i + 1]), decPlaces); break;
+                        case 3: values += "type: 'R', value: " + Math.Round(double.Parse(item[i + 1], CultureInfo.InvariantCulture), decPlaces).ToString(CultureInfo.InvariantCulture); break;
                         case 4: values += "type: 'I', value: " + item[i + 1]; break;
                         default: break;
                     }
@@ -2913,8 +2920,9 @@ namespace JsBuilder
                     stylePos += styleTag.Length + 1;
                     styleValue = line.Substring(stylePos);
                     // The value runs up to the next occurrence of the quote character that opens
-                    // it.
-                    styleValue = styleValue.Substring(0, styleValue.IndexOf(line[stylePos - 1]));
+                    // it. In the escaped form \"...\" that character is the backslash, and the
+                    // quote after it is trimmed.
+                    styleValue = styleValue.Substring(0, styleValue.IndexOf(line[stylePos - 1])).TrimStart('"');
                     containerStyle = cssPropertyToken + styleValue + endProperty;
                     if (containerStyle.IndexOf("<<") >= 0)
                     {
@@ -2926,7 +2934,7 @@ namespace JsBuilder
 
         private void getTitleFrom(string line)
         {
-            string tempTitle = line;
+            string tempTitle = line.Substring(line.IndexOf("TITLE=") + 6);
             if (tempTitle.IndexOf("<<") >= 0)
             {
                 containerTitle = changeLInsertToV(tempTitle);
@@ -2978,14 +2986,21 @@ namespace JsBuilder
 
         private void purgeMsf()
         {
+            // The drag-drop and rating-check calls now travel in the js, so their legacy lines are
+            // blanked, like the slider and map lines, and replaceMsfFile drops them. This runs
+            // before addMsfMarkup inserts lines, while the recorded line numbers still hold.
+            foreach (int lineNumber in purgeLines)
+            {
+                fileIn[lineNumber] = "";
+            }
         }
 
         private void addMsfMarkup()
         {
             bool done = false;
             int i;
-            string SNAP_INIT = "<script src='" + mCodeLocation + "snapExec.main.js?version=[[:JSIVersion:]]&partials=" + mCodePartials + "' charset='utf-8' type='text/javascript'></script>";
-            string SNAP_EXEC = "SNAPEXEC.onload(function () { bootQuestionnaire('<<i>>', { config: '[[:JSIConfig:]]', upload: { path: '<<u:p>>', surveyId: '<<u:s>>', caseId: '<<u:c>>', domain: '<<u:d>>' }, transferPost: '[[:TransferPost:]]' }); }).requires(['@<i>" + fileTitle + "', 'boot', 'styles.css'], '<<i>>', '" + mCodeLocation + "');";
+            string SNAP_INIT = "<script src='" + mCodeLocation + "lorsaVex.main.js?version=[[:JSIVersion:]]&partials=" + mCodePartials + "' charset='utf-8' type='text/javascript'></script>";
+            string SNAP_EXEC = "LORSAVEX.onload(function () { bootQuestionnaire('<<i>>', { config: '[[:JSIConfig:]]', upload: { path: '<<u:p>>', surveyId: '<<u:s>>', caseId: '<<u:c>>', domain: '<<u:d>>' }, transferPost: '[[:TransferPost:]]' }); }).requires(['@<i>" + fileTitle + "', 'boot', 'styles.css'], '<<i>>', '" + mCodeLocation + "');";
             removeSliderStartupIfNecessary();
             for (i = 0; !done && i < fileIn.Count; ++i)
             {
