@@ -1,4 +1,4 @@
-using SolvaTix.Utils;
+using static SolvaTix.Utils;
 using System;
 
 namespace WebServer

@@ -1,11 +1,8 @@
-using Log;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using System;
 using System.Runtime.InteropServices;
 using WPF = System.Windows;
-
-using static WebServer.SerializeHelper;
 
 namespace WebServer
 {

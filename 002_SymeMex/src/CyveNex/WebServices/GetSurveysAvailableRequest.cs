@@ -3,27 +3,25 @@ using System.ServiceModel;
 
 namespace CyveNex.WebServices
 {
-    [MessageContractAttribute(WrapperName="GetSurveysAvailableRequest", WrapperNamespace="http://www.talvefen.com/", IsWrapped=true)]
+    [MessageContractAttribute(IsWrapped=false)]
     public partial class GetSurveysAvailableRequest
     {
         /// <summary>
-        /// Order 0 places Credentials as the first body element; IsNullable writes a nil element
-        /// when it is null.
+        /// Unwrapped like the other requests: the body is sent as the GetSurveysAvailable element.
         /// </summary>
-        [MessageBodyMemberAttribute(Namespace="http://www.talvefen.com/", Order=0)]
-        [System.Xml.Serialization.XmlElementAttribute("Credentials", IsNullable=true)]
-        public SyncParticipant Credentials;
+        [MessageBodyMemberAttribute(Name="GetSurveysAvailable", Namespace="http://www.talvefen.com/", Order=0)]
+        public GetSurveysAvailableRequestBody Body;
         
         /// <summary>
-        /// Parameterless constructor for serialization; Credentials stays null.
+        /// Parameterless constructor for serialization; Body stays null.
         /// </summary>
         public GetSurveysAvailableRequest()
         {
         }
         
-        public GetSurveysAvailableRequest(SyncParticipant Credentials)
+        public GetSurveysAvailableRequest(GetSurveysAvailableRequestBody Body)
         {
-            this.Credentials = Credentials;
+            this.Body = Body;
         }
     }
 }
