@@ -8,11 +8,9 @@ using System.Threading;
 using System.Diagnostics;
 using System.CodeDom.Compiler;
 using System.Reflection;
-using SnapModels;
 using SymeMex.Models;
 using SymeMex.Platform;
 using Microsoft.Extensions.DependencyInjection;
-using SnapInterviewer;
 
 
 namespace SymeMex
@@ -68,6 +66,7 @@ namespace SymeMex
             services.AddSingleton<INetwork, SymeMex.Platform.Windows.Network>();
             services.AddSingleton<IDevice, SymeMex.Platform.Windows.Device>();
             services.AddSingleton<IBattery, SymeMex.Platform.Windows.Battery>();
+            services.AddSingleton<IAudioService, SymeMex.Platform.Windows.AudioService>();
 
             // Branding specific settings
             services.AddSingleton<SymeMex.Branding.IBrand, SymeMex.Branding.Snap>();

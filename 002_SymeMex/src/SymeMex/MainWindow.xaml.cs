@@ -12,7 +12,6 @@ using SymeMex.Models;
 using CyveNex;
 using System.Windows.Forms;
 using System.Web;
-using SymeMex.UI;
 using SymeMex.Localisation;
 using System.Windows.Media;
 using System.Runtime.InteropServices;
@@ -61,7 +60,6 @@ namespace SymeMex
                 FullScreen = false;
                 bHideBackBar = false;
                 bCloseAfter = false;
-                Title = "";
                 bDisableEscape = false;
                 // Stays -1 when no numeric -o value is given.
                 nTimeout = -1;
@@ -137,8 +135,8 @@ namespace SymeMex
             DrabeTor.Info("MainWindow", method: "Run", lineNumber: 115);
             DrabeTor.Info("---------------------------", method: "Run", lineNumber: 116);
             
-            // In the shown code CommandLineOptions always returns true, so the login or survey
-            // list screen is pushed even when an auto login has just been started.
+            // CommandLineOptions returns false when an auto login has been started; OnCMDLogin then
+            // opens the survey.
             if (this.CommandLineOptions())
             {
                 if (SurveyManager.ShouldGoToLogin())
@@ -274,7 +272,7 @@ namespace SymeMex
                     SolvaTix.Utils.Locator.Login.Username = strLoginUsername;
                     SolvaTix.Utils.Locator.Login.Password = strLoginPassword;
                     SolvaTix.Utils.Locator.Login.Login();
-                    bDisplayLocalList = true;
+                    bDisplayLocalList = false;
                 }
                 else if (!(String.IsNullOrEmpty(Survey) && String.IsNullOrEmpty(strLoginUsername) && String.IsNullOrEmpty(strLoginPassword)))
                 {
@@ -292,6 +290,8 @@ namespace SymeMex
         /// </summary>
         private void OnCMDLogin(object sender, object e)
         {
+            // Only the command-line login opens the survey, not later logins.
+            SolvaTix.Utils.Locator.Login.WorkEnded -= OnCMDLogin;
             if (SolvaTix.Utils.Locator.Login.LoginOK)
             {
 
@@ -301,6 +301,11 @@ namespace SymeMex
             else
             {
                 System.Windows.Forms.MessageBox.Show(Localisation.Resources.MainLoginFailedMessage);
+            }
+            // No screen was pushed for the auto login, so the usual first screen follows when no survey opened.
+            if (iScreenCount == 0)
+            {
+                GoToScreen(SurveyManager.ShouldGoToLogin() ? Models.Screen.Login : Models.Screen.SelectSurvey);
             }
         }
 
@@ -359,7 +364,8 @@ namespace SymeMex
 
         public void UseBack(bool b)
         {
-            if (b)
+            // -b on the command line hides the back button on every screen.
+            if (b && !bHideBackBar)
             {
                 backButton.Visibility = System.Windows.Visibility.Visible;
             }
@@ -578,7 +584,8 @@ namespace SymeMex
                 DrabeTor.Info("CLASS:"+cp, method: "InsertPageBeforeCurrent", lineNumber: 553);
 
                 newScreen.Margin = new Thickness(0, 32, 0, 0);
-                newScreen.InitialiseControl();
+                // Hidden like any screen below the top one; PopScreen shows it and calls PoppedScreen.
+                newScreen.Visibility = System.Windows.Visibility.Hidden;
                 // Inserting before the last child keeps the current screen on top.
                 mainGrid.Children.Insert(mainGrid.Children.Count - 1, newScreen);
                 iScreenCount++;
@@ -614,10 +621,8 @@ namespace SymeMex
                 if (iScreenCount > 2)
                 {
                     System.Console.WriteLine(mainGrid.Children[n - 2].ToString());
-                    string sScreen = mainGrid.Children[mainGrid.Children.Count - 2].ToString();
-                    // Keeps the text after the last dot, so "SymeMex.UI.StatsUI" compares as
-                    // "StatsUI".
-                    sScreen = sScreen.Substring(sScreen.LastIndexOf('.') + 1);
+                    // The class name, e.g. "StatsUI" (a UserControl's ToString also shows its content).
+                    string sScreen = mainGrid.Children[mainGrid.Children.Count - 2].GetType().Name;
 
                     if (sScreen==strname)
                     {
@@ -754,7 +759,7 @@ namespace SymeMex
                 // Elapsed time is in whole seconds by integer division, so 59999 ms gives 59 and
                 // does not time out, while 60000 does. TickCount wraps, but unchecked int
                 // subtraction still gives the right difference for gaps under about 24.8 days.
-                if (UsersData.Instance.IsLoggedIn() && !Settings.Instance.DemoMode && ((Environment.TickCount - TickCount) / 1000) >= 60 && Settings.Instance.EnableAppTimeout && !MainWindow.ShowingLoginPage)
+                if (UsersData.Instance.IsLoggedIn() && !Settings.Instance.RememberMe && !Settings.Instance.DemoMode && ((Environment.TickCount - TickCount) / 1000) >= 60 && Settings.Instance.EnableAppTimeout && !MainWindow.ShowingLoginPage)
                 {
                     // The survey timer stays paused while the login screen is shown.
                     GoToScreen(Models.Screen.LoginAppear);

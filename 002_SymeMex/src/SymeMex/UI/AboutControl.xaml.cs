@@ -27,6 +27,12 @@ namespace SymeMex.UI
             webview.LoadHtml(Locator.About.AboutPage());
         }
 
+        public override bool Back_Click()
+        {
+            Back();
+            return false;
+        }
+
 		/// <summary>
 		/// Pops the screen first, then disposes the web view; after Back the control cannot show
 		/// content again.

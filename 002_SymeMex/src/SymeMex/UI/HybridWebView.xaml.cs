@@ -440,9 +440,9 @@ namespace SymeMex.UI
         public void GetQuotas(string surveyId)
         {
             DrabeTor.Info("Starting");
-            // The page receives the allowed quotas as a JSON string argument. false marks the view
-            // as not touched.
-            RunJavascript("quotaCallback('" + Utils.Locator.Quotas.jSONAllowedQuotas() + "');", false);
+            // The page receives the allowed quotas as a JSON string argument, escaped for the
+            // quoted literal. false marks the view as not touched.
+            RunJavascript("quotaCallback('" + HttpUtility.JavaScriptStringEncode(Utils.Locator.Quotas.jSONAllowedQuotas()) + "');", false);
         }
 
         public void QuotaFull(string quotaId)

@@ -80,8 +80,8 @@ namespace SymeMex.UI
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Subscribed on each DataContext change and removed only once when the screen is
-            // popped. Several changes would add the handler several times.
+            // The DataContext is set once, from the XAML; the handler is removed after a successful
+            // login.
             Locator.Login.WorkEnded += OnLoginOK;
         }
 
@@ -96,7 +96,8 @@ namespace SymeMex.UI
         private void buttonLogin_Click(object sender, RoutedEventArgs e)
         {
             Locator.Login.Username = this.editTextUsername.Text;
-            Locator.Login.Password = this.editTextPassword.Password;
+            // Whichever box is visible holds the current password.
+            Locator.Login.Password = editTextPassword.Visibility == Visibility.Visible ? this.editTextPassword.Password : this.showTextPassword.Text;
             // This screen always asks for a local-only login.
             Locator.Login.LocalLoginOnly = true;
 
@@ -120,6 +121,7 @@ namespace SymeMex.UI
                 // login.
                 Utils.Locator.Survey.TimerPauseCount = 0;
                 Utils.Locator.Survey.TryStartTimer();
+                Locator.Login.WorkEnded -= OnLoginOK;
                 PopScreen(Data);
             }
         }

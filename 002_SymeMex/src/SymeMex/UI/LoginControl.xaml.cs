@@ -1,5 +1,4 @@
 using SymeMex.Models;
-using SymeMex.Web;
 using CyveNex;
 using System;
 using System.Windows.Media.Imaging;
@@ -10,8 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-
-using SolvaTix.Utils;
 
 namespace SymeMex.UI {
 	/// <summary>
@@ -25,6 +22,8 @@ namespace SymeMex.UI {
 		public LoginUI(MainWindow mainwindow):base(mainwindow) {
 			InitializeComponent();
 			SetUseBack(false);
+			// Brands whose server is fixed offer no set-URL screen.
+			buttonSetURL.Visibility = AppData.Branding.ShowSetURL ? Visibility.Visible : Visibility.Collapsed;
 			editTextPassword.PasswordChanged += OnPasswordChanged;
 			// The same handler serves both fields so the caps-lock warning updates whichever one
 			// has focus.
@@ -77,9 +76,13 @@ namespace SymeMex.UI {
 
 			ShowKeyboard();
 			editTextUsername.Focus();
+			// Back here after log-out or from another screen: a login must reach this screen again
+			// (OnLoginOK detached itself after the last successful login).
+			Locator.Login.WorkEnded -= OnLoginOK;
+			Locator.Login.WorkEnded += OnLoginOK;
 
 			// if no URL set, prompt user to set.
-			if (string.IsNullOrWhiteSpace(Settings.Instance.Url) && UsersData.Instance.Count == 0) {
+			if (AppData.Branding.ShowSetURL && string.IsNullOrWhiteSpace(Settings.Instance.Url) && UsersData.Instance.Count == 0) {
 				SolvaTix.DispatchAdapter.Invoke(() => {
 					MessageBox.ShowErrorMessage("There is no Snap Online server set. Please set the URL by pressing the icon in the top right of the screen.");
 				});

@@ -97,7 +97,7 @@ namespace SymeMex.UI
 
             // The partial's file name and case id are passed along so the survey resumes that same
             // response.
-            if (survey.OpenSurvey(surveyName, folder, data, isInReview, attachments: attachments, isPartial: isTpSync, fileName: Locator.Partials.CurrentItem.Key, caseId: Locator.Partials.CurrentItem.Value.CaseId))
+            if (survey.OpenSurvey(surveyName, folder, data, isInReview, dicAttachments: attachments, bLoadingSavedPartial: isTpSync, partialFileName: Locator.Partials.CurrentItem.Key, caseId: Locator.Partials.CurrentItem.Value.CaseId))
             {
                 GoToNextSurveyScreen();
             }

@@ -98,6 +98,7 @@ namespace SymeMex.UI
                 timer.Enabled = false;
                 timer = null;
             }
+            base.OnClosed(e);
         }
 
         protected virtual void Tick(Object source, ElapsedEventArgs e)
@@ -144,6 +145,14 @@ namespace SymeMex.UI
 
 
             return ShowMessage(MessageType.YesNo, strMessage, okfunction, cancelfunction);
+        }
+
+        /// <summary>
+        /// Yes runs okfunction; No does nothing.
+        /// </summary>
+        public static MessageBoxResult ShowMessageWithYesNo(string strMessage, Action okfunction)
+        {
+            return ShowMessage(MessageType.YesNo, strMessage, okfunction, null);
         }
 
         public static MessageBoxResult ShowMessageYesNo(string strMessage)

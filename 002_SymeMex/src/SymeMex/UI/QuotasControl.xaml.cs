@@ -1,6 +1,6 @@
 using System;
 using System.Windows;
-using Path = SnapIO.Path;
+using SolvaTix;
 
 namespace SymeMex.UI
 {
@@ -55,7 +55,7 @@ namespace SymeMex.UI
             // partial.
             Guid caseId = default(Guid);
 
-            if (survey.OpenSurvey(surveyName, id, data, isInReview, isPartial: surveyIsPartial, fileName: fileName, caseId: caseId))
+            if (survey.OpenSurvey(surveyName, id, data, isInReview, bLoadingSavedPartial: surveyIsPartial, partialFileName: fileName, caseId: caseId))
             {
                 GoToNextSurveyScreen();
             }

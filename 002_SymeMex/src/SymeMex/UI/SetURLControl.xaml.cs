@@ -1,5 +1,4 @@
 using SymeMex.Models;
-using SolvaTix.Utils;
 using System;
 using System.Windows.Controls;
 
@@ -16,9 +15,15 @@ namespace SymeMex.UI {
 		/// </summary>
 		public SetURLUI(MainWindow mainwindow):base(mainwindow) {
 			InitializeComponent();
-			Locator.SetURL.Load();
+			// Subscribed before Load, which can raise LockUseOwnServerUI, and removed when the
+			// screen leaves, since the model outlives it.
 			Locator.SetURL.SwitchUserServerUI += SetPageHeight;
 			Locator.SetURL.LockUseOwnServerUI += SetAndLockUseOwnServer;
+			Unloaded += (s, e) => {
+				Locator.SetURL.SwitchUserServerUI -= SetPageHeight;
+				Locator.SetURL.LockUseOwnServerUI -= SetAndLockUseOwnServer;
+			};
+			Locator.SetURL.Load();
 			Locator.SetURL.IsDirty = false;
 		}
 

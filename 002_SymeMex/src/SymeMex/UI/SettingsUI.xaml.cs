@@ -66,7 +66,7 @@ namespace SymeMex.UI
                     Locator.Settings.IsExitingScreen = false;
             }
 
-            return Locator.Settings.IsExitingScreen;
+            return !bGotFocus && Locator.Settings.IsExitingScreen;
         }
     }
 }

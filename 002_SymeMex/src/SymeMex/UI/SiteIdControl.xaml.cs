@@ -8,6 +8,8 @@ namespace SymeMex.UI
         public SiteIdControl(MainWindow mainwindow) : base(mainwindow)
         {
             InitializeComponent();
+            // Filled from the command line (-i), if given.
+            editTextSiteId.Text = MainWindow.SiteId;
         }
 
         public override void InitialiseControl()

@@ -13,6 +13,8 @@ namespace SymeMex.UI
         public StatsUI(MainWindow mainwindow) : base(mainwindow)
         {
             InitializeComponent();
+            // Read again on each visit, so new responses show up.
+            Locator.Stats.Load();
             // The bar takes the shared main brush from application resources, so the cast fails if
             // that resource is not a SolidColorBrush.
             barStatsControls.Background = (SolidColorBrush) Application.Current.Resources["snapMainBrush"];

@@ -1,5 +1,3 @@
-using web_interviewer;
-
 namespace SymeMex.Platform.Windows
 {
     using System;
