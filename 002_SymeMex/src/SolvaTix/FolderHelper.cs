@@ -54,8 +54,9 @@ namespace SolvaTix
         }
 
         /// <summary>
-        /// Sits directly under DataFolder, not under the Users folder. Every per-user path below is
-        /// built from this one.
+        /// DataFolder/Users/&lt;user folder&gt; of the logged-in user, the folder the upload and
+        /// Respondents reach as Users + UserFolder(user). Every per-user path below is built from
+        /// this one.
         /// </summary>
         public static string CustomerFolder
         {

@@ -1,8 +1,6 @@
-using SymeMex.Interface.Files;
 using SymeMex;
 using System;
 using System.IO;
-using SymeMex.Interface.Encryption;
 
 namespace SolvaTix
 {

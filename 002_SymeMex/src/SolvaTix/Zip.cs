@@ -13,14 +13,17 @@ namespace SolvaTix
         /// <summary>
         /// Entries are named by file name only, so inputs with the same name in different folders
         /// become duplicate entries. Create mode fails if the output already exists. Any exception
-        /// is logged and gives false.
+        /// is logged and gives false, and an archive this call began is deleted, so no part-written
+        /// zip is left to be uploaded or to block the retry.
         /// </summary>
         public static bool ZipFiles(List<String> inputFiles, String outputPathAndFile)
         {
+            bool bCreated = false;
             try
             {
                 using (ZipArchive newFile = ZipFile.Open(outputPathAndFile, ZipArchiveMode.Create))
                 {
+                    bCreated = true;
                     foreach (String file in inputFiles)
                     {
                         newFile.CreateEntryFromFile(file, Path.GetFileName(file), CompressionLevel.Optimal);
@@ -31,6 +34,10 @@ namespace SolvaTix
             catch (Exception e)
             {
                 DrabeTor.Error("Caught Error during zipping", e);
+                if (bCreated)
+                {
+                    File.Delete(outputPathAndFile);
+                }
                 return false;
             }
 

@@ -16,6 +16,22 @@ namespace SymeMex
             ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Information, null, memberName, sourceFilePath, sourceLineNumber);
         }
 
+        /// <summary>
+        /// For callers that name the method and line themselves.
+        /// </summary>
+        public static void Info(string strMessage, string method, int lineNumber, [CallerFilePath] string sourceFilePath = "")
+        {
+            Info(strMessage, method, sourceFilePath, lineNumber);
+        }
+
+        /// <summary>
+        /// The calling member's name, for the memberName argument.
+        /// </summary>
+        public static string LogLocation([CallerMemberName] string memberName = "")
+        {
+            return memberName;
+        }
+
         public static void Warn(string strMessage, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
             ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Warning, null, memberName, sourceFilePath, sourceLineNumber);
@@ -137,6 +153,7 @@ namespace SymeMex
                     if (running == false)
                     {
                         System.Threading.Thread thr = new System.Threading.Thread(LogThread);
+                        thr.IsBackground = true;
                         thr.Start();
                         running = true;
                     }

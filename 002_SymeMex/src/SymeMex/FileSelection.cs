@@ -106,7 +106,7 @@ namespace SymeMex
         }
 
         /// <summary>
-        /// Expects "action_type[_size]_name" split on '_'. For example, "upload_photo_medium_q5"
+        /// Expects "action_type[_size]_name" split on '_'. For example, "fileupload_photo_medium_q5"
         /// gives Upload, Photo, Medium, name "q5" and id "q5_1". Enum parsing ignores case, and
         /// extra parts are ignored.
         /// </summary>
@@ -123,7 +123,8 @@ namespace SymeMex
             // empty.
             if (selectionParts.Length >= 3)
             {
-                if (!Enum.TryParse(selectionParts[0], true, out action)) action = MediaClickOptions.Upload;
+                // The action part is the [StringValue] text the ids carry, e.g. "filedelete".
+                action = Enum.GetValues(typeof(MediaClickOptions)).Cast<MediaClickOptions>().FirstOrDefault(o => string.Equals(o.GetStringValue(), selectionParts[0], StringComparison.OrdinalIgnoreCase));
                 if (!Enum.TryParse(selectionParts[1], true, out type)) type = UploadType.Photo;
 
                 if (type == UploadType.Photo)

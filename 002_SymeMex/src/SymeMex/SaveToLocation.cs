@@ -38,6 +38,24 @@ namespace SymeMex
 
             return !string.IsNullOrWhiteSpace(strLocation);
         }
+
+        /// <summary>
+        /// The same dialog for any file, with no type or default name.
+        /// </summary>
+        public bool GetSaveLocation(out string strLocation)
+        {
+            strLocation = string.Empty;
+            System.Windows.Forms.SaveFileDialog dlg = new System.Windows.Forms.SaveFileDialog();
+            dlg.RestoreDirectory = true;
+            var parentWindow = PresentationSource.FromVisual(Application.Current.MainWindow) as System.Windows.Interop.HwndSource;
+            if (System.Windows.Forms.DialogResult.OK != dlg.ShowDialog(new OldWindow(parentWindow.Handle)))
+            {
+                return false;
+            }
+            strLocation = dlg.FileName;
+
+            return !string.IsNullOrWhiteSpace(strLocation);
+        }
         /// <summary>
         /// Wraps a raw HWND in the IWin32Window owner type that WinForms dialogs take.
         /// </summary>

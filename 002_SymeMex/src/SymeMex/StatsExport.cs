@@ -1,4 +1,5 @@
 using SymeMex.UI;
+using SymeMex.Models;
 
 using SolvaTix;
 

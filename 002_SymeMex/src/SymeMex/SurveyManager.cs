@@ -3,7 +3,6 @@ using Microsoft.Web.WebView2.Wpf;
 using Newtonsoft.Json;
 
 using SolvaTix;
-using SolvaTix.Utils;
 
 using System;
 using System.Collections.Generic;

@@ -190,13 +190,14 @@ namespace SymeMex.Operations.Services
             string sNewUrl = string.Empty;
             // Asks again for the user's server address. When it matches the cached one, a retry
             // would reach the same server, so a failure is reported instead.
-            ErrorCode = GetURL(userToLogin.Username, out sNewUrl);
+            GetURL(userToLogin.Username, out sNewUrl);
 
             if (!string.IsNullOrWhiteSpace(sNewUrl))
             {
               if (sNewUrl != GetCachedUrl(userToLogin.Username))
               {
                 UsersData.Instance.SetUrl(userToLogin.Username, sNewUrl, true);
+                userToLogin.Url = sNewUrl;
                 bAttemptReLogin = true;
               }
               else if (sNewUrl == GetCachedUrl(userToLogin.Username))
@@ -339,6 +340,7 @@ namespace SymeMex.Operations.Services
                   Username = Username
                 };
                 Response = (uint)SymeMex.Operations.Enums.ReplyString.LoginSuccess;
+                LoginViewModel.LoginOK = true;
               }
               else if (userToLogin.FromSubsServer != null && GetUseSubsServer() != userToLogin.FromSubsServer.GetValueOrDefault())
               {

@@ -87,7 +87,7 @@ namespace SymeMex.Operations.Services
           {
             // When there is no count part, Count stays 0. A bad guid also leaves ResultOk false
             // here, so Count is then not set.
-            ResultOk = Int32.TryParse(split[2], out temp2);
+            ResultOk &= Int32.TryParse(split[2], out temp2);
           }
           if (ResultOk)
           {

@@ -241,7 +241,7 @@ namespace SymeMex.Operations.Services
                 // reports LOGINFAILED.
                 return true;
             }
-            return string.IsNullOrWhiteSpace(user.EncryptedPassword);
+            return string.IsNullOrWhiteSpace(user?.EncryptedPassword);
         }
 
         private static bool EnumerateAUser(bool bPresentUser, CyveNex.User user, ref CyveNex.WebServices.ReplyCode reply)
@@ -451,8 +451,9 @@ namespace SymeMex.Operations.Services
                 var strZipFilename = surveyName + "." + responseGuid.ToString() + "." + nNumResponses.ToString() + ".zip";
                 strZipFilePath = Path.Combine(strResponsesFolder, strZipFilename);
                 // Every zipped input, including attachments and alert files, is deleted once the
-                // zip succeeds. Source files are removed only here.
-                if (SolvaTix.Zip.ZipFiles(files, strZipFilePath))
+                // zip succeeds. Source files are removed only here. A failed zip returns false.
+                bSuccess = SolvaTix.Zip.ZipFiles(files, strZipFilePath);
+                if (bSuccess)
                 {
                     foreach (string file in files)
                     {
@@ -643,7 +644,8 @@ namespace SymeMex.Operations.Services
                                             {
                                                 // The RSA key size of 1024 and the UTF-8 encoding
                                                 // must match what the server uses to decrypt.
-                                                string cipherToDecrypt = SolvaTix.EncryptRSAPublic.EncryptData(toEncrypt, strPublicKey, 1024, System.Text.Encoding.UTF8);
+                                                // EncryptData returns null on failure; that goes to the catch below.
+                                                string cipherToDecrypt = SolvaTix.EncryptRSAPublic.EncryptData(toEncrypt, strPublicKey, 1024, System.Text.Encoding.UTF8) ?? throw new System.Security.Cryptography.CryptographicException("Encryption failed");
                                                 strRealBefore = ENCRYPT_TAG + strEncryptionSerial + DATA_TAG + cipherToDecrypt;
                                             }
                                             catch (System.Exception exx)
@@ -960,6 +962,7 @@ namespace SymeMex.Operations.Services
                     DrabeTor.Error(" General Exception", ex);
                 }
             }
+            bConnectionSuccess = reply != CyveNex.WebServices.ReplyCode.CONNECTION_FAILURE;
 
             // If any survey is missing, the final reply is SURVEYMISSING, even when later
             // responses uploaded.
