@@ -655,7 +655,7 @@ namespace SymeMex.Models
                 if (((_currentDuration / 1000) > _maxDurationInSeconds))
                 {
                     StopRecordingAndSave();
-                    MessageBox.ShowMessage(Resources.MicrophoneEndOfRecording + _timelabeltext);
+                    MessageBox.ShowMessage(Resources.MicrophoneEndOfRecording + FileNameLabel);
                 }
                 else
                 {

@@ -1,8 +1,6 @@
-using SimpleMvvmToolkit;
 using CyveNex;
 using CyveNex.WebServices;
-using SolvaTix.Locators;
-using SolvaTix.Utils;
+using static SolvaTix.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

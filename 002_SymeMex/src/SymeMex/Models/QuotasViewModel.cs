@@ -160,8 +160,7 @@ namespace SymeMex.Models
             {
                 DrabeTor.Error("Exception getting quota full message: ", ex);
             }
-            // A null message is not equal to the empty string, so only an empty one is replaced.
-            if (message == string.Empty)
+            if (string.IsNullOrEmpty(message))
             {
                 message = "This quota is full";
             }
@@ -181,7 +180,7 @@ namespace SymeMex.Models
             {
                 DrabeTor.Error("Exception getting all quotas full message: ", ex);
             }
-            if (message == string.Empty)
+            if (string.IsNullOrEmpty(message))
             {
                 message = "All quotas are full";
             }

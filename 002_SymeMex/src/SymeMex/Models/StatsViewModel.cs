@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SymeMex.Json.Contract;
 using SymeMex.Localisation;
-using SymeMex.Operations.Models.OldAssignment;
 using SymeMex.Operations.Services;
 using SymeMex.UI;
 

@@ -1,6 +1,4 @@
 using System;
-using System.Windows;
-using SymeMex.Json.Contract;
 using SymeMex.Localisation;
 using SymeMex.Operations.Services;
 using SymeMex.UI;
@@ -19,19 +17,12 @@ namespace SymeMex.Models
             get { return "JavaScript Version: " + AppData.JSIVersion; }
         }
 
-        protected bool _useVerboseLogging = false;
         public bool UseVerboseLogging
         {
-            get { return _useVerboseLogging; }
+            get { return Settings.Instance.LogVerbose; }
             set
             {
-                if (_useVerboseLogging != value)
-                {
-                    _useVerboseLogging = value;
-                }
-                // Reloads settings before comparing, so the flag is saved only when the stored
-                // value differs from the new one.
-                Settings.Instance.Load();
+                // Saved only when the value changes.
                 if (Settings.Instance.LogVerbose != value)
                 {
                     Settings.Instance.LogVerbose = value;

@@ -165,6 +165,7 @@ namespace SymeMex.Models
 				string surveyResponsePath = Path.Combine(FolderHelper.ResponsesFolder, surveyIdString);
 				string partialSaveFolder = Path.Combine(FolderHelper.PartialsFolder, surveyIdString);
 				Directory.CreateDirectory(surveyResponsePath);
+				dicAttachments = dicAttachments ?? new AttachmentsDict<string, string>();
 				foreach (var attachment in dicAttachments)
 				{
 					var folder = Path.Combine(partialSaveFolder, Path.GetFileName(attachment.Value));
@@ -360,6 +361,7 @@ namespace SymeMex.Models
             PartialSaveName = partialFileName;
 			
 			RecordingBarVisible = false;
+			CanRecordAudio = false;
 
 			if (!bDemoVersion)
 			{
@@ -510,7 +512,7 @@ namespace SymeMex.Models
 				SubmitPartial = result.m_SubmitIncomplete != 0;
 				UseAutoSubmit = result.m_AutoSubmit != 0;
 				TimeoutAutoSubmitSurvey = result.m_AutoSubmitTimeout;
-				UseAutoSubmit = TimeoutAutoSubmitSurvey > 0;
+				UseAutoSubmit = UseAutoSubmit && TimeoutAutoSubmitSurvey > 0;
 				TimeoutRunningSurvey = result.m_ResetTimeout;
 			}
 		}
@@ -573,6 +575,18 @@ namespace SymeMex.Models
 
 		private void TrySetupRecorder(ref SURVEY_RESULT resultSurvey,int nSurveyState)
         {
+			// The engine names the variable that takes a recording of the whole interview; the
+			// recorder is set up once per survey, when it first does and a microphone is there.
+			if (!CanRecordAudio && resultSurvey.m_RecordId != IntPtr.Zero)
+			{
+				RecordingVar = MarshalString.StringFromNativeUtf8(resultSurvey.m_RecordId);
+				CanRecordAudio = !string.IsNullOrWhiteSpace(RecordingVar) && AppData.AudioService.MicrophoneIsAvailable;
+				AutoRecord = resultSurvey.m_AutoRecord != 0;
+				if (CanRecordAudio)
+				{
+					SetupRecorder?.Invoke(this, new SetupRecorderEventArgs(AutoRecord));
+				}
+			}
 		}
 
 		public void DoShowGroupLanding()
@@ -968,7 +982,8 @@ namespace SymeMex.Models
 			{
 				DrabeTor.Info("No participant or no valid seeding data in the participant. Set m_RawData to null.");
 
-				dataSurvey.m_RawData = System.IntPtr.Zero;
+				// A seeding file given on the command line (-s) seeds the survey instead.
+				dataSurvey.m_RawData = string.IsNullOrWhiteSpace(MainWindow.strSeedingFile) ? System.IntPtr.Zero : marshal.StringToPtr(File.ReadAllText(MainWindow.strSeedingFile));
 			}
 			else
 			{
@@ -1257,7 +1272,7 @@ namespace SymeMex.Models
 				}
 			}
 
-            if (!stringHTML.Contains(" === JAVASCRIPT FOR WELBENEX==="))
+            if (!stringHTML.Contains("//===JAVASCRIPT FOR WELBENEX==="))
             {
                 stringHTML = stringHTML.Replace("</head>", "<script LANGUAGE=\"JavaScript\" charset='utf-8' type='text/javascript'>" + jscript + "</script></head>");
             }
@@ -1449,7 +1464,7 @@ namespace SymeMex.Models
                     if (SurveySaveFile.Save(surveySaveState,surveySaveFilePath) && SavePartialResultData())
                     {
 						HasPartial = true;
-                        Utils.Locator.Partials.SurveyFolder = Surveyfoldername;
+                        Utils.Locator.Partials.SurveyFolder = Path.GetFileName(Surveyfoldername);
                         Utils.Locator.Partials.SurveyName = surveyname;
 						bOK = true;
 					}
@@ -1583,7 +1598,7 @@ namespace SymeMex.Models
 
         private string CovertDataUrlsToFiles(string resultData)
         {
-            string resultDataConverted = string.Empty;
+            string resultDataConverted = resultData;
             try
             {
                 resultDataConverted = Regex.Replace(resultData, @"(?<id>V[\d]+)=data:image/(?<type>.+?),(?<base64data>[a-zA-Z0-9\+/]*={0,3})", match =>
@@ -1639,6 +1654,11 @@ namespace SymeMex.Models
             imageBytes = Convert.FromBase64String(base64Data);
 
             var time = DateTime.Now.Ticks / 10000;
+            // Pads converted in the same millisecond each take the next free name.
+            while (File.Exists(Path.Combine(AttachmentsSavePath(), "Signature" + time.ToString() + ".PNG")))
+            {
+                time++;
+            }
             fileName = "Signature" + time.ToString() + ".PNG";
 
             fileName = Path.Combine(AttachmentsSavePath(), fileName);
@@ -1877,7 +1897,13 @@ namespace SymeMex.Models
                 {
                     responseData = LoadAndConvertToDataUrl(url);
                     fileButtons = " CreateSignaturePad('" + url + "','" + responseData + "'); ";
+                    int lengthBefore = stringHTML.Length;
                     AddToOnLoad(ref stringHTML, fileButtons);
+                    // Code added to oL() ahead of this field moves the field along.
+                    if (stringHTML.IndexOf("function oL(){") < nextSearchPos)
+                    {
+                        nextSearchPos += stringHTML.Length - lengthBefore;
+                    }
                     return;
                 }
                 else if ((type == "audio" || type == "voice") && CanRecordAudio)

@@ -1,0 +1,83 @@
+using System;
+
+namespace SymeMex.Models
+{
+    /// <summary>
+    /// The settings screen edits Settings.Instance through these properties; SaveAllSettings
+    /// writes it out when the screen is left.
+    /// </summary>
+    public class SettingsViewModel : BaseViewModel
+    {
+        public bool IsExitingScreen { get; set; }
+
+        public bool AutoSendResponses { get => Settings.Instance.AutoSendResponses; set { Settings.Instance.AutoSendResponses = value; RaisePropertyChanged("AutoSendResponses"); } }
+        public int AutoSyncTime { get => Settings.Instance.AutoSyncTime; set { Settings.Instance.AutoSyncTime = value; RaisePropertyChanged("AutoSyncTime"); } }
+        public int SyncNoResponses { get => Settings.Instance.SyncNoResponses; set { Settings.Instance.SyncNoResponses = value; RaisePropertyChanged("SyncNoResponses"); } }
+        public bool KioskMode { get => Settings.Instance.KioskMode; set { Settings.Instance.KioskMode = value; RaisePropertyChanged("KioskMode"); } }
+        public bool UseSurveySettings { get => Settings.Instance.UseSurveySettings; set { Settings.Instance.UseSurveySettings = value; RaisePropertyChanged("UseSurveySettings"); } }
+        public bool UseIdleTimeout { get => Settings.Instance.UseIdleTimeout; set { Settings.Instance.UseIdleTimeout = value; RaisePropertyChanged("UseIdleTimeout"); } }
+        public int IdleTimeout { get => Settings.Instance.IdleTimeout; set { Settings.Instance.IdleTimeout = value; RaisePropertyChanged("IdleTimeout"); } }
+        public bool SubmitPartial { get => Settings.Instance.SubmitPartial; set { Settings.Instance.SubmitPartial = value; RaisePropertyChanged("SubmitPartial"); } }
+        public bool AutoSubmitLast { get => Settings.Instance.AutoSubmitLast; set { Settings.Instance.AutoSubmitLast = value; RaisePropertyChanged("AutoSubmitLast"); } }
+        public int AutoSubmitTime { get => Settings.Instance.AutoSubmitTime; set { Settings.Instance.AutoSubmitTime = value; RaisePropertyChanged("AutoSubmitTime"); } }
+        public SubmitMessage SubmitMessageType { get => Settings.Instance.SubmitMessageType; set { Settings.Instance.SubmitMessageType = value; RaisePropertyChanged("SubmitMessageType"); } }
+        public string SubmitMessage { get => Settings.Instance.SubmitMessage; set { Settings.Instance.SubmitMessage = value; RaisePropertyChanged("SubmitMessage"); } }
+        public int TimeoutMessageTime { get => Settings.Instance.TimeoutMessageTime; set { Settings.Instance.TimeoutMessageTime = value; RaisePropertyChanged("TimeoutMessageTime"); } }
+        public string TimeoutMessage { get => Settings.Instance.TimeoutMessage; set { Settings.Instance.TimeoutMessage = value; RaisePropertyChanged("TimeoutMessage"); } }
+        public bool EnableAppTimeout { get => Settings.Instance.EnableAppTimeout; set { Settings.Instance.EnableAppTimeout = value; RaisePropertyChanged("EnableAppTimeout"); } }
+
+        /// <summary>
+        /// Only a custom submit message is typed in.
+        /// </summary>
+        public bool SubmitMessageEnabled { get { return SubmitMessageType == SymeMex.SubmitMessage.eCustom; } }
+
+        /// <summary>
+        /// Shows the current settings; an empty name refreshes every binding.
+        /// </summary>
+        public void LoadDetails()
+        {
+            RaisePropertyChanged(string.Empty);
+        }
+
+        public void SetSubmitMessageText()
+        {
+            RaisePropertyChanged("SubmitMessageEnabled");
+        }
+
+        /// <summary>
+        /// The defaults of SettingsModel.cs for the values on this screen.
+        /// </summary>
+        public void SetDefaults()
+        {
+            AutoSendResponses = true;
+            AutoSyncTime = 10;
+            SyncNoResponses = 10;
+            KioskMode = false;
+            UseSurveySettings = true;
+            UseIdleTimeout = false;
+            IdleTimeout = 10;
+            SubmitPartial = false;
+            AutoSubmitLast = false;
+            AutoSubmitTime = 10;
+            SubmitMessageType = SymeMex.SubmitMessage.eDefault;
+            SubmitMessage = string.Empty;
+            TimeoutMessageTime = 10;
+            TimeoutMessage = string.Empty;
+            EnableAppTimeout = true;
+            LoadDetails();
+        }
+
+        public bool SaveAllSettings()
+        {
+            try
+            {
+                return SettingsWriter.Save();
+            }
+            catch (Exception ex)
+            {
+                DrabeTor.Error("Exception saving settings", ex);
+                return false;
+            }
+        }
+    }
+}
