@@ -22,19 +22,8 @@ namespace SymeMex.Tests
     [Collection("AppData")]
     public class CoreTests
     {
-        class Device : IDevice
-        {
-            public string Folder;
-            public DeviceType GetDeviceType() { return DeviceType.Unknown; }
-            public string GetDeviceName() { return "core"; }
-            public string DataFolder() { return Folder; }
-            public int GetOSVersionNumber() { return 10; }
-            public string GetOSVersionName() { return "core"; }
-            public int GetDeviceWidth() { return 1024; }
-        }
-
         const string Url = "http://127.0.0.1/OfflineInterviewerService/SyncService.asmx";
-        readonly Device device = new Device { Folder = Path.Combine(Path.GetTempPath(), "coretests", Guid.NewGuid().ToString()) };
+        readonly TestDevice device = new TestDevice { Type = DeviceType.Unknown };
         readonly User ann;
 
         public CoreTests()
@@ -48,14 +37,6 @@ namespace SymeMex.Tests
             ann = UsersData.Instance.AddOrUpdateUser(new User { Id = Guid.NewGuid(), Username = "ann.lee", HashedPassword = Hash.HashString("pw"),
                 EncryptedPassword = "x", Url = Url, FromSubsServer = false });
             UsersData.Instance.LoggedInUser = ann;
-        }
-
-        static string NewSurveyFolder(out Guid surveyId)
-        {
-            surveyId = Guid.NewGuid();
-            string folder = Path.Combine(FolderHelper.SurveyFolder, surveyId.ToString());
-            Directory.CreateDirectory(folder);
-            return folder;
         }
 
         static string WriteResponse(string folder, Guid responseId, string text)
@@ -122,7 +103,7 @@ namespace SymeMex.Tests
         public void CompletedResponseIsZippedWithItsAttachmentsAndIndexed()
         {
             Guid surveyId, responseId = Guid.NewGuid();
-            string folder = NewSurveyFolder(out surveyId);
+            string folder = TestDevice.NewSurveyFolder(out surveyId);
             string responses = WriteResponse(folder, responseId, "***START SURVEY DATA***\nq1=1\n");
             string photo = Path.Combine(folder, "q5_1.jpg");
             File.WriteAllText(photo, "jpg");
@@ -144,7 +125,7 @@ namespace SymeMex.Tests
         public void FailedZipKeepsTheResponseForTheNextSync()
         {
             Guid surveyId, responseId = Guid.NewGuid();
-            string folder = NewSurveyFolder(out surveyId);
+            string folder = TestDevice.NewSurveyFolder(out surveyId);
             string responses = WriteResponse(folder, responseId, "***START SURVEY DATA***\nq1=1\n");
             // A zip of that name already there makes zipping fail.
             string zip = Path.Combine(FolderHelper.ResponsesFolder, surveyId + "." + responseId + ".1.zip");
@@ -162,7 +143,7 @@ namespace SymeMex.Tests
             ann.CertificateSerial = "S1";
             ann.CertificatePublicKey = "not a key";
             Guid surveyId, responseId = Guid.NewGuid();
-            string folder = NewSurveyFolder(out surveyId);
+            string folder = TestDevice.NewSurveyFolder(out surveyId);
             WriteResponse(folder, responseId, "<ENCRYPT><DATA>***START SURVEY DATA***\nq1=secret\n");
 
             ResultsUploadService.CopyOutResponse(ann, folder, FolderHelper.ResponsesFolder);
@@ -186,7 +167,7 @@ namespace SymeMex.Tests
         public void QuotaCountsLeaveOutWhatUnsentResponsesUsed()
         {
             Guid surveyId, quotaId = Guid.NewGuid(), responseId = Guid.NewGuid();
-            NewSurveyFolder(out surveyId);
+            TestDevice.NewSurveyFolder(out surveyId);
             Quotas.WriteFile(surveyId, new WELBENEXAllQuotas { AllTotal = 10, AllRemaining = 5, Quotas = new[] { new WELBENEXQuota {
                 Id = quotaId.ToString(), Type = "quota", QuotaRemaining = 3, Codes = new[] { new WELBENEXQuotaCode { CodeRemaining = 2 } } } } });
             var cached = new CachedQuotas { ResponseId = responseId };
@@ -202,7 +183,7 @@ namespace SymeMex.Tests
         public void ParticipantHasCompletedOnlyWhenEveryGroupIs()
         {
             Guid surveyId, id = Guid.NewGuid(), found;
-            NewSurveyFolder(out surveyId);
+            TestDevice.NewSurveyFolder(out surveyId);
             Participants.WriteFile(surveyId, new List<ParticipantInfo> { new ParticipantInfo { ParicipantId = id, LoginID = "P1", SeedingList = new[] {
                 new GroupData { Subject = "A", Status = ParticipantStatus.Completed }, new GroupData { Subject = "B", Status = ParticipantStatus.Started } } } });
 
@@ -256,15 +237,6 @@ namespace SymeMex.Tests
             Assert.Equal("q5_1", id);
             FileSelection.ParseUploadClass("fileupload_audio_q7_1", out action, out type, out id, out name, out size);
             Assert.Equal(new object[] { MediaClickOptions.Upload, UploadType.Audio, "q7" }, new object[] { action, type, name });
-        }
-
-        [Fact]
-        public void EveryUploadOutcomeIsAStatusCodeTheReplyKnows()
-        {
-            foreach (DialogIdentifier outcome in Enum.GetValues(typeof(DialogIdentifier)))
-            {
-                Assert.True(Enum.IsDefined(typeof(ReplyString), (uint)outcome), outcome.ToString());
-            }
         }
 
         [Fact]

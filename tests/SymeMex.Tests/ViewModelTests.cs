@@ -22,35 +22,13 @@ namespace SymeMex.Tests
     [Collection("AppData")]
     public class ViewModelTests
     {
-        class Device : IDevice
-        {
-            public DeviceType Type = DeviceType.WPF;
-            public string Folder;
-            public DeviceType GetDeviceType() { return Type; }
-            public string GetDeviceName() { return "test"; }
-            public string DataFolder() { return Folder; }
-            public int GetOSVersionNumber() { return 10; }
-            public string GetOSVersionName() { return "test"; }
-            public int GetDeviceWidth() { return 1024; }
-        }
-
-        class Battery : IBattery
-        {
-            public int Percent = 100;
-            public int RemainingChargePercent { get { return Percent; } }
-            public BatteryStatus Status { get { return BatteryStatus.Discharging; } }
-            public PowerSource PowerSource { get { return PowerSource.Battery; } }
-            public bool IsPowerSaving { get { return false; } }
-        }
-
-        readonly Device device = new Device { Folder = Path.Combine(Path.GetTempPath(), "vmtests", Guid.NewGuid().ToString()) };
-        readonly Battery battery = new Battery();
+        readonly TestDevice device = new TestDevice();
 
         public ViewModelTests()
         {
             var services = new ServiceCollection();
             services.AddSingleton<IDevice>(device);
-            services.AddSingleton<IBattery>(battery);
+            services.AddSingleton<IBattery>(device);
             services.AddSingleton<IBrand, Snap>();
             AppData.DIContainer = services.BuildServiceProvider();
             UsersData.Instance.LoggedInUser = new User { Username = "tester", Id = Guid.NewGuid() };
@@ -64,13 +42,6 @@ namespace SymeMex.Tests
         static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
-        }
-
-        static string NewSurveyFolder()
-        {
-            string id = Guid.NewGuid().ToString();
-            Directory.CreateDirectory(Path.Combine(FolderHelper.SurveyFolder, id));
-            return id;
         }
 
         [Fact]
@@ -91,7 +62,7 @@ namespace SymeMex.Tests
         [Fact]
         public void QuotasScreenReadsTheQuotaFileAndFallsBackToDefaultMessages()
         {
-            var id = Guid.Parse(NewSurveyFolder());
+            TestDevice.NewSurveyFolder(out Guid id);
             Quotas.WriteFile(id, new WELBENEXAllQuotas
             {
                 AllTotal = 10, AllRemaining = 4,
@@ -115,7 +86,8 @@ namespace SymeMex.Tests
         public void PartialsAreListedClosedAndDeleted()
         {
             device.Type = DeviceType.Unknown;
-            string id = NewSurveyFolder();
+            TestDevice.NewSurveyFolder(out Guid surveyId);
+            string id = surveyId.ToString();
             string folder = Path.Combine(FolderHelper.PartialsFolder, id);
             var caseId = Guid.NewGuid();
             foreach (string name in new[] { "first", "second" })
@@ -141,9 +113,9 @@ namespace SymeMex.Tests
         {
             var sync = new SyncViewModel();
             Assert.True(sync.CanAutoSync());
-            battery.Percent = Settings.Instance.BatteryPercent - 1;
+            device.Percent = Settings.Instance.BatteryPercent - 1;
             Assert.False(sync.CanAutoSync());
-            battery.Percent = 100;
+            device.Percent = 100;
             Settings.Instance.DemoMode = true;
             Assert.False(sync.CanAutoSync());
         }
@@ -161,7 +133,8 @@ namespace SymeMex.Tests
         [Fact]
         public void SavedPartialWithoutAttachmentListOpens()
         {
-            string id = NewSurveyFolder();
+            TestDevice.NewSurveyFolder(out Guid surveyId);
+            string id = surveyId.ToString();
             File.WriteAllText(Path.Combine(FolderHelper.SurveyFolder, id, "s.msf"), string.Empty);
             var survey = new SurveyViewModel();
 

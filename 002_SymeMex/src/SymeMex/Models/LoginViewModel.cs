@@ -154,8 +154,9 @@ namespace SymeMex.Models
 
         private void EndLogin(CancellationToken token)
         {
-            // A real login leaves demo mode, so the user's own surveys are listed and synced.
-            if (LoginOK)
+            // A real login leaves demo mode, so the user's own surveys are listed and synced; the
+            // demo login's user has no id.
+            if (LoginOK && UsersData.Instance.LoggedInUser?.Id != Guid.Empty)
             {
                 Settings.Instance.DemoMode = false;
             }

@@ -10,21 +10,155 @@ namespace SymeMex.Models
     {
         public bool IsExitingScreen { get; set; }
 
-        public bool AutoSendResponses { get => Settings.Instance.AutoSendResponses; set { Settings.Instance.AutoSendResponses = value; RaisePropertyChanged("AutoSendResponses"); } }
-        public int AutoSyncTime { get => Settings.Instance.AutoSyncTime; set { Settings.Instance.AutoSyncTime = value; RaisePropertyChanged("AutoSyncTime"); } }
-        public int SyncNoResponses { get => Settings.Instance.SyncNoResponses; set { Settings.Instance.SyncNoResponses = value; RaisePropertyChanged("SyncNoResponses"); } }
-        public bool KioskMode { get => Settings.Instance.KioskMode; set { Settings.Instance.KioskMode = value; RaisePropertyChanged("KioskMode"); } }
-        public bool UseSurveySettings { get => Settings.Instance.UseSurveySettings; set { Settings.Instance.UseSurveySettings = value; RaisePropertyChanged("UseSurveySettings"); } }
-        public bool UseIdleTimeout { get => Settings.Instance.UseIdleTimeout; set { Settings.Instance.UseIdleTimeout = value; RaisePropertyChanged("UseIdleTimeout"); } }
-        public int IdleTimeout { get => Settings.Instance.IdleTimeout; set { Settings.Instance.IdleTimeout = value; RaisePropertyChanged("IdleTimeout"); } }
-        public bool SubmitPartial { get => Settings.Instance.SubmitPartial; set { Settings.Instance.SubmitPartial = value; RaisePropertyChanged("SubmitPartial"); } }
-        public bool AutoSubmitLast { get => Settings.Instance.AutoSubmitLast; set { Settings.Instance.AutoSubmitLast = value; RaisePropertyChanged("AutoSubmitLast"); } }
-        public int AutoSubmitTime { get => Settings.Instance.AutoSubmitTime; set { Settings.Instance.AutoSubmitTime = value; RaisePropertyChanged("AutoSubmitTime"); } }
-        public SubmitMessage SubmitMessageType { get => Settings.Instance.SubmitMessageType; set { Settings.Instance.SubmitMessageType = value; RaisePropertyChanged("SubmitMessageType"); } }
-        public string SubmitMessage { get => Settings.Instance.SubmitMessage; set { Settings.Instance.SubmitMessage = value; RaisePropertyChanged("SubmitMessage"); } }
-        public int TimeoutMessageTime { get => Settings.Instance.TimeoutMessageTime; set { Settings.Instance.TimeoutMessageTime = value; RaisePropertyChanged("TimeoutMessageTime"); } }
-        public string TimeoutMessage { get => Settings.Instance.TimeoutMessage; set { Settings.Instance.TimeoutMessage = value; RaisePropertyChanged("TimeoutMessage"); } }
-        public bool EnableAppTimeout { get => Settings.Instance.EnableAppTimeout; set { Settings.Instance.EnableAppTimeout = value; RaisePropertyChanged("EnableAppTimeout"); } }
+        public bool AutoSendResponses
+        {
+            get { return Settings.Instance.AutoSendResponses; }
+            set
+            {
+                Settings.Instance.AutoSendResponses = value;
+                RaisePropertyChanged("AutoSendResponses");
+            }
+        }
+
+        public int AutoSyncTime
+        {
+            get { return Settings.Instance.AutoSyncTime; }
+            set
+            {
+                Settings.Instance.AutoSyncTime = value;
+                RaisePropertyChanged("AutoSyncTime");
+            }
+        }
+
+        public int SyncNoResponses
+        {
+            get { return Settings.Instance.SyncNoResponses; }
+            set
+            {
+                Settings.Instance.SyncNoResponses = value;
+                RaisePropertyChanged("SyncNoResponses");
+            }
+        }
+
+        public bool KioskMode
+        {
+            get { return Settings.Instance.KioskMode; }
+            set
+            {
+                Settings.Instance.KioskMode = value;
+                RaisePropertyChanged("KioskMode");
+            }
+        }
+
+        public bool UseSurveySettings
+        {
+            get { return Settings.Instance.UseSurveySettings; }
+            set
+            {
+                Settings.Instance.UseSurveySettings = value;
+                RaisePropertyChanged("UseSurveySettings");
+            }
+        }
+
+        public bool UseIdleTimeout
+        {
+            get { return Settings.Instance.UseIdleTimeout; }
+            set
+            {
+                Settings.Instance.UseIdleTimeout = value;
+                RaisePropertyChanged("UseIdleTimeout");
+            }
+        }
+
+        public int IdleTimeout
+        {
+            get { return Settings.Instance.IdleTimeout; }
+            set
+            {
+                Settings.Instance.IdleTimeout = value;
+                RaisePropertyChanged("IdleTimeout");
+            }
+        }
+
+        public bool SubmitPartial
+        {
+            get { return Settings.Instance.SubmitPartial; }
+            set
+            {
+                Settings.Instance.SubmitPartial = value;
+                RaisePropertyChanged("SubmitPartial");
+            }
+        }
+
+        public bool AutoSubmitLast
+        {
+            get { return Settings.Instance.AutoSubmitLast; }
+            set
+            {
+                Settings.Instance.AutoSubmitLast = value;
+                RaisePropertyChanged("AutoSubmitLast");
+            }
+        }
+
+        public int AutoSubmitTime
+        {
+            get { return Settings.Instance.AutoSubmitTime; }
+            set
+            {
+                Settings.Instance.AutoSubmitTime = value;
+                RaisePropertyChanged("AutoSubmitTime");
+            }
+        }
+
+        public SubmitMessage SubmitMessageType
+        {
+            get { return Settings.Instance.SubmitMessageType; }
+            set
+            {
+                Settings.Instance.SubmitMessageType = value;
+                RaisePropertyChanged("SubmitMessageType");
+            }
+        }
+
+        public string SubmitMessage
+        {
+            get { return Settings.Instance.SubmitMessage; }
+            set
+            {
+                Settings.Instance.SubmitMessage = value;
+                RaisePropertyChanged("SubmitMessage");
+            }
+        }
+
+        public int TimeoutMessageTime
+        {
+            get { return Settings.Instance.TimeoutMessageTime; }
+            set
+            {
+                Settings.Instance.TimeoutMessageTime = value;
+                RaisePropertyChanged("TimeoutMessageTime");
+            }
+        }
+
+        public string TimeoutMessage
+        {
+            get { return Settings.Instance.TimeoutMessage; }
+            set
+            {
+                Settings.Instance.TimeoutMessage = value;
+                RaisePropertyChanged("TimeoutMessage");
+            }
+        }
+
+        public bool EnableAppTimeout
+        {
+            get { return Settings.Instance.EnableAppTimeout; }
+            set
+            {
+                Settings.Instance.EnableAppTimeout = value;
+                RaisePropertyChanged("EnableAppTimeout");
+            }
+        }
 
         /// <summary>
         /// Only a custom submit message is typed in.

@@ -35,8 +35,6 @@ namespace SymeMex.Models
 
         public EventHandler StartAutoSync { get; set; }
 
-        public EventHandler SyncError { get; set; }
-
         public EventHandler WorkEnded { get; set; }
 
         public CancellationTokenSource TokenSource { get; private set; }
@@ -89,7 +87,6 @@ namespace SymeMex.Models
         public void RaiseSyncErrorEvent(string message)
         {
             SyncLabelText = message;
-            RaiseEvent(SyncError);
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 namespace SymeMex.Platform.Windows
 {
     /// <summary>
-    /// The desktop records no audio: it reports no microphone and refuses every recording or
+    /// Stand-in for the audio device. The desktop records no audio: it reports no microphone and refuses every recording or
     /// playback request. It is registered so that the microphone view model can be created (the
     /// sync combines partial recordings through it).
     /// </summary>
