@@ -247,6 +247,8 @@ namespace SymeMex.Tests
 
             Assert.Equal("2.1.0", AssetUpdateService.GetVersionNumber(file));
             Assert.Equal("1.0.0", AssetUpdateService.GetVersionNumber(file + ".missing"));
+            // No built-in runtime is shipped: the server is still asked, from the default version.
+            Assert.Equal("1.0.0", AssetUpdateService.JSIAssetFileNumber());
         }
     }
 }

@@ -167,6 +167,15 @@ namespace SymeMex.Tests
         }
 
         [Fact]
+        public void ResponseThatCannotBeEncryptedIsSavedWhole()
+        {
+            UsersData.Instance.LoggedInUser = new User { Username = "tester", Id = Guid.NewGuid(), CertificateSerial = "7", CertificatePublicKey = "not a key" };
+            string file = Path.Combine(device.Folder, "response.txt");
+            Call(new SurveyViewModel(), "WriteRawData", file, "q1=yes");
+            Assert.Equal("<ENCRYPT><DATA>q1=yes", File.ReadAllText(file));
+        }
+
+        [Fact]
         public void SurveySettingsKeepTheEnginesAutoSubmitFlag()
         {
             Settings.Instance.UseSurveySettings = true;

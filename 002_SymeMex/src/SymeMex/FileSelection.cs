@@ -22,6 +22,13 @@ namespace SymeMex
             // it sets.
             ParseUploadClass(selection);
 
+            // The Remove button drops the field's file instead of choosing one.
+            if (Locator.Survey.MediaData.Action == MediaClickOptions.Remove)
+            {
+                RemoveAttachment(Locator.Survey.MediaData);
+                return;
+            }
+
             OpenFileDialog fd = new OpenFileDialog();
             try
             {
@@ -59,6 +66,30 @@ namespace SymeMex
             {
                 Console.WriteLine("Excpetion caught in SelectPicture ", Ex);
             }
+        }
+
+        /// <summary>
+        /// Deletes the field's attachment, empties the field and takes away its thumbnail or label
+        /// and the Remove button, the elements AttachFileToSurvey adds.
+        /// </summary>
+        private static void RemoveAttachment(MediaData mediaData)
+        {
+            string id = mediaData.FieldId;
+            string name = mediaData.FieldName;
+            if (Locator.Survey.Attachments.ContainsKey(id))
+            {
+                File.Delete(Locator.Survey.Attachments[id]);
+                Locator.Survey.Attachments.Remove(id);
+            }
+
+            string javascript = string.Empty;
+            if (Locator.Survey.RunningJSI)
+            {
+                javascript += "if (dataPickers['" + id + "'] != null) { dataPickers['" + id + "'].SetResult('', '[[:UploadServiceCase:]]','" + name + "'); } ";
+            }
+            javascript += "var ctrl = document.getElementById('" + id + "'); if (ctrl) { ctrl.value = ''; } ";
+            javascript += "['" + name + "_thumbnail', '" + name + "_info_label', '" + mediaData.ButtonId + "'].forEach(function (elementId) { var e = document.getElementById(elementId); if (e) { e.parentNode.removeChild(e); } });";
+            Locator.Survey.DoRunJavascript(javascript, true);
         }
 
         /// <summary>

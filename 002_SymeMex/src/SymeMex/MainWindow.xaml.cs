@@ -627,6 +627,7 @@ namespace SymeMex
                     if (sScreen==strname)
                     {
                         PopScreen(false, null);
+                        iScreenCount--;
                         return;
                     }
                 }

@@ -1714,11 +1714,15 @@ namespace SymeMex.Models
             {
                 try
                 {
-                    // we only want to encrypt the data part, not the header.
-                    writer.Write("<ENCRYPT>" + certificateSerialNumber + "<DATA>");   
+                    // we only want to encrypt the data part, not the header. EncryptData gives null
+                    // when it fails, and then the data is written as below.
                     var encrypedData = SolvaTix.EncryptRSAPublic.EncryptData(resultData, certificatePublicKey, 1024, Encoding.UTF8);
-                    writer.Write(encrypedData);
-                    bOK = true;
+                    if (encrypedData != null)
+                    {
+                        writer.Write("<ENCRYPT>" + certificateSerialNumber + "<DATA>");
+                        writer.Write(encrypedData);
+                        bOK = true;
+                    }
                 }
                 catch(Exception exception)
                 {

@@ -440,6 +440,9 @@ namespace SymeMex.UI
         public void GetQuotas(string surveyId)
         {
             DrabeTor.Info("Starting");
+            // The counts of the running survey, read again for each respondent.
+            Utils.Locator.Quotas.SurveyId = Utils.Locator.Survey.SurveyId;
+            Utils.Locator.Quotas.RefreshQuotaData();
             // The page receives the allowed quotas as a JSON string argument, escaped for the
             // quoted literal. false marks the view as not touched.
             RunJavascript("quotaCallback('" + HttpUtility.JavaScriptStringEncode(Utils.Locator.Quotas.jSONAllowedQuotas()) + "');", false);

@@ -14,11 +14,12 @@ namespace SymeMex.UI
         {
             this.InitializeComponent();
 
-            // These handlers are removed only in OnDisappearing, which runs only from Back_Click.
-            // Any other way of leaving keeps them attached.
+            // These handlers are removed in OnDisappearing, from Back_Click or whenever the screen
+            // leaves, since the model outlives it.
             Locator.Partials.PartialStart += StartPartialEvent;
             Locator.Partials.PartialClose += ClosePartialEvent;
             Locator.Partials.PartialDelete += DeletePartialEvent;
+            Unloaded += (s, e) => OnDisappearing();
             // The list is loaded on the first layout pass that has a real size, so it is not
             // fetched before the control is shown.
             this.LayoutUpdated += (o, e) =>

@@ -223,9 +223,9 @@ namespace SymeMex.Operations.Services
 
         public static string JSIAssetFileNumber()
         {
-            Stream inputStream = SolvaTix.AssetManager.Open(Path.Combine("JSInterviewer",
+            // Without a built-in runtime this is the default version, so the server is still asked.
+            return GetVersionNumber(Path.Combine(SolvaTix.AssetManager.GetFolder(), "JSInterviewer",
                 ((int)JSType.JSI).ToString(),"version.txt") );
-            return new StreamReader(inputStream).ReadToEnd();
         }
 
         public static string GetVersionNumber(string versionFile)

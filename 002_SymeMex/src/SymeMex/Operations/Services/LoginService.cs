@@ -32,7 +32,7 @@ namespace SymeMex.Operations.Services
 
         // Falls back to local login when there is no network, as well as when local-only login is
         // chosen.
-        if (LoginViewModel.LocalLoginOnly || !AppData.Network.CheckConnection())
+        if (LoginViewModel.LocalLoginOnly || !AppData.Network.CheckConnection(GetURL()))
         {
           LocalLogin(LoginViewModel.Username, LoginViewModel.Password);
         }
@@ -313,7 +313,7 @@ namespace SymeMex.Operations.Services
         {
           DrabeTor.Info("Login Username: " + Username, DrabeTor.LogLocation());
 
-          if (!AppData.Network.CheckConnection() && !UsersData.Instance.FileExists())
+          if (!AppData.Network.CheckConnection(GetURL()) && !UsersData.Instance.FileExists())
           {
             Response = (uint)SymeMex.Operations.Enums.ReplyString.FailedConnection;
           }

@@ -52,21 +52,21 @@ namespace SymeMex.Platform.Windows
         /// <returns></returns>
         private bool IsReachable(string url)
         {
-            var request = (System.Net.HttpWebRequest) System.Net.WebRequest.Create(url);
-            request.Timeout = 15000;
-            request.Method = "GET";
             try
             {
+                var request = (System.Net.HttpWebRequest) System.Net.WebRequest.Create(url);
+                request.Timeout = 15000;
+                request.Method = "GET";
                 using (var response = (System.Net.HttpWebResponse) request.GetResponse())
                 {
                     return response.StatusCode == System.Net.HttpStatusCode.OK;
                 }
             }
-            catch (System.Net.WebException ex)
+            catch (Exception ex)
             {
                 DrabeTor.Error("Exception reaching url "+ url, ex);
 
-                // Return False if an http error is present
+                // Return False if an http error is present, or the url is not one
                 return false;
             }
         }
