@@ -176,6 +176,12 @@ namespace SymeMex.Tests
         }
 
         [Fact]
+        public void AboutPageOfTheBrandIsReadFromTheShippedAssets()
+        {
+            Assert.Contains(AppData.Branding.ApplicationTitle, new AboutViewModel().AboutPage());
+        }
+
+        [Fact]
         public void SurveySettingsKeepTheEnginesAutoSubmitFlag()
         {
             Settings.Instance.UseSurveySettings = true;
