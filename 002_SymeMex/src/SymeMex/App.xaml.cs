@@ -111,6 +111,8 @@ namespace SymeMex
 
 		protected override void OnExit(ExitEventArgs e)
 		{
+            // Ends the log writer thread, which would otherwise keep the process alive.
+            ImplDrabeTor.Instance.Close();
             base.OnExit(e);
 		}
 

@@ -153,7 +153,6 @@ namespace SymeMex
                     if (running == false)
                     {
                         System.Threading.Thread thr = new System.Threading.Thread(LogThread);
-                        thr.IsBackground = true;
                         thr.Start();
                         running = true;
                     }
