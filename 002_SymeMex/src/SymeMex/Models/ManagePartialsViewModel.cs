@@ -75,9 +75,8 @@ namespace SymeMex.Models
 
         public void GetPartials()
         {
-            PartialsList = HasPartials(SurveyFolder)
-                ? Directory.GetFiles(PartialsFolder, "*.savexml").Select(f => new KeyValuePair<string, SurveySaveState>(Path.GetFileNameWithoutExtension(f), SurveySaveFile.Load(f))).ToList()
-                : new List<KeyValuePair<string, SurveySaveState>>();
+            string[] files = Directory.Exists(PartialsFolder) ? Directory.GetFiles(PartialsFolder, "*.savexml") : new string[0];
+            PartialsList = files.Select(f => new KeyValuePair<string, SurveySaveState>(Path.GetFileNameWithoutExtension(f), SurveySaveFile.Load(f))).ToList();
         }
 
         /// <summary>
