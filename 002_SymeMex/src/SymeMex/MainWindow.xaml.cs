@@ -285,8 +285,8 @@ namespace SymeMex
         }
 
         /// <summary>
-        /// On success, opens the command-line survey through a SelectSurveyUI that is created here
-        /// but not added to mainGrid.
+        /// On success, opens the command-line survey from the survey list, which stays under it, so
+        /// leaving the survey returns to the list. A failed login shows the login screen.
         /// </summary>
         private void OnCMDLogin(object sender, object e)
         {
@@ -294,18 +294,14 @@ namespace SymeMex
             SolvaTix.Utils.Locator.Login.WorkEnded -= OnCMDLogin;
             if (SolvaTix.Utils.Locator.Login.LoginOK)
             {
-
-                SelectSurveyUI ssui = new SelectSurveyUI(activity);
-                ssui.OpenSurvey(Survey);
+                GoToScreen(Models.Screen.SelectSurvey);
+                SelectSurveyUI ssui = mainGrid.Children[mainGrid.Children.Count - 1] as SelectSurveyUI;
+                ssui?.OpenSurvey(Survey);
             }
             else
             {
                 System.Windows.Forms.MessageBox.Show(Localisation.Resources.MainLoginFailedMessage);
-            }
-            // No screen was pushed for the auto login, so the usual first screen follows when no survey opened.
-            if (iScreenCount == 0)
-            {
-                GoToScreen(SurveyManager.ShouldGoToLogin() ? Models.Screen.Login : Models.Screen.SelectSurvey);
+                GoToScreen(Models.Screen.Login);
             }
         }
 
@@ -364,8 +360,7 @@ namespace SymeMex
 
         public void UseBack(bool b)
         {
-            // -b on the command line hides the back button on every screen.
-            if (b && !bHideBackBar)
+            if (b)
             {
                 backButton.Visibility = System.Windows.Visibility.Visible;
             }

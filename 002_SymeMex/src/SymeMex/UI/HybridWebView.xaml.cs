@@ -86,6 +86,10 @@ namespace SymeMex.UI
                     // wraps this control.
                     view.CoreWebView2.AddHostObjectToScript("bridge", helper);
 
+                    // A mapped folder must exist, or the mapping throws; the runtime folder exists only after a sync.
+                    foreach (var folder in new[] { FolderHelper.SurveyFolder, FolderHelper.ResponsesFolder, FolderHelper.PartialsFolder, FolderHelper.GetJavascriptFolderAbsolutePath(0) })
+                        FolderHelper.CreateFolder(folder);
+
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("SurveyFolder", FolderHelper.SurveyFolder, CoreWebView2HostResourceAccessKind.Allow);
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("ResultsFolder", FolderHelper.ResponsesFolder, CoreWebView2HostResourceAccessKind.Allow);
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("PartialsFolder", FolderHelper.PartialsFolder, CoreWebView2HostResourceAccessKind.Allow);

@@ -147,6 +147,10 @@ namespace SymeMex.UI {
 				}
 
 				Locator.Login.ClearFields();
+				// The boxes are not bound: cleared too, for the login screen a log-out reveals.
+				editTextUsername.Clear();
+				editTextPassword.Clear();
+				showTextPassword.Clear();
 				MainWindow.ShowingLoginPage = false;
 
 				GoToScreen(Screen.SelectSurvey);

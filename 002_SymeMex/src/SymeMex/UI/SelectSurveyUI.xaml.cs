@@ -11,7 +11,7 @@ namespace SymeMex.UI
     /// <summary>
     /// Home screen after login: the survey list. A chosen survey shows its partial responses or its
     /// quotas when it has them, and is opened otherwise. OpenSurvey(string) also serves the command
-    /// line, on an instance that is never shown.
+    /// line.
     /// </summary>
     public partial class SelectSurveyUI : Base
     {
@@ -108,6 +108,10 @@ namespace SymeMex.UI
         void buttonLogout_Click(object sender, RoutedEventArgs e)
         {
             UsersData.Instance.ClearLoggedInUser();
+            // The next start must not log the logged-out user back in.
+            Settings.Instance.RememberMeUser = new Guid();
+            Settings.Instance.RememberMe = false;
+            Settings.Instance.Save();
             // Reveals the login screen below, or pushes one when the app started here.
             PopFindScreen("LoginUI");
         }

@@ -16,6 +16,8 @@ namespace SymeMex.UI
         public SurveyUI(MainWindow mainwindow) : base(mainwindow)
         {
             InitializeComponent();
+            // -b and -k on the command line hide the back bar on the survey.
+            SetUseBack(!MainWindow.bHideBackBar);
 
             SurveyViewModel survey = Locator.Survey;
             survey.RunJavascript += OnRunJavascript;
