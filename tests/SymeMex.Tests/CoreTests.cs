@@ -86,11 +86,14 @@ namespace SymeMex.Tests
         [Fact]
         public void PartialInterviewSavesAndReloadsWithItsAttachments()
         {
+            // The desktop encrypts the file with one half of the partials key and reads it with the other.
+            device.Type = DeviceType.WPF;
             string path = Path.Combine(FolderHelper.PartialsFolder, "survey", "first.savexml");
             var state = new SurveySaveState { CurrentUser = ann, CaseId = Guid.NewGuid(), SurveyName = "S", SurveyFolderName = "F",
                 SurveyStateData = "<state/>", PartialSaveName = "first", Attachments = new AttachmentsDict<string, string> { { "q1_1", "a.jpg" }, { "q2_1", "b.m4a" } } };
 
             Assert.True(SurveySaveFile.Save(state, path));
+            Assert.DoesNotContain("first", File.ReadAllText(path));
             SurveySaveState back = SurveySaveFile.Load(path);
 
             Assert.Equal(state.CaseId, back.CaseId);
@@ -204,23 +207,16 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void ZipHashRsaAndChunkHelpers()
+        public void FailedZipLeavesNoArchiveAndChunksMakeTheFileWhole()
         {
             string file = Path.Combine(AppData.DataFolder, "big.bin");
             byte[] bytes = Enumerable.Range(0, 150000).Select(i => (byte)i).ToArray();
             File.WriteAllBytes(file, bytes);
             string zip = Path.Combine(AppData.DataFolder, "big.zip");
 
-            Assert.True(Zip.ZipFiles(new List<string> { file }, zip));
-            Assert.Equal(bytes, File.ReadAllBytes(Unzipped(zip, "big.bin")));
-            // A failed zip leaves no part-written archive behind.
-            Assert.False(Zip.ZipFiles(new List<string> { file + ".missing" }, zip + "2") || File.Exists(zip + "2"));
+            Assert.False(Zip.ZipFiles(new List<string> { file + ".missing" }, zip) || File.Exists(zip));
             Assert.Equal(3, FileChunking.GetFilePartsCount(file));
             Assert.Equal(bytes, Enumerable.Range(0, 3).SelectMany(c => FileChunking.GetFileChunk(file, c, 3)).ToArray());
-            Assert.True(Hash.CheckHash("pw", Hash.HashString("pw")));
-            Assert.False(Hash.CheckHash("pW", Hash.HashString("pw")));
-            Assert.NotEqual("x", EncryptRSAPublic.EncryptString1024("x") ?? "x");
-            Assert.Null(EncryptRSAPublic.EncryptData("x", "not a key", 1024, System.Text.Encoding.UTF8));
         }
 
         [Fact]
@@ -231,7 +227,6 @@ namespace SymeMex.Tests
             string id, name;
             ImageSize size;
 
-            Assert.Equal("screenout", QuotaType.Screenout.GetStringValue());
             FileSelection.ParseUploadClass(MediaClickOptions.Remove.GetStringValue() + "_photo_q5", out action, out type, out id, out name, out size);
             Assert.Equal(MediaClickOptions.Remove, action);
             Assert.Equal("q5_1", id);

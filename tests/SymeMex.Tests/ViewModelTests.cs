@@ -85,7 +85,6 @@ namespace SymeMex.Tests
         [Fact]
         public void PartialsAreListedClosedAndDeleted()
         {
-            device.Type = DeviceType.Unknown;
             TestDevice.NewSurveyFolder(out Guid surveyId);
             string id = surveyId.ToString();
             string folder = Path.Combine(FolderHelper.PartialsFolder, id);

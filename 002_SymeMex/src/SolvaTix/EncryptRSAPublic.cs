@@ -7,9 +7,9 @@ namespace SolvaTix
 {
     public static class EncryptRSAPublic
     {
-        private static string _privateKeyPartials = "RSA_PRIVATE_KEY_1024_PLACEHOLDER";
+        private static string _privateKeyPartials = "<RSAKeyValue><Modulus>x1O6ID01mfi5e5EU5bDFI/jp1uEfaApfr5+GA1rN8K1HMKS2zIiI+zIgwYpi3daF4x2K0XxAiWJEGFQy2P5K2saYDUvtSlmmKcnZj2E2X69po5MHWxAc5lOdP5BpmsQooaf9J+SM+stkypmbNJIwllOZoYBOZo+c+wjlrWhe1Mk=</Modulus><Exponent>AQAB</Exponent><P>9Ym5CnrOEsr3ardUDMEnh6beYfTIXBw4Uv5t+tim1HVjzRvCIYqvjLvB4jWr8fTXiVSZW/jpHqHyMeInVfdAdQ==</P><Q>z9Hx9AQN5W3z+BcoS/jqIz8kvMEvrb/EcE4855OA4LwR0R4q0vkP1Y48e1j0dls5/SVpJGm0K/lU240WV3X4hQ==</Q><DP>2JeTjiYEMFmwZQew8ctVJnlRhBFcyLvwB23+8B87EwE2d1D8L4BaGQfrILN9qOL1WmQxIAtzAJ2UuuInFtMTnQ==</DP><DQ>zWnM586iFaaKwSvSjtVoSJJ/M3sYL3sfJYqPtK4dcwUx7ysMVSANQJ6otZsFd39QYCF8PZullNmLwL9B2A0pKQ==</DQ><InverseQ>UFjUaFoiWOQ9qGFSr2Gspd0CiORG/dMcfCsIjTRoIuo0847stpgYPVx5JHjWZ/cJuqjxCl1nPqbmiAz2lyYIxw==</InverseQ><D>aE8wf96IRmMa7ccmoGy5PfHsrT5yKQgEuutIPkkurFyBfLs1ziNFS+8XpTC+PEkfF5NGKgpT25FJAVJOqa+pi5ZR+z96ItlpSdayvOsb4dgK6dT1IlULcy7KfIPwtl2Gi80wFY+3xRdjpq1mB8NCczzE53gV8+Xg1kcp256BAYE=</D></RSAKeyValue>";
 
-        private static string _publicKeyPartials = "<RSAKeyValue><Modulus>xOp4HoatCSE4B30Bf60RQvMyTNpm1h1iuY0DZYAwMJh6iHgGoBSDtsxS5PP9255xpwXqh4dzTFcoJ2Hgiy6pCxWTMG9YaQFaqCvFZBFhffVYnNh02zr+UvMWgCjtYVnJ9UxGodh3BDluD2mupetQa/dvgJOdygxiHdQKBSy4MuU=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
+        private static string _publicKeyPartials = "<RSAKeyValue><Modulus>x1O6ID01mfi5e5EU5bDFI/jp1uEfaApfr5+GA1rN8K1HMKS2zIiI+zIgwYpi3daF4x2K0XxAiWJEGFQy2P5K2saYDUvtSlmmKcnZj2E2X69po5MHWxAc5lOdP5BpmsQooaf9J+SM+stkypmbNJIwllOZoYBOZo+c+wjlrWhe1Mk=</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
 
         private static string _publicKeyPassword = "<RSAKeyValue><Modulus>zxY7lJCcyWlbf0snaSTrMGDBc5MMolueKJ/HmdHDAmRbU1y5zQhID+8jVXDN0vFn0ExQh6MK8g9agvYqHpziI2AqA/WWvK9gv+rZ5duwgkSl/XaeogAMM4eu0ID7Y2T3hA70O488F9+iwyW9EKgJ4gWWwZ3YosHJEnjRi1OhtUZM1F9I+C2mZUlaCitt6Umt/Cgg10BAPibvAmfWmU5jowEz64JHDzpB4y7l2csiOmMWsAsBUIhnhX7+A65CJEb2tojRxrStj8dxQ2FDn/6juULUtbHi9vpnFhtxBjCd1cwAMsLaljyLWWK/RvrnX18WXv3UhrJ+fjZWPh5rwTnyBQ==</Modulus><Exponent>AQAB</Exponent></RSAKeyValue>";
 

@@ -231,6 +231,12 @@ namespace SymeMex.Localisation {
 			}
 		}
 		
+		internal static string SyncLabelComplete {
+			get {
+				return ResourceManager.GetString("SyncLabelComplete", resourceCulture);
+			}
+		}
+		
 		internal static string SyncLabelDownloadKeyFailed {
 			get {
 				return ResourceManager.GetString("SyncLabelDownloadKeyFailed", resourceCulture);

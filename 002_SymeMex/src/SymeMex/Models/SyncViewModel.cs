@@ -22,6 +22,7 @@ namespace SymeMex.Models
         private string _syncLabelText;
         private bool _isSyncRunning;
         private int _minutesSinceAutoSync;
+        private string _syncError;
         private readonly System.Timers.Timer _autoSyncTimer = new System.Timers.Timer(60000);
 
         public SyncViewModel()
@@ -84,8 +85,12 @@ namespace SymeMex.Models
                 && UsersData.Instance.IsLoggedIn() && AppData.Battery.RemainingChargePercent >= Settings.Instance.BatteryPercent;
         }
 
+        /// <summary>
+        /// The first error of a sync ends its later stages and is on the line when it ends.
+        /// </summary>
         public void RaiseSyncErrorEvent(string message)
         {
+            _syncError = _syncError ?? message;
             SyncLabelText = message;
         }
 
@@ -104,6 +109,7 @@ namespace SymeMex.Models
         private void Sync()
         {
             IsSyncRunning = true;
+            _syncError = null;
             TokenSource = new CancellationTokenSource();
             CancellationToken token = TokenSource.Token;
 
@@ -112,10 +118,17 @@ namespace SymeMex.Models
                 // The key comes first: responses are encrypted with it when they are copied out
                 // for upload.
                 EncryptionKeyService.CheckEncryptionKey(token);
-                ResultsUploadService.SendResults(token);
-                AssetUpdateService.CheckAssets(token);
-                DownloadSurveys(token);
-                DispatchAdapter.Invoke(() => RaiseWorkEndedEvent());
+                if (_syncError == null) ResultsUploadService.SendResults(token);
+                if (_syncError == null) AssetUpdateService.CheckAssets(token);
+                if (_syncError == null) DownloadSurveys(token);
+                DispatchAdapter.Invoke(() =>
+                {
+                    if (!token.IsCancellationRequested)
+                    {
+                        SyncLabelText = _syncError ?? Localisation.Resources.SyncLabelComplete;
+                    }
+                    RaiseWorkEndedEvent();
+                });
             });
         }
 

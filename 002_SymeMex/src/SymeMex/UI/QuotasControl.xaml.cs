@@ -27,6 +27,14 @@ namespace SymeMex.UI
             GetQuotaSurveyInfo();
         }
 
+        public override void PoppedScreen(bool bClosing)
+        {
+            base.PoppedScreen(bClosing);
+            // Back from the survey: its responses may have changed the counts and the full state.
+            Locator.Quotas.LoadQuotas();
+            GetQuotaSurveyInfo();
+        }
+
         void GetQuotaSurveyInfo()
         {
             QuotaInfoHtml = Locator.Quotas.GetQuotasInfo();

@@ -155,8 +155,8 @@ namespace SymeMex.UI
 
         private void OnResetQuotaSurvey(object sender, EventArgs e)
         {
-            // As the page's own cancel does (HybridWebView.ConfirmCancel).
-            webview.RunJavascript("jsi_restart();", true);
+            // A full quota ends this respondent: the next one starts.
+            Dispatcher.BeginInvoke(new Action(RestartSurvey));
         }
 
         private void OnSavePartial(object sender, EventArgs e)

@@ -204,7 +204,7 @@ namespace SymeMex.Operations.Services
           {
             SolvaTix.DispatchAdapter.Invoke(() =>
             {
-              SyncModel.SyncLabelText = Localisation.Resources.SyncLabelDownloadSurveysError;
+              SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelDownloadSurveysError);
             });
             break;
           }
