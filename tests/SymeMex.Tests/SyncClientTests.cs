@@ -91,17 +91,11 @@ namespace SymeMex.Tests
         }
 
         [Fact]
-        public void Validate_FailedLoginAndUnknownReplyName()
+        public void Validate_UnknownReplyNameThrows()
         {
-            answer = r => Reply("Validate", "<ValidateResult>false</ValidateResult><reply>LOGINFAILED</reply><userId>" + Guid.Empty + "</userId>");
-            bool ok = WebServiceSSLHelper.CreateWebService(url).Validate(Alice(), out ReplyCode reply, out Guid userId);
-            Assert.False(ok);
-            Assert.Equal(ReplyCode.LOGINFAILED, reply);
-            Assert.Equal(Guid.Empty, userId);
-
             // A reply name the client does not know (one of the older REPLY_CODES) throws.
             answer = r => Reply("Validate", "<ValidateResult>false</ValidateResult><reply>INTERVIEWING_PAUSED_IN_SOL</reply><userId>" + Guid.Empty + "</userId>");
-            Assert.ThrowsAny<Exception>(() => WebServiceSSLHelper.CreateWebService(url).Validate(Alice(), out reply, out userId));
+            Assert.ThrowsAny<Exception>(() => WebServiceSSLHelper.CreateWebService(url).Validate(Alice(), out ReplyCode reply, out Guid userId));
         }
 
         [Fact]

@@ -22,7 +22,9 @@ namespace SymeMex.Models
             get { return Settings.Instance.LogVerbose; }
             set
             {
-                // Saved only when the value changes.
+                // Reloads settings before comparing, so the flag is saved only when the stored
+                // value differs from the new one.
+                Settings.Instance.Load();
                 if (Settings.Instance.LogVerbose != value)
                 {
                     Settings.Instance.LogVerbose = value;
