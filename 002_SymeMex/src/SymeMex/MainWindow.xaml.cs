@@ -22,7 +22,6 @@ namespace SymeMex
 {
     public partial class MainWindow : Window , IScreenNavigation
     {
-        private MainWindow activity;
         /// <summary>
         /// Number of screens pushed onto mainGrid. Children also holds the imageHeading grid at
         /// index 0, so Children.Count is one more than this and the top screen is the last child.
@@ -116,8 +115,6 @@ namespace SymeMex
 
         public void Init(Object obj)
         {
-            activity = (MainWindow)obj;
-
             SurveyManager.Instance.Initialise();
 
 

@@ -87,8 +87,8 @@ namespace SymeMex.UI
                     view.CoreWebView2.AddHostObjectToScript("bridge", helper);
 
                     // A mapped folder must exist, or the mapping throws; the runtime folder exists only after a sync.
-                    foreach (var folder in new[] { FolderHelper.SurveyFolder, FolderHelper.ResponsesFolder, FolderHelper.PartialsFolder, FolderHelper.GetJavascriptFolderAbsolutePath(0) })
-                        FolderHelper.CreateFolder(folder);
+                    FolderHelper.SetupUserFolders();
+                    FolderHelper.CreateFolder(FolderHelper.GetJavascriptFolderAbsolutePath(0));
 
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("SurveyFolder", FolderHelper.SurveyFolder, CoreWebView2HostResourceAccessKind.Allow);
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("ResultsFolder", FolderHelper.ResponsesFolder, CoreWebView2HostResourceAccessKind.Allow);
