@@ -142,12 +142,18 @@ namespace JsBuilder
             // The order matters. Discovery fills every lookup table and the page range,
             // capturePageBlocks needs that range, and the MSF is patched only after the JavaScript
             // has been built.
-            open();
-            capturePageBlocks();
-            writeJsSpecs();
-            purgeMsf();
-            addMsfMarkup();
-            finish();
+            try
+            {
+                open();
+                capturePageBlocks();
+                writeJsSpecs();
+                purgeMsf();
+                addMsfMarkup();
+            }
+            finally
+            {
+                finish();
+            }
         }
 
         // Pre : fileName specifies an MSF file
@@ -1785,6 +1791,11 @@ namespace JsBuilder
                     // again from position 0 reaches the next one.
                     line = line.Substring(0, start + 2) + line.Substring(start + 4, close - start - 4) + ",n" + line.Substring(close);
                 }
+                else
+                {
+                    // No ">>" follows, so no later "<<L:" can close either.
+                    break;
+                }
             }
             line = changeVInsertRedirection(line);
             return line;
@@ -1810,9 +1821,9 @@ namespace JsBuilder
                             {
                                 string redirVName = labels.Substring(1);
                                 // Only text-sub entries stored as "@name" pointers are redirected.
-                                // Every occurrence of "<<" + vName in the line is switched to the
-                                // target, including longer names that begin with the same text.
-                                line = line.Replace("<<" + vName, "<<" + redirVName);
+                                // Every "<<" + vName + "," insert in the line is switched to the
+                                // target; longer names that begin with the same text are not.
+                                line = line.Replace("<<" + vName + ",", "<<" + redirVName + ",");
                             }
                         }
                     }
@@ -2035,8 +2046,9 @@ namespace JsBuilder
                         );
                     }
                 }
-                catch
+                catch (Exception e)
                 {
+                    log("Mask for " + vName + " not written: " + e.Message);
                 }
             }
             return masking.Length > 0 ? masking : "";
@@ -2726,9 +2738,9 @@ namespace JsBuilder
             if (1 < line.Length - line.IndexOf("="))
             {
                 string temp = line.Substring(line.IndexOf("=") + 1);
-                // IndexOf below 1 covers characters absent from the list and also '0'. Only the
-                // first character is then quoted, up to the first comma.
-                if ("0123456789\"'".IndexOf(temp[0]) < 1)
+                // A character absent from the list means the value is unquoted. Only the first
+                // character is then quoted, up to the first comma.
+                if ("0123456789\"'".IndexOf(temp[0]) < 0)
                 {
                     // user didn't surround his options with double quotes
                     patterns = "\"" + temp[0] + "\"" + temp.Substring(temp.IndexOf(','));
@@ -3065,8 +3077,8 @@ namespace JsBuilder
         /// </summary>
         private void finish()
         {
-            fIn.Close();
-            fOut.Close();
+            fIn?.Close();
+            fOut?.Close();
             log("Files closed");
         }
 
