@@ -35,9 +35,10 @@ namespace SymeMex
             long lLocationUpdateInterval = 60000;
             long lLocationFastestInterval = 50000;
             bool OK = false;
+            GoogleApiClient apiClient = null;
             try
             {
-                var apiClient = new GoogleApiClient.Builder(Platform.CurrentActivity)
+                apiClient = new GoogleApiClient.Builder(Platform.CurrentActivity)
                                    .AddApi(LocationServices.API)
                                    .Build();
                 apiClient.Connect();
@@ -68,6 +69,11 @@ namespace SymeMex
             {
                 // Any failure leaves OK false, so the page is refused location.
                 DrabeTor.Error("Exception setting Location", e1);
+            }
+            finally
+            {
+                // The client serves only this one settings check.
+                apiClient?.Disconnect();
             }
             return OK;
         }    

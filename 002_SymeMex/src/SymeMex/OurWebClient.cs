@@ -117,7 +117,7 @@ namespace SymeMex
                     else
                     {
                         DrabeTor.Info("Subject selected OK. Closing group questionnaire screen.");
-                        SolvaTix.Utils.Locator.Survey.SurveySubject = HttpUtility.UrlDecode(selectedSubject);
+                        SolvaTix.Utils.Locator.Survey.SurveySubject = selectedSubject;
                         SolvaTix.Utils.Locator.Survey.SetStage();
                         DispatchAdapter.Invoke(() => SolvaTix.Utils.Locator.Participants.CloseSurveyLogin.Invoke(null, null));
                     }

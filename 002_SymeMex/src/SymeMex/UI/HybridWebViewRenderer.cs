@@ -54,9 +54,11 @@ namespace SymeMex.UI
 
             if (e.OldElement != null)
             {
-                // Only "jsBridge" is removed when the element changes; "Media" stays registered on
-                // the same control.
+                // Only "jsBridge" is removed when the element changes, and registered again for a
+                // new element; "Media" stays registered on the same control.
                 Control.RemoveJavascriptInterface("jsBridge");
+                if (e.NewElement != null)
+                    Control.AddJavascriptInterface(new JSBridge(this), "jsBridge");
                 e.OldElement.Cleanup();
                 Unbind(e.OldElement);
             }

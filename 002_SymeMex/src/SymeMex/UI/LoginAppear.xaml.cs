@@ -26,8 +26,6 @@ namespace SymeMex.UI
 		protected void DoLoginClick(object sender, EventArgs e)
 		{
 			Locator.Login.Login();
-			//20181127 - v6.5 SD-84,85 recommended wiping out survey data save file when user has logged in.
-			SurveySaveFile.Delete();
 		}
 
 		/// <summary>
@@ -37,6 +35,8 @@ namespace SymeMex.UI
 		{
 			if (Locator.Login.LoginOK)
 			{
+				//20181127 - v6.5 SD-84,85 recommended wiping out survey data save file when user has logged in.
+				SurveySaveFile.Delete();
 				Locator.Login.ClearFields();
 				XFormsApp.ShowingLoginPage = false;
 				SolvaTix.Utils.Locator.Survey.TryStartTimer();

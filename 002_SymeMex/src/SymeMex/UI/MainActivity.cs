@@ -72,13 +72,13 @@ namespace SymeMex.UI
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
         
-        public override void OnPostCreate(Bundle savedInstanceState, Android.OS.PersistableBundle persistentState)
+        protected override void OnPostCreate(Bundle savedInstanceState)
         {
             var toolbar = FindViewById<AndroidX.AppCompat.Widget.Toolbar>(Resource.Id.toolbar);
             // The toolbar from the Forms layout becomes the support action bar, so the Home item
             // reaches OnOptionsItemSelected.
             SetSupportActionBar(toolbar);
-            base.OnPostCreate(savedInstanceState, persistentState);           
+            base.OnPostCreate(savedInstanceState);           
         }
 
         public override bool OnOptionsItemSelected(Android.Views.IMenuItem item)

@@ -6,25 +6,29 @@ namespace SymeMex.UI
 {
     public class SliderRenderer : Xamarin.Forms.Platform.Android.SliderRenderer
     {
+        SeekBar hookedSeekBar;
+        Slider formsSlider;
+
         public SliderRenderer(Context context) :
             base(context)
         {
         }
 
         /// <summary>
-        /// Handlers are attached in OnLayout, which can run more than once, so each layout pass
-        /// adds another copy of each handler.
+        /// Handlers are attached in OnLayout, which can run more than once, so they are added only
+        /// once per SeekBar; each pass refreshes the slider they report to.
         /// </summary>
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
             base.OnLayout(changed, l, t, r, b);
 
             // Throws if the element is not a SymeMex.UI.Slider.
-            var formsSlider = (Slider)Element;
+            formsSlider = (Slider)Element;
 
-            if (Control != null)
+            if (Control != null && Control != hookedSeekBar)
             {
                 var seekBar = Control;
+                hookedSeekBar = seekBar;
 
                 seekBar.StartTrackingTouch += (object sender, SeekBar.StartTrackingTouchEventArgs args) =>
                 {

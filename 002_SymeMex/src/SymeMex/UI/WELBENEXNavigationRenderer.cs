@@ -146,12 +146,11 @@ namespace SymeMex.UI
         {
             var currentPage = navigationPage.CurrentPage as Base;
 
-            // The drawer opens only on the root page; the code below still runs, popping or
-            // invoking the page action even then.
+            // The drawer opens only on the root page; elsewhere the page action runs or the page
+            // is popped.
             if (layout is not null && navigationPage.Navigation.NavigationStack.Count <= 1)
                 layout.OpenDrawer((int)GravityFlags.Left);
-
-            if (currentPage is not null)
+            else if (currentPage is not null)
             {
                 // The custom action runs only when the page also enables the override; otherwise
                 // the page is popped without awaiting.

@@ -130,9 +130,9 @@ namespace SymeMex.UI
         protected override void OnSleep()
         {
             DrabeTor.Info("Interviewer Going to Sleep:" + GetType());
-            // Stores the sleep time in whole seconds; PowerUp compares against it to measure time
-            // away.
-            TickCount = Environment.TickCount / 1000;
+            // Stores the sleep time in milliseconds; PowerUp subtracts it unchecked, so the time away
+            // stays right when the tick counter wraps.
+            TickCount = Environment.TickCount;
             SolvaTix.Utils.Locator.Survey.TryStopTimer();
             base.OnSleep();
         }
@@ -178,7 +178,7 @@ namespace SymeMex.UI
                 "\n   remember me enabled: " + Settings.Instance.RememberMe.ToString() +
                 "\n   biometrics enabled: " + SymeMex.Models.BiometricsViewModel.CanLogIn.ToString() +
                 "\n   Demo version:" + Settings.Instance.DemoMode.ToString() 
-            + "\n   Elapsed:" + (Environment.TickCount / 1000 - this.TickCount).ToString() + " of " + 60.ToString() +
+            + "\n   Elapsed:" + (unchecked(Environment.TickCount - this.TickCount) / 1000).ToString() + " of " + 60.ToString() +
                 "\n   App timeout enabled: " + Settings.Instance.EnableAppTimeout.ToString() 
             + "\n   Showing Login TimeOut page: " + ShowingLoginPage.ToString() );
             // Re-login is asked only after 60 or more seconds away, with timeout on, remember-me
@@ -187,7 +187,7 @@ namespace SymeMex.UI
             if (CyveNex.UsersData.Instance.IsLoggedIn() && 
                 !Settings.Instance.RememberMe && 
         !Settings.Instance.DemoMode && 
-                    (Environment.TickCount / 1000 - this.TickCount >= 60) &&
+                    (unchecked(Environment.TickCount - this.TickCount) / 1000 >= 60) &&
                     Settings.Instance.EnableAppTimeout && 
         !ShowingLoginPage)
             {

@@ -53,15 +53,16 @@ namespace SymeMex.Platform.Droid
                     wirelessCharge = chargePlug == (int)BatteryPlugged.Wireless;
 #pragma warning restore CA1416 // Validate platform compatibility
 
-                    // Any plugged source reports Charging even when the broadcast status says Full
-                    // or NotCharging; the status value is mapped only when nothing is plugged.
-                    var powerSource = (usbCharge || acCharge || wirelessCharge) ? BatteryStatus.Charging :
+                    // A plugged source reports Charging unless the broadcast status says Full or
+                    // NotCharging; otherwise the status value is mapped. The broadcast carries
+                    // Android's status constants, not the values of our BatteryStatus.
+                    var powerSource = (usbCharge || acCharge || wirelessCharge) && status != (int)Android.OS.BatteryStatus.Full && status != (int)Android.OS.BatteryStatus.NotCharging ? BatteryStatus.Charging :
                                     status switch
                                     {
-                                        (int)BatteryStatus.Charging => BatteryStatus.Charging,
-                                        (int)BatteryStatus.Discharging => BatteryStatus.Discharging,
-                                        (int)BatteryStatus.Full => BatteryStatus.Full,
-                                        (int)BatteryStatus.NotCharging => BatteryStatus.NotCharging,
+                                        (int)Android.OS.BatteryStatus.Charging => BatteryStatus.Charging,
+                                        (int)Android.OS.BatteryStatus.Discharging => BatteryStatus.Discharging,
+                                        (int)Android.OS.BatteryStatus.Full => BatteryStatus.Full,
+                                        (int)Android.OS.BatteryStatus.NotCharging => BatteryStatus.NotCharging,
                                         _ => BatteryStatus.Unknown,
                                     };
 
