@@ -232,6 +232,9 @@ namespace SymeMex.Tests
             Assert.Equal("q5_1", id);
             FileSelection.ParseUploadClass("fileupload_audio_q7_1", out action, out type, out id, out name, out size);
             Assert.Equal(new object[] { MediaClickOptions.Upload, UploadType.Audio, "q7" }, new object[] { action, type, name });
+            // A photo field whose name reads as a size, with no size part before it.
+            FileSelection.ParseUploadClass("fileupload_photo_small", out action, out type, out id, out name, out size);
+            Assert.Equal(new object[] { "small_1", ImageSize.Medium }, new object[] { id, size });
         }
 
         [Fact]

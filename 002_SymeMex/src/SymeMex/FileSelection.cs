@@ -64,7 +64,7 @@ namespace SymeMex
             }
             catch (Exception Ex)
             {
-                Console.WriteLine("Excpetion caught in SelectPicture ", Ex);
+                DrabeTor.Error("Excpetion caught in SelectPicture", Ex);
             }
         }
 
@@ -160,10 +160,9 @@ namespace SymeMex
 
                 if (type == UploadType.Photo)
                 {
-                    // A numeric third part also parses as an ImageSize. A photo selection with
-                    // exactly three parts whose third part parses as a size throws when reading
-                    // the fourth part.
-                    if (Enum.TryParse(selectionParts[2], true, out imageSize))
+                    // A numeric third part also parses as an ImageSize. With exactly three parts
+                    // the third part is the name, even when it parses as a size.
+                    if (selectionParts.Length > 3 && Enum.TryParse(selectionParts[2], true, out imageSize))
                         name = selectionParts[3];
                     else
                     {

@@ -2157,7 +2157,7 @@ function resizeCanvas(id) {
     {
         let controlParent = originalControl.parentNode;
 
-        if (SignaturePadHasValue.indexOf(id) > 1)
+        if (SignaturePadHasValue.indexOf(id) > -1)
         {
             originalControl.value =  SignaturePads[id].toDataURL('image/png');
         }
@@ -2291,7 +2291,9 @@ function CreateSignaturePad(id, value)
         {
             originalControl.value = '';
             signaturePad.clear;
-            SignaturePadHasValue.splice(SignaturePadHasValue.indexOf(id),1);
+            if (SignaturePadHasValue.indexOf(id) > -1) {
+                SignaturePadHasValue.splice(SignaturePadHasValue.indexOf(id),1);
+            }
         }
  
         if (value != '')
