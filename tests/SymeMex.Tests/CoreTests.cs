@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using CyveNex;
 using CyveNex.WebServices;
 using Microsoft.Extensions.DependencyInjection;
@@ -204,6 +205,43 @@ namespace SymeMex.Tests
             Assert.True(StatsFile.SetUploaded(Guid.NewGuid(), "S", "ann.lee", 3));
 
             Assert.Equal("Completed 1,Uploaded 3", string.Join(",", StatsFile.Read().Skip(before).Select(s => s.Type + " " + s.Count)));
+        }
+
+        [Fact]
+        public void StatsFileThatCannotBeReadIsKept()
+        {
+            string file = (string)typeof(StatsFile).GetField("_path", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            File.WriteAllText(file, "<ArrayOfStatistic><Statistic>");
+            try
+            {
+                Assert.False(StatsFile.SetCompleted(Guid.NewGuid(), "S", "ann.lee"));
+                Assert.Equal("<ArrayOfStatistic><Statistic>", File.ReadAllText(file));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void RespondentsFileThatCannotBeReadIsKept()
+        {
+            Guid surveyId;
+            string folder = TestDevice.NewSurveyFolder(out surveyId);
+            string file = Path.Combine(folder, "respondents.xml");
+            File.WriteAllText(file, "<ArrayOfRespondentInfo><RespondentInfo>");
+
+            Respondents.AddOrUpdate(folder, Guid.NewGuid(), Guid.NewGuid(), "P1");
+
+            Assert.Equal("<ArrayOfRespondentInfo><RespondentInfo>", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void AssetSubfoldersAreCopiedUnderTheTarget()
+        {
+            FolderHelper.CopyAssetToData("DemoSurveys", "Demo");
+
+            Assert.True(File.Exists(Path.Combine(AppData.DataFolder, "Demo", "DemoSurvey1", "DemoSurvey1.msf")));
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace SolvaTix
                     if (files2.Length > 0)
                     {
                         //it is a folder, recur
-                        CopyAssetToData(Path.Combine(rootfrom, Path.GetFileName(file)));
+                        CopyAssetToData(Path.Combine(rootfrom, Path.GetFileName(file)), Path.Combine(rootto, Path.GetFileName(file)));
                     }
                     else
                     {
@@ -71,7 +71,7 @@ namespace SolvaTix
                                 {
                                     numBytesToRead = stream.Read(buffer, 0, 4095);
                                     bw.Write(buffer, 0, numBytesToRead);
-                                } while (numBytesToRead == 4095);
+                                } while (numBytesToRead > 0);
                             }
                         }
                     }

@@ -60,11 +60,11 @@ namespace SolvaTix
 
             try
             {
-                FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
-                BinaryReader br = new BinaryReader(fs);
-                imageBytes = br.ReadBytes((int)fs.Length);
-                br.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
+                using (BinaryReader br = new BinaryReader(fs))
+                {
+                    imageBytes = br.ReadBytes((int)fs.Length);
+                }
 
                 success = true;
 
@@ -84,11 +84,11 @@ namespace SolvaTix
 
             try
             {
-                FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write);
-                BinaryWriter bw = new BinaryWriter(fs);
-                bw.Write(imageBytes);
-                bw.Close();
-                fs.Close();
+                using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
+                using (BinaryWriter bw = new BinaryWriter(fs))
+                {
+                    bw.Write(imageBytes);
+                }
                 success = true;
             }
             catch (Exception ex)

@@ -83,14 +83,18 @@ namespace SymeMex
         int nTestCount = 0;
 
         protected static ImplDrabeTor _Instance = null;
+        static readonly object _instanceLock = new object();
 
         public static ImplDrabeTor Instance
         {
             get
             {
-                if (_Instance == null)
+                lock (_instanceLock)
                 {
-                    _Instance = new ImplDrabeTor();
+                    if (_Instance == null)
+                    {
+                        _Instance = new ImplDrabeTor();
+                    }
                 }
                 return _Instance;
             }
@@ -166,14 +170,15 @@ namespace SymeMex
 
                     System.Text.StringBuilder strMes = new System.Text.StringBuilder();
 
+                    System.DateTime now = System.DateTime.Now;
                     strMes.Append(string.Format("{0:00}/{1:00}/{2:0000} {3:00}:{4:00}:{5:00}.{6:000}",
-                        System.DateTime.Now.Day,
-                        System.DateTime.Now.Month,
-                        System.DateTime.Now.Year,
-                        System.DateTime.Now.Hour,
-                        System.DateTime.Now.Minute,
-                        System.DateTime.Now.Second,
-                        System.DateTime.Now.Millisecond));
+                        now.Day,
+                        now.Month,
+                        now.Year,
+                        now.Hour,
+                        now.Minute,
+                        now.Second,
+                        now.Millisecond));
 
                     strMes.Append(" [" + logLevel.ToString() + "]");
 

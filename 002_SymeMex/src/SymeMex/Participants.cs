@@ -65,9 +65,10 @@ namespace SymeMex
                     File.Delete(fileName);
                 }
                 XmlSerializer serializer = new XmlSerializer(typeof(List<ParticipantInfo>));
-                FileStream stream = File.Create(fileName);
-                serializer.Serialize(stream, list);
-                stream.Close();
+                using (FileStream stream = File.Create(fileName))
+                {
+                    serializer.Serialize(stream, list);
+                }
             }
             catch (Exception ex)
             {

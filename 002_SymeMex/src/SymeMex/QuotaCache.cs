@@ -22,14 +22,15 @@ namespace SymeMex
                 if ( File.Exists( strPath ) )
                 {
                     string json = File.ReadAllText( strPath  );
-                    // A file whose JSON is "null" deserializes to null, so callers check for null
-                    // as well as for an empty dictionary.
+                    // A file whose JSON is "null" deserializes to null, as does an unreadable file,
+                    // so callers check for null as well as for an empty dictionary.
                     cachedQuotaResponses = JsonConvert.DeserializeObject<Dictionary<Guid, CachedQuotas>>( json );
                 }
             }
             catch ( Exception ex )
             {
                 DrabeTor.Error( "Exception reading cachedQuotaResponses file", ex );
+                cachedQuotaResponses = null;
             }
             return cachedQuotaResponses;
         }
@@ -161,6 +162,11 @@ namespace SymeMex
             DrabeTor.Info( "Start" );
 
             Dictionary<Guid, CachedQuotas> cachedResponses = ReadFile( surveyId );
+            if ( cachedResponses == null )
+            {
+                DrabeTor.Error( "Quota Cache could not be read, so " + responseId + " is not added" );
+                return;
+            }
             // The first record for a response wins; later writes are ignored, so quota counts are
             // never counted twice.
             if ( cachedResponses.Keys.Contains( responseId ) )

@@ -55,10 +55,10 @@ namespace SymeMex
                 }
 
                 XmlSerializer writer = new XmlSerializer( typeof( WELBENEXAllQuotas ) );
-                FileStream file = File.Create( strPath );
-
-                writer.Serialize( file, quotasToWrite );
-                file.Close();
+                using ( FileStream file = File.Create( strPath ) )
+                {
+                    writer.Serialize( file, quotasToWrite );
+                }
             }
             catch ( Exception ex )
             {

@@ -57,10 +57,9 @@ namespace SymeMex
         /// </returns>
         public static List<RespondentInfo> Read(Guid surveyId, out string respondentsFile, string userFolderName = "")
         {
-            // Never returns null: an absent file, an unreadable file and a failed parse all give
-            // an empty list, so the null checks in callers are never hit by this method. The out
-            // parameter is set before the try so callers can still save to it after a read
-            // failure.
+            // An absent file gives an empty list; an unreadable file or a failed parse gives null,
+            // so a caller that saves does not overwrite a file it could not read. The out
+            // parameter is set before the try.
             DrabeTor.Info("Started");
             List<RespondentInfo> info = new List<RespondentInfo>();
             respondentsFile = string.Empty;
@@ -97,6 +96,7 @@ namespace SymeMex
             catch (Exception ex)
             {
                 DrabeTor.Error("Exception reading file: " + ex.Message);
+                info = null;
             }
             return info;
         }
@@ -142,6 +142,11 @@ namespace SymeMex
             string file;
             // Reads with no user folder, so this always writes to the logged-in user's file.
             List<RespondentInfo> info = Read(surveyId, out file);
+            if (info == null)
+            {
+                DrabeTor.Error("Respondents file could not be read, therefore not saving.");
+                return;
+            }
             DrabeTor.Info("Checking for respondent with participant ID of " + respondent.ParticipantId.ToString());
             // Participant id and subject together identify a row. Only the first match is updated,
             // and if the file already holds duplicates the others are left as they are.
@@ -162,8 +167,6 @@ namespace SymeMex
             }
 
             DrabeTor.Info("Saving changes to file.");
-            // Saves even when the read failed and returned an empty list, so a file that could not
-            // be parsed is replaced by one holding only this respondent.
             Save(file, info);
         }
 
@@ -200,12 +203,13 @@ namespace SymeMex
         {
             DrabeTor.Info("Started");
             XmlSerializer serializer = new XmlSerializer(typeof(List<RespondentInfo>));
-            // File.Create truncates any existing file. An exception while serializing skips Close,
-            // which leaves the handle open and the file partly written.
-            var stream = File.Create(respondentsFile);
-            serializer.Serialize(stream, respondents);
-            DrabeTor.Info("Writing " + respondents.Count().ToString() + " to file.");
-            stream.Close();
+            // File.Create truncates any existing file. An exception while serializing leaves the
+            // file partly written.
+            using (var stream = File.Create(respondentsFile))
+            {
+                serializer.Serialize(stream, respondents);
+                DrabeTor.Info("Writing " + respondents.Count().ToString() + " to file.");
+            }
         }
 
         /// <summary>

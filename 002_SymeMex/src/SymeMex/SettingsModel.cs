@@ -159,12 +159,11 @@ namespace SymeMex
             }
 
             XmlSerializer writer = new XmlSerializer(typeof(Settings));
-            // The stream is closed only on success; if Serialize throws, the handle stays open and
-            // the exception reaches the caller.
-            FileStream file = File.Create(strPath);
-
-            writer.Serialize(file, Settings.Instance);
-            file.Close();
+            // If Serialize throws, the stream is closed and the exception reaches the caller.
+            using (FileStream file = File.Create(strPath))
+            {
+                writer.Serialize(file, Settings.Instance);
+            }
 
             return true;
         }

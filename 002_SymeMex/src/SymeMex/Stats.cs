@@ -142,20 +142,21 @@ namespace SymeMex
                         {
                             try
                             {
-                                // If this read fails, stats stays empty and the write below
-                                // overwrites the file with only the new row, dropping all earlier
-                                // rows.
+                                // If this read fails, nothing is written, so the earlier rows are
+                                // kept and false is returned.
                                 stats = (List<Statistic>)serializer.Deserialize(reader); // would fail if file is locked.
                                 DrabeTor.Info("Read " + stats.Count().ToString() + " statistic rows from the file.");
                                 bResult = true;
                             }
                             catch (XmlException ex)
                             {
-                                DrabeTor.Error("Probably empty file. Continue with no data ", ex);
+                                DrabeTor.Error("Could not parse the file, so the new row is not written ", ex);
+                                return false;
                             }
                             catch (Exception ex)
                             {
                                 DrabeTor.Error("May be file locking exception", ex);
+                                return false;
                             }
                         }
                     }

@@ -484,7 +484,7 @@ namespace SymeMex
         /// <summary>
         /// Copies when the target is missing, or always when bOnlyIfNotExist is false. The old
         /// target is deleted only after the asset has opened, so a missing asset leaves it in
-        /// place. Copying stops at the first read shorter than the buffer.
+        /// place. Copying stops when the asset's stream reaches its end.
         /// </summary>
         public virtual void CopyAssetFile(string strfile, string fileto, bool bOnlyIfNotExist)
         {
@@ -506,7 +506,7 @@ namespace SymeMex
                             count = reader.Read(buffer, 0, 65535);
                             writer.Write(buffer, 0, count);
                         }
-                        while (count == 65535);
+                        while (count > 0);
                     }
                 }
             }
