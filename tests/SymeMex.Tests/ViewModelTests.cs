@@ -130,6 +130,15 @@ namespace SymeMex.Tests
         }
 
         [Fact]
+        public void SupportScreenShowsTheStoredVerboseLogging()
+        {
+            Settings.Instance.LogVerbose = true;
+            bool shown = new SupportViewModel().UseVerboseLogging;
+            Settings.Instance.LogVerbose = false;
+            Assert.True(shown);
+        }
+
+        [Fact]
         public void SavedPartialWithoutAttachmentListOpens()
         {
             TestDevice.NewSurveyFolder(out Guid surveyId);

@@ -78,15 +78,14 @@ namespace SymeMex.Models
         {
             DrabeTor.Info("Starting for quota id " + item.Id);
             int index = 0;
-            // One slot per code in the same order as Codes: 1 allowed, 0 not; a null code throws
-            // and the codes after it stay 0.
+            // One slot per code in the same order as Codes: 1 allowed, 0 not; a null code stays 0.
             int[] allowedCodes = new int[item.Codes.Length];
             try
             {
                 foreach (CyveNex.WebServices.WELBENEXQuotaCode code in item.Codes)
                 {
                     // a code is allowed when it has no target or still has places left
-                    if (code.CodeTotal == -1 || code.CodeRemaining > 0)
+                    if (code != null && (code.CodeTotal == -1 || code.CodeRemaining > 0))
                     {
                         allowedCodes[index] = 1;
                     }

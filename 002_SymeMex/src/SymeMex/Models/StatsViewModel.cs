@@ -94,8 +94,9 @@ namespace SymeMex.Models
         }
         
         /// <summary>
-        /// If From is after To, the date just changed is reset to today. The field is written
-        /// directly, so no setter runs again and no change notice is raised for it.
+        /// If From is after To, the date just changed is reset to today, or to the other date when
+        /// today is on the wrong side of it. The field is written directly, so no setter runs again
+        /// and no change notice is raised for it.
         /// </summary>
         private void CheckDateTimeLimits(bool changedDateFrom = false)
         {
@@ -104,12 +105,12 @@ namespace SymeMex.Models
                 if (changedDateFrom)
                 {
                     MessageBox.ShowErrorMessage(Resources.StatsDateToError);
-                    _dateFrom = DateTime.Today;
+                    _dateFrom = DateTime.Today < _dateTo ? DateTime.Today : _dateTo;
                 }
                 else
                 {
                     MessageBox.ShowErrorMessage(Resources.StatsDateFromError);
-                    _dateTo = DateTime.Today;
+                    _dateTo = DateTime.Today > _dateFrom ? DateTime.Today : _dateFrom;
                 }
             }
 

@@ -30,8 +30,8 @@ namespace SymeMex.UI
         {
             this.InitializeComponent();
 
-            // Navigation starts out allowed; a Backspace press clears this flag, and the next
-            // navigation that starts is cancelled once.
+            // Navigation starts out allowed; a Backspace press clears this flag, and a history
+            // step back or forward that starts after it is cancelled once.
             allowNavigation = true;
 
             // PreviewKeyDown sees Backspace before the embedded page does, so the flag is cleared
@@ -104,7 +104,8 @@ namespace SymeMex.UI
 
         private void WebView_NavigationStarting(object sender, CoreWebView2NavigationStartingEventArgs e)
         {
-            if (!allowNavigation)
+            // Backspace in a text box navigates nowhere, so a form submit after it still loads.
+            if (!allowNavigation && e.NavigationKind == CoreWebView2NavigationKind.BackOrForward)
             {
                 // Only one navigation is dropped per Backspace press, because the flag is re-armed
                 // at once.
@@ -265,7 +266,7 @@ namespace SymeMex.UI
                     }
 
                     DrabeTor.Info("Subject selected OK. Closing group questionnaire screen.");
-                    Utils.Locator.Survey.SurveySubject = HttpUtility.UrlDecode(subject);
+                    Utils.Locator.Survey.SurveySubject = subject;
                     Utils.Locator.Survey.SetStage();
                     DispatchAdapter.Invoke(() =>
                     {

@@ -83,7 +83,7 @@ namespace SymeMex.Platform.Windows
                 ip = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName()).AddressList
                     .Where(addr => addr.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
                     .Select(addr => addr.ToString())
-                    .FirstOrDefault();
+                    .FirstOrDefault() ?? ip;
             }
             catch (Exception ex)
             {
