@@ -139,21 +139,26 @@ namespace SymeMex.Tests
 
             Assert.True(File.Exists(responses));
             Assert.Equal("old", File.ReadAllText(zip));
+            // The next try zips the one response, not the failed try's staged copy as well.
+            File.Delete(zip);
+            ResultsUploadService.CopyOutResponse(ann, folder, FolderHelper.ResponsesFolder);
+            Assert.True(File.Exists(zip));
         }
 
         [Fact]
-        public void FailedEncryptionSendsTheBlockNotAnEmptyOne()
+        public void FailedEncryptionKeepsTheBlockUnsentForTheNextSync()
         {
             ann.CertificateSerial = "S1";
             ann.CertificatePublicKey = "not a key";
             Guid surveyId, responseId = Guid.NewGuid();
             string folder = TestDevice.NewSurveyFolder(out surveyId);
-            WriteResponse(folder, responseId, "<ENCRYPT><DATA>***START SURVEY DATA***\nq1=secret\n");
+            string responses = WriteResponse(folder, responseId, "<ENCRYPT><DATA>***START SURVEY DATA***\nq1=secret\n");
 
             ResultsUploadService.CopyOutResponse(ann, folder, FolderHelper.ResponsesFolder);
 
-            string zip = Path.Combine(FolderHelper.ResponsesFolder, surveyId + "." + responseId + ".1.zip");
-            Assert.Contains("q1=secret", File.ReadAllText(Unzipped(zip, responseId + ".soiresponse")));
+            // Nothing is staged to go out in plain text; the response waits for a key that works.
+            Assert.Empty(Directory.GetFiles(FolderHelper.ResponsesFolder));
+            Assert.Contains("q1=secret", File.ReadAllText(responses));
         }
 
         [Fact]

@@ -120,6 +120,7 @@ namespace SymeMex.Operations.Services
 
 	                do
 	                {
+		                SyncModel.TokenSource.Token.ThrowIfCancellationRequested();
 		                byte[] buffer = null;
 		                try
 		                {
@@ -247,6 +248,8 @@ namespace SymeMex.Operations.Services
             catch (Exception ex)
             {
                 DrabeTor.Error("Could not read JSI version file.", ex);
+                // An unreadable version file counts as none.
+                result = "1.0.0";
             }
 
             return result;

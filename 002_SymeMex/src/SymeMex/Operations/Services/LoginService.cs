@@ -268,6 +268,7 @@ namespace SymeMex.Operations.Services
             DrabeTor.Info("Client is null", DrabeTor.LogLocation());
             SendReply((uint)SymeMex.Operations.Enums.ReplyString.FailedConnection, 0);
             error = ReplyCode.CONNECTION_FAILURE;
+            bLoginOk = false;
           }
         }
         catch (Exception ex)

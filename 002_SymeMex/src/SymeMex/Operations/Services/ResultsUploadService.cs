@@ -568,6 +568,7 @@ namespace SymeMex.Operations.Services
                             // Each response is staged as "<guid>.soiresponse" in the Results
                             // folder before it is zipped.
                             var strFilename = Path.Combine(strResponsesFolder, responseId.ToString() + ".soiresponse");
+                            bool bEncryptFailed = false;
                             int startIndex = strFileResult.IndexOf(SURVEY_TAG);
                             int encryptIndex = strFileResult.IndexOf(ENCRYPT_TAG);
 
@@ -653,6 +654,7 @@ namespace SymeMex.Operations.Services
                                                 DrabeTor.Error("CopyOutResponse FAILED TO ENCRYPT DATA.\nKEY: " + strPublicKey + "\nException ", exx);
                                                 // we cant fuck up the loop, we need to work out a way of getting out.
                                                 startIndex += 1;
+                                                bEncryptFailed = true;
                                             }
                                         }
                                         // The string is rebuilt as prefix + replacement + rest.
@@ -661,6 +663,13 @@ namespace SymeMex.Operations.Services
                                         strFileResult = strFileResult.Substring(0, startIndexUse) + strRealBefore + finalString;
                                         startIndex = strFileResult.IndexOf(SURVEY_TAG, startIndex);
                                     }
+                                }
+
+                                // A block that could not be encrypted is not sent in plain text:
+                                // the responses file stays in the survey folder for the next sync.
+                                if (bEncryptFailed)
+                                {
+                                    continue;
                                 }
 
                                 // This opens in append mode, so an existing staging file with the
@@ -686,6 +695,12 @@ namespace SymeMex.Operations.Services
                                 {
                                     File.Delete(strEmail);
                                 }
+                            }
+                            else
+                            {
+                                // The staged copy is dropped too, so the retry does not append
+                                // the response to it a second time.
+                                File.Delete(strFilename);
                             }
                         }
                     }
@@ -841,6 +856,11 @@ namespace SymeMex.Operations.Services
                                             DrabeTor.Info("Server either failed to respond or does not support multipart files: this file is too large.");
                                             reply = CyveNex.WebServices.ReplyCode.VERSIONWRONG;
                                         }
+                                    }
+                                    // Any other file is sent whole, in one part.
+                                    if (reply != CyveNex.WebServices.ReplyCode.VERSIONWRONG)
+                                    {
+                                        reply = DoSendFilePart(client, indexLine, user, strFile, 0, filebits);
                                     }
                                 }
 

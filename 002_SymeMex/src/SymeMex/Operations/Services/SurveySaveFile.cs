@@ -54,7 +54,7 @@ namespace SymeMex.Operations.Services
                 // reads both kinds.
                 if (AppData.Platform == SymeMex.Platform.DeviceType.WPF)
                 {
-                    stateToSave = EncryptStateNew(rawstate);
+                    stateToSave = EncryptStateNew(rawstate) ?? throw new System.Security.Cryptography.CryptographicException("Encryption failed");
                 }
                 else            //No encryption on other platform, just plain XML
                 {
@@ -135,7 +135,7 @@ namespace SymeMex.Operations.Services
                 {
                     // Decrypts the original file text, not the failed result, so files written by
                     // older builds still load.
-                    rawstate = EncryptRSAPublic.DecryptString2048(rawstate);
+                    rawstate = EncryptRSAPublic.DecryptString2048(encstate);
                 }
             }
             catch (Exception ex)
@@ -164,7 +164,7 @@ namespace SymeMex.Operations.Services
 
         private static string EncryptStateNew(string rawstate)
         {
-            string encstate = string.Empty;
+            string encstate = null;
             try
             {
                 encstate = EncryptRSAPublic.EncryptString1024(rawstate);
