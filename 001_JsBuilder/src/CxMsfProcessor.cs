@@ -20,7 +20,6 @@ namespace JsBuilder
         private List<string> fileIn;
         private List<string> fileOut;
         private bool mLocalCode;
-        private bool mWebHost;
         private string mCodeLocation;
         private string mCodePartials;
 
@@ -78,8 +77,6 @@ namespace JsBuilder
         {
             mInFileName = pInFileName;
             mLocalCode = pLocalCode;
-            // Spaces in <<i>> file names are rewritten only when the runtime is hosted locally.
-            mWebHost = mLocalCode;
             if (mLocalCode)
             {
                 mCodeLocation = "<<i>>";
@@ -1501,7 +1498,8 @@ namespace JsBuilder
                     ? closingIndex : closingIndex < closingIndex2
                     ? closingIndex : closingIndex2;
                 string fileName = htmlNew.Substring(startIndex, firstClosingIndex - startIndex);
-                if (mWebHost && fileName.IndexOf(' ') >= 0)
+                // Spaces in <<i>> file names are rewritten only when the runtime is hosted locally.
+                if (mLocalCode && fileName.IndexOf(' ') >= 0)
                 {
                     fileName = fileName.Replace(' ', '_');
                     // The name keeps its length, so removing and re-inserting it keeps startIndex
@@ -3066,7 +3064,7 @@ namespace JsBuilder
                 // discovery.
                 if (line.Length > 0)
                 {
-                    msfFile.WriteLine(line.ToString());
+                    msfFile.WriteLine(line);
                 }
             }
             msfFile.Close();
@@ -3097,14 +3095,12 @@ namespace JsBuilder
          */
         private List<string> SplitStringWithQuotes(string content, char token)
         {
-            List<string> result = new List<string>();
             List<int> indexes = new List<int>();
             foreach (Match match in csvSplit.Matches(content))
             {
                 indexes.Add(match.Index);
             }
-            result = SplitStringAt(content, indexes);
-            return result;
+            return SplitStringAt(content, indexes);
         }
 
         /// <summary>
