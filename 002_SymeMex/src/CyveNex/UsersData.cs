@@ -66,7 +66,7 @@ namespace CyveNex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading users file", ex);
+                Logger.Error("Exception reading users file", ex);
             }
         }
 
@@ -90,7 +90,7 @@ namespace CyveNex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception writing users file", ex);
+                Logger.Error("Exception writing users file", ex);
             }
         }
 

@@ -61,7 +61,7 @@ namespace SolvaTix
             }
             catch (Exception ex)
             {
-                SymeMex.DrabeTor.Error("Encryption failed: returning null Exception is", ex);
+                SymeMex.Logger.Error("Encryption failed: returning null Exception is", ex);
                 return null;
             }
         }
@@ -91,7 +91,7 @@ namespace SolvaTix
             }
             catch (Exception ex)
             {
-                SymeMex.DrabeTor.Error("Decryption failed: returning original string Exception is", ex);
+                SymeMex.Logger.Error("Decryption failed: returning original string Exception is", ex);
                 return inputString;
             }
         }

@@ -14,7 +14,7 @@ namespace SolvaTix
         /// </summary>
         public static void SetupUserFolders()
         {
-            DrabeTor.Info("Creating folders");
+            Logger.Info("Creating folders");
             CreateFolder(Path.Combine(AppData.DataFolder, "Users"));
             CreateFolder(CustomerFolder);
             CreateFolder(SurveyFolder);
@@ -115,7 +115,7 @@ namespace SolvaTix
         {
             string returnValue = AssetManager.GetFolder();
             returnValue = Path.Combine(returnValue, "DemoSurveys");
-            DrabeTor.Info("Demo Survey folder = " + returnValue);
+            Logger.Info("Demo Survey folder = " + returnValue);
             return returnValue;
         }
 

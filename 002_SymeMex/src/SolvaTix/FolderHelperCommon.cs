@@ -80,7 +80,7 @@ namespace SolvaTix
             }
             catch (Exception exc)
             {
-                DrabeTor.Error("CopyAssetToData:exception ", exc);
+                Logger.Error("CopyAssetToData:exception ", exc);
             }
             return true;
         }
@@ -130,7 +130,7 @@ namespace SolvaTix
             }
             catch (Exception exc)
             {
-                DrabeTor.Error("LoadHtmlFromMainBundle:exception ", exc);
+                Logger.Error("LoadHtmlFromMainBundle:exception ", exc);
             }
 
             return filecontents;

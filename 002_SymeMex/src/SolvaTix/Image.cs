@@ -24,7 +24,7 @@ namespace SolvaTix
             }
             catch (Exception ex)
             {
-                SymeMex.DrabeTor.Error("Exception: resize image: " + originalPath + " to " + newPath + ", size = " + maxPixels + " ", ex);
+                SymeMex.Logger.Error("Exception: resize image: " + originalPath + " to " + newPath + ", size = " + maxPixels + " ", ex);
             }
 
             return success;
@@ -48,7 +48,7 @@ namespace SolvaTix
             catch (Exception ex)
             {
                 success = false;
-                SymeMex.DrabeTor.Error("Image Resize Exception", ex);
+                SymeMex.Logger.Error("Image Resize Exception", ex);
             }
 
             return success;
@@ -71,7 +71,7 @@ namespace SolvaTix
             }
             catch (Exception ex)
             {
-                SymeMex.DrabeTor.Error("Image Resize Exception", ex);
+                SymeMex.Logger.Error("Image Resize Exception", ex);
                 success = false;
             }
 
@@ -93,7 +93,7 @@ namespace SolvaTix
             }
             catch (Exception ex)
             {
-                SymeMex.DrabeTor.Error("Image Save Exception", ex);
+                SymeMex.Logger.Error("Image Save Exception", ex);
                 success = false;
             }
 

@@ -33,7 +33,7 @@ namespace SolvaTix
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Caught Error during zipping", e);
+                Logger.Error("Caught Error during zipping", e);
                 if (bCreated)
                 {
                     File.Delete(outputPathAndFile);
@@ -59,7 +59,7 @@ namespace SolvaTix
             {
                 if (!File.Exists(zipPathAndFile))
                 {
-                    DrabeTor.Info("Unzip: file not exist:" + zipPathAndFile);
+                    Logger.Info("Unzip: file not exist:" + zipPathAndFile);
                     return false;
                 }
 
@@ -79,7 +79,7 @@ namespace SolvaTix
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Caught Error during unzipping", e);
+                Logger.Error("Caught Error during unzipping", e);
                 return false;
             }
 
@@ -99,7 +99,7 @@ namespace SolvaTix
             {
                 if (!File.Exists(zipPathAndFile))
                 {
-                    DrabeTor.Info("Unzip: file not exist:" + zipPathAndFile);
+                    Logger.Info("Unzip: file not exist:" + zipPathAndFile);
                     return;
                 }
 
@@ -123,7 +123,7 @@ namespace SolvaTix
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Caught Error while checking for attachments", e);
+                Logger.Error("Caught Error while checking for attachments", e);
             }
              
         }

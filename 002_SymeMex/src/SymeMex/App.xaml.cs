@@ -112,7 +112,7 @@ namespace SymeMex
 		protected override void OnExit(ExitEventArgs e)
 		{
             // Ends the log writer thread, which would otherwise keep the process alive.
-            ImplDrabeTor.Instance.Close();
+            LogWriter.Instance.Close();
             base.OnExit(e);
 		}
 

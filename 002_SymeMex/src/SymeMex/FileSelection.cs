@@ -64,7 +64,7 @@ namespace SymeMex
             }
             catch (Exception Ex)
             {
-                DrabeTor.Error("Excpetion caught in SelectPicture", Ex);
+                Logger.Error("Excpetion caught in SelectPicture", Ex);
             }
         }
 
@@ -203,18 +203,18 @@ namespace SymeMex
                     if (imgHelper.ResizeAndSave(originalPath, (int)imageSize, newPath))
                     {
                         thumbheight = imgHelper.ThumbnailHeight;
-                        DrabeTor.Info("Resized and saved image (new size: " + imageSize.ToString() + " ) to " + newPath);
+                        Logger.Info("Resized and saved image (new size: " + imageSize.ToString() + " ) to " + newPath);
                     }
                     else
                     {
                         File.Copy(originalPath, newPath, true);
-                        DrabeTor.Info("Copied image from " + originalPath + " to " + newPath);
+                        Logger.Info("Copied image from " + originalPath + " to " + newPath);
                     }
                 }
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception whilst resizing image", ex);
+                Logger.Error("Exception whilst resizing image", ex);
                 File.Copy(originalPath, newPath, true);
             }
         }
@@ -237,7 +237,7 @@ namespace SymeMex
             if (Locator.Survey.Attachments.ContainsKey(id))
             {
                 var existingFile = Locator.Survey.Attachments[id];
-                DrabeTor.Info("Updated attachment for field " + id + " from " + existingFile + "to " + filepath);
+                Logger.Info("Updated attachment for field " + id + " from " + existingFile + "to " + filepath);
 
                 try
                 {
@@ -247,18 +247,18 @@ namespace SymeMex
                 }
                 catch (Exception ex)
                 {
-                    DrabeTor.Error("Could not delete old attachment for " + id + ": "+existingFile+" - exception is ", ex);
+                    Logger.Error("Could not delete old attachment for " + id + ": "+existingFile+" - exception is ", ex);
                 }
             }
             else if (!File.Exists(filepath))
             {
-                DrabeTor.Info("Could not find file for id: " + id);
+                Logger.Info("Could not find file for id: " + id);
                 jscriptNeeded = false;
             }
             else
             {
                 Locator.Survey.Attachments.Add(id, filepath);
-                DrabeTor.Info("Added " + filepath + " to attachments list for id " + id);
+                Logger.Info("Added " + filepath + " to attachments list for id " + id);
                 jscriptNeeded = true;
             }
 

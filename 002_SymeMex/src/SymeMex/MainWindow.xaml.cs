@@ -128,9 +128,9 @@ namespace SymeMex
 
         public void Run()
         {            
-            DrabeTor.Info("---------------------------", method: "Run", lineNumber: 114);
-            DrabeTor.Info("MainWindow", method: "Run", lineNumber: 115);
-            DrabeTor.Info("---------------------------", method: "Run", lineNumber: 116);
+            Logger.Info("---------------------------", method: "Run", lineNumber: 114);
+            Logger.Info("MainWindow", method: "Run", lineNumber: 115);
+            Logger.Info("---------------------------", method: "Run", lineNumber: 116);
             
             // CommandLineOptions returns false when an auto login has been started; OnCMDLogin then
             // opens the survey.
@@ -311,9 +311,9 @@ namespace SymeMex
         {
             try
             {
-                DrabeTor.Info("---------------------------", method: "PushScreen", lineNumber: 307);
-                DrabeTor.Info(strname, method: "PushScreen", lineNumber: 308);
-                DrabeTor.Info("---------------------------", method: "PushScreen", lineNumber: 309);
+                Logger.Info("---------------------------", method: "PushScreen", lineNumber: 307);
+                Logger.Info(strname, method: "PushScreen", lineNumber: 308);
+                Logger.Info("---------------------------", method: "PushScreen", lineNumber: 309);
                 Type type = Type.GetType("SymeMex.UI." + strname);
                 if (type == null)
                 {
@@ -556,9 +556,9 @@ namespace SymeMex
         public void InsertPageBeforeCurrent(string strname)
         {
             string cp = strname;
-            DrabeTor.Info("---------------------------", method: "InsertPageBeforeCurrent", lineNumber: 529);
-            DrabeTor.Info(strname, method: "InsertPageBeforeCurrent", lineNumber: 530);
-            DrabeTor.Info("---------------------------", method: "InsertPageBeforeCurrent", lineNumber: 531);
+            Logger.Info("---------------------------", method: "InsertPageBeforeCurrent", lineNumber: 529);
+            Logger.Info(strname, method: "InsertPageBeforeCurrent", lineNumber: 530);
+            Logger.Info("---------------------------", method: "InsertPageBeforeCurrent", lineNumber: 531);
             Type type = Type.GetType("SymeMex.UI." + strname);
 
             if (type != null)
@@ -573,7 +573,7 @@ namespace SymeMex
                     return;
                 }
                 newScreen.Data = null;
-                DrabeTor.Info("CLASS:"+cp, method: "InsertPageBeforeCurrent", lineNumber: 553);
+                Logger.Info("CLASS:"+cp, method: "InsertPageBeforeCurrent", lineNumber: 553);
 
                 newScreen.Margin = new Thickness(0, 32, 0, 0);
                 // Hidden like any screen below the top one; PopScreen shows it and calls PoppedScreen.
@@ -731,15 +731,15 @@ namespace SymeMex
             
             if (this.WindowState == System.Windows.WindowState.Minimized)
             {
-                DrabeTor.Info("AlvaTro being minimised", method: "Window_StateChanged", lineNumber: 682);
+                Logger.Info("AlvaTro being minimised", method: "Window_StateChanged", lineNumber: 682);
 
                 TickCount = Environment.TickCount;
                 SolvaTix.Utils.Locator.Survey.TryStopTimer();
             }
             else if (lastWindowState == System.Windows.WindowState.Minimized)
             {
-                DrabeTor.Info("AlvaTro being un-minimised", method: "Window_StateChanged", lineNumber: 688);
-                DrabeTor.Info("****************LOG-IN****************************\n" +
+                Logger.Info("AlvaTro being un-minimised", method: "Window_StateChanged", lineNumber: 688);
+                Logger.Info("****************LOG-IN****************************\n" +
                   "   logged in:" + UsersData.Instance.IsLoggedIn() +
                             "   demo version:" + Settings.Instance.DemoMode +
                             "   Elapsed:" + ((Environment.TickCount - TickCount) / 1000).ToString() + " of " + 60 +

@@ -106,7 +106,7 @@ namespace SymeMex
             // layer.
             if ((int) Build.VERSION.SdkInt <= (int) global::Android.OS.BuildVersionCodes.Kitkat)
             {
-                DrabeTor.Info("Plugins ON");
+                Logger.Info("Plugins ON");
                 Settings.SetPluginState(WebSettings.PluginState.On);
                 SetLayerType(LayerType.Software, null);
             }

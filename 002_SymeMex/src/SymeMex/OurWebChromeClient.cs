@@ -63,12 +63,12 @@ namespace SymeMex
                     result.Status.StartResolutionForResult(Platform.CurrentActivity, 99);
                 }
                 OK = (result.Status.StatusCode == CommonStatusCodes.Success);
-                DrabeTor.Info("Device Location Setting result: " + result.Status.StatusCode);
+                Logger.Info("Device Location Setting result: " + result.Status.StatusCode);
             }
             catch (Exception e1)
             {
                 // Any failure leaves OK false, so the page is refused location.
-                DrabeTor.Error("Exception setting Location", e1);
+                Logger.Error("Exception setting Location", e1);
             }
             finally
             {

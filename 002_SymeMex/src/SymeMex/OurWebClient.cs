@@ -96,7 +96,7 @@ namespace SymeMex
         private void HandleSurveyLoad(string requestUrlQuery)
         {
             // The login query carries the password, so it is masked in the log.
-            DrabeTor.Info("Started with data: " + (SolvaTix.Utils.Locator.Survey.Stage == SurveyStage.ParticipantLogin ? "[login data]" : requestUrlQuery));
+            Logger.Info("Started with data: " + (SolvaTix.Utils.Locator.Survey.Stage == SurveyStage.ParticipantLogin ? "[login data]" : requestUrlQuery));
             // Stages not listed here do nothing, but the link is still reported as handled.
             switch (SolvaTix.Utils.Locator.Survey.Stage)
             {
@@ -116,14 +116,14 @@ namespace SymeMex
                     }
                     else
                     {
-                        DrabeTor.Info("Subject selected OK. Closing group questionnaire screen.");
+                        Logger.Info("Subject selected OK. Closing group questionnaire screen.");
                         SolvaTix.Utils.Locator.Survey.SurveySubject = selectedSubject;
                         SolvaTix.Utils.Locator.Survey.SetStage();
                         DispatchAdapter.Invoke(() => SolvaTix.Utils.Locator.Participants.CloseSurveyLogin.Invoke(null, null));
                     }
                     break;
                 case SurveyStage.Survey:                    
-                    DrabeTor.Info("SurveyStage is Survey. Survey data is not null. Will call ContinueSurvey with data.");
+                    Logger.Info("SurveyStage is Survey. Survey data is not null. Will call ContinueSurvey with data.");
                     DispatchAdapter.Invoke(() => this.ContinueSurveyWithString(requestUrlQuery));                    
                     break;
             }
@@ -142,15 +142,15 @@ namespace SymeMex
             switch (loginStatus)
             {
                 case SurveyLoginStatus.AlreadyLoggedIn:
-                    DrabeTor.Info("Username already completed");
+                    Logger.Info("Username already completed");
                     DispatchAdapter.Invoke(() => this.ShowLoginScreen("You have already completed the survey for this participant."));
                     break;
                 case SurveyLoginStatus.OK:
-                    DrabeTor.Info("Login OK. Closing login screen.");
+                    Logger.Info("Login OK. Closing login screen.");
                     DispatchAdapter.Invoke(() => SolvaTix.Utils.Locator.Participants.CloseSurveyLogin.Invoke(null, null));
                     break;
                 case SurveyLoginStatus.HasPartial:
-                    DrabeTor.Info("Username is in a partial. Inform the user and do not continue.");
+                    Logger.Info("Username is in a partial. Inform the user and do not continue.");
                     DispatchAdapter.Invoke(() => this.ShowLoginScreen("You have a saved partial for this Username. Please open the partial to continue."));
                     break;
                 default:
@@ -168,8 +168,8 @@ namespace SymeMex
         {
             errormessage = string.Empty;
             SurveyLoginStatus loginStatus = SurveyLoginStatus.OK;
-            DrabeTor.Info("SurveyStage is ParticipantLogin. Looking for username and password.");
-            DrabeTor.Info("username is: " + username);
+            Logger.Info("SurveyStage is ParticipantLogin. Looking for username and password.");
+            Logger.Info("username is: " + username);
 
             errormessage = string.Empty;
 
@@ -197,7 +197,7 @@ namespace SymeMex
                 loginStatus = SurveyLoginStatus.OK;
             else
             {
-                DrabeTor.Info("Login not OK. Showing error message");
+                Logger.Info("Login not OK. Showing error message");
                 loginStatus = SurveyLoginStatus.Error;
             }
 

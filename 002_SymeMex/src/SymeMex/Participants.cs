@@ -35,7 +35,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading Participants file", ex);
+                Logger.Error("Exception reading Participants file", ex);
             }
             return participants;
         }
@@ -46,15 +46,15 @@ namespace SymeMex
         /// </summary>
         public static void WriteFile(Guid surveyId, List<ParticipantInfo> participants)
         {
-            DrabeTor.Info("Entered");
+            Logger.Info("Entered");
             string fileName = ParticipantsFileName(surveyId);
-            DrabeTor.Info("Participants file name = " + fileName);
+            Logger.Info("Participants file name = " + fileName);
             List<ParticipantInfo> list = new List<ParticipantInfo>();
             if (participants != null)
             {
                 list = participants;
             }
-            DrabeTor.Info("Count of participants = " + list.Count().ToString());
+            Logger.Info("Count of participants = " + list.Count().ToString());
             try
             {
                 // The old file is deleted before the new one is created, so if serialization then
@@ -72,7 +72,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception writing participants File: ", ex);
+                Logger.Error("Exception writing participants File: ", ex);
             }
         }
 
@@ -219,7 +219,7 @@ namespace SymeMex
             }
             if (!File.Exists(fileName))
             {
-                DrabeTor.Error("Cannot find Survey Login Screen.", null);
+                Logger.Error("Cannot find Survey Login Screen.", null);
                 return string.Empty;
             }
             return File.ReadAllText(fileName);
@@ -238,7 +238,7 @@ namespace SymeMex
             }
             if (!File.Exists(fileName))
             {
-                DrabeTor.Error("Cannot find Group Questionnaire Screen.", null);
+                Logger.Error("Cannot find Group Questionnaire Screen.", null);
                 return string.Empty;
             }
             return File.ReadAllText(fileName);

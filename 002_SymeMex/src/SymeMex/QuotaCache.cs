@@ -29,7 +29,7 @@ namespace SymeMex
             }
             catch ( Exception ex )
             {
-                DrabeTor.Error( "Exception reading cachedQuotaResponses file", ex );
+                Logger.Error( "Exception reading cachedQuotaResponses file", ex );
                 cachedQuotaResponses = null;
             }
             return cachedQuotaResponses;
@@ -38,11 +38,11 @@ namespace SymeMex
         public static void WriteFile(System.Guid surveyId, Dictionary<System.Guid,CachedQuotas> quotaCaches )
         {
 
-            DrabeTor.Info( "Entered" );
+            Logger.Info( "Entered" );
 
             string strPath = quotaCacheFileName( surveyId );
 
-            DrabeTor.Info( "cachedQuotaResponses file name = " + strPath );
+            Logger.Info( "cachedQuotaResponses file name = " + strPath );
 
             Dictionary<System.Guid,CachedQuotas> quotaCachesToWrite = new Dictionary<System.Guid, CachedQuotas>();
 
@@ -51,7 +51,7 @@ namespace SymeMex
                 quotaCachesToWrite = quotaCaches;
             }
 
-            DrabeTor.Info( "Count of cachedQuotaResponses = " + quotaCachesToWrite.Count );
+            Logger.Info( "Count of cachedQuotaResponses = " + quotaCachesToWrite.Count );
 
 
             try
@@ -66,7 +66,7 @@ namespace SymeMex
             }
             catch ( Exception ex )
             {
-                DrabeTor.Error( "Exception writing cachedQuotaResponses File: ", ex );
+                Logger.Error( "Exception writing cachedQuotaResponses File: ", ex );
             }
 
         }
@@ -86,13 +86,13 @@ namespace SymeMex
 
         internal static WELBENEXAllQuotas UpdateQuotaDataFromCache( WELBENEXAllQuotas quotaData, Guid surveyId )
         {
-            DrabeTor.Info( "Start" );
+            Logger.Info( "Start" );
 
             Dictionary<Guid, CachedQuotas> cachedQuotaResponses = ReadFile( surveyId );
             List<Guid> unsentResponses = SurveyManager.GetUnsentResponseIds( surveyId );
             if ( cachedQuotaResponses != null && cachedQuotaResponses.Count > 0 )
             {
-                DrabeTor.Info( "Cache exists and has count > 0. Processing..." );
+                Logger.Info( "Cache exists and has count > 0. Processing..." );
                 foreach ( CachedQuotas cachedQuotas in cachedQuotaResponses.Values )
                 {
                     // Cache entries for responses that were already sent are skipped, so stale
@@ -100,7 +100,7 @@ namespace SymeMex
                     if ( unsentResponses.Contains( cachedQuotas.ResponseId ) )
                     {
                         // response is in cached quotas and response also still exists, hasn't been sent.
-                        DrabeTor.Info( "Unsent response " + cachedQuotas.ResponseId.ToString() + " has a quota cache." );
+                        Logger.Info( "Unsent response " + cachedQuotas.ResponseId.ToString() + " has a quota cache." );
                         foreach ( KeyValuePair<Guid, CachedQuota> cachedQuota in cachedQuotas.QuotaResponses )
                         {
                             WELBENEXQuota quota = quotaData.Quotas.Where( q => q.Id == cachedQuota.Key.ToString() ).FirstOrDefault();
@@ -109,7 +109,7 @@ namespace SymeMex
                             // lowers AllRemaining below.
                             if ( quota != null && quota.Type != QuotaType.Screenout.GetStringValue() )
                             {
-                                DrabeTor.Info( "Updating quota " + cachedQuota.Key.ToString() );
+                                Logger.Info( "Updating quota " + cachedQuota.Key.ToString() );
 
                                 for ( int iCode = 0; iCode < quota.Codes.Count(); iCode++ )
                                 {
@@ -147,31 +147,31 @@ namespace SymeMex
 
                 if ( quotaData.AllFull )
                 {
-                    DrabeTor.Info( "Quotas are all full" );
+                    Logger.Info( "Quotas are all full" );
                     quotaData.AllRemaining = 0;
                 }
 
             }
 
-            DrabeTor.Info( "Returning Quotas." );
+            Logger.Info( "Returning Quotas." );
             return quotaData;
         }
 
         internal static void WriteQuotasToCache( Guid surveyId, Guid responseId, string jSONQuotas )
         {
-            DrabeTor.Info( "Start" );
+            Logger.Info( "Start" );
 
             Dictionary<Guid, CachedQuotas> cachedResponses = ReadFile( surveyId );
             if ( cachedResponses == null )
             {
-                DrabeTor.Error( "Quota Cache could not be read, so " + responseId + " is not added" );
+                Logger.Error( "Quota Cache could not be read, so " + responseId + " is not added" );
                 return;
             }
             // The first record for a response wins; later writes are ignored, so quota counts are
             // never counted twice.
             if ( cachedResponses.Keys.Contains( responseId ) )
             {
-                DrabeTor.Error( "Quota Cache already contains a record for " + responseId );
+                Logger.Error( "Quota Cache already contains a record for " + responseId );
                 return;
             }
 
@@ -183,7 +183,7 @@ namespace SymeMex
                  ResponseId = responseId,
                  QuotaResponses = quotaToCache
             };
-            DrabeTor.Info( "Adding cached quota " + jSONQuotas + " with response id " + responseId + " to quota cache for survey " + surveyId );
+            Logger.Info( "Adding cached quota " + jSONQuotas + " with response id " + responseId + " to quota cache for survey " + surveyId );
 
             try
             {
@@ -192,10 +192,10 @@ namespace SymeMex
             }
             catch ( Exception ex )
             {
-                DrabeTor.Error( "Could not write Quota to cache for response id " + responseId, ex );
+                Logger.Error( "Could not write Quota to cache for response id " + responseId, ex );
             }
 
-            DrabeTor.Info( "Cache File written" );
+            Logger.Info( "Cache File written" );
         }
 
         internal static void RemoveResponseFromCache( string strSurveyId, Guid responseId )
@@ -211,27 +211,27 @@ namespace SymeMex
 
         internal static void RemoveResponseFromCache( Guid surveyId, Guid responseId )
         {
-            DrabeTor.Info( "Start" );
+            Logger.Info( "Start" );
             try
             {
                 Dictionary<Guid, CachedQuotas> cachedResponses = ReadFile( surveyId );
                 if ( cachedResponses != null && cachedResponses.Count > 0 )
                 {
-                    DrabeTor.Info( "Cache exists and is not empty" );
+                    Logger.Info( "Cache exists and is not empty" );
 
                     if ( cachedResponses.ContainsKey( responseId ) )
                     {
-                        DrabeTor.Info( "Response " + responseId + " is in quota cache. Removing..." );
+                        Logger.Info( "Response " + responseId + " is in quota cache. Removing..." );
                         cachedResponses.Remove( responseId );
                     }
-                    DrabeTor.Info( "re-writing Quota Cache file." );
+                    Logger.Info( "re-writing Quota Cache file." );
                     // The file is rewritten even when the response was not present.
                     WriteFile( surveyId, cachedResponses );
                 }
             }
             catch ( Exception ex )
             {
-                DrabeTor.Error( "Exception removing response " + responseId + " from Quota Cache.", ex );
+                Logger.Error( "Exception removing response " + responseId + " from Quota Cache.", ex );
             }
         }
     }

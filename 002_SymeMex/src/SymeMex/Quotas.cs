@@ -26,17 +26,17 @@ namespace SymeMex
             }
             catch ( Exception ex )
             {
-                DrabeTor.Error( "Exception reading quotas file", ex );
+                Logger.Error( "Exception reading quotas file", ex );
             }
             return result;
         }
 
         public static void WriteFile( System.Guid surveyId, WELBENEXAllQuotas quotas )
         {
-            DrabeTor.Info( "Entered" );
+            Logger.Info( "Entered" );
 
             string strPath = quotasFileName( surveyId );
-            DrabeTor.Info( "quotas file name = " + strPath );
+            Logger.Info( "quotas file name = " + strPath );
 
             // A null argument writes an empty quotas object rather than deleting the file.
             WELBENEXAllQuotas quotasToWrite = new WELBENEXAllQuotas();
@@ -44,7 +44,7 @@ namespace SymeMex
             {
                 quotasToWrite = quotas;
             }
-            DrabeTor.Info( "Count of quotas = " + quotasToWrite.AllTotal );
+            Logger.Info( "Count of quotas = " + quotasToWrite.AllTotal );
             try
             {
                 if ( File.Exists( strPath ) )
@@ -62,7 +62,7 @@ namespace SymeMex
             }
             catch ( Exception ex )
             {
-                DrabeTor.Error( "Exception writing quotas File: ", ex );
+                Logger.Error( "Exception writing quotas File: ", ex );
             }
         }
 

@@ -60,7 +60,7 @@ namespace SymeMex
             // An absent file gives an empty list; an unreadable file or a failed parse gives null,
             // so a caller that saves does not overwrite a file it could not read. The out
             // parameter is set before the try.
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             List<RespondentInfo> info = new List<RespondentInfo>();
             respondentsFile = string.Empty;
             try
@@ -70,32 +70,32 @@ namespace SymeMex
                 if (string.IsNullOrWhiteSpace(userFolderName))
                 {
                     // no user id specified, so take currently logged in user
-                    DrabeTor.Info("No user id: set to currently logged in user.");
+                    Logger.Info("No user id: set to currently logged in user.");
                     userFolderName = UsersData.Instance.LoggedInUserFolder;
                 }
-                DrabeTor.Info($"USer Folder Name = {userFolderName}");
+                Logger.Info($"USer Folder Name = {userFolderName}");
                 // A non-empty folder name here always sends the lookup down the per-user path
                 // under the app data folder.
                 respondentsFile = Respondents.RespondentsFileName(surveyId, userFolderName);
-                DrabeTor.Info($"Respondents file name is {respondentsFile}");
+                Logger.Info($"Respondents file name is {respondentsFile}");
                 if (!File.Exists(respondentsFile))
                 {
-                    DrabeTor.Info("Respondents file does not exist");
+                    Logger.Info("Respondents file does not exist");
                 }
                 else
                 {
-                    DrabeTor.Info("Respondents file exists");
+                    Logger.Info("Respondents file exists");
                     XmlSerializer serializer = new XmlSerializer(typeof(List<RespondentInfo>));
                     using (StreamReader textReader = new StreamReader(respondentsFile))
                     {
                         info = (List<RespondentInfo>)serializer.Deserialize(textReader);
                     }
-                    DrabeTor.Info($"Read {info.Count}from file.");
+                    Logger.Info($"Read {info.Count}from file.");
                 }
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading file: " + ex.Message);
+                Logger.Error("Exception reading file: " + ex.Message);
                 info = null;
             }
             return info;
@@ -138,22 +138,22 @@ namespace SymeMex
         /// <param name="respondent">Respondent information that should be added.</param>
         private static void AddOrUpdate(Guid surveyId, RespondentInfo respondent)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             string file;
             // Reads with no user folder, so this always writes to the logged-in user's file.
             List<RespondentInfo> info = Read(surveyId, out file);
             if (info == null)
             {
-                DrabeTor.Error("Respondents file could not be read, therefore not saving.");
+                Logger.Error("Respondents file could not be read, therefore not saving.");
                 return;
             }
-            DrabeTor.Info("Checking for respondent with participant ID of " + respondent.ParticipantId.ToString());
+            Logger.Info("Checking for respondent with participant ID of " + respondent.ParticipantId.ToString());
             // Participant id and subject together identify a row. Only the first match is updated,
             // and if the file already holds duplicates the others are left as they are.
             RespondentInfo existingRespondent = info.FirstOrDefault(x => x.ParticipantId == respondent.ParticipantId && x.Subject == respondent.Subject);
             if (existingRespondent != null)
             {
-                DrabeTor.Info("A respondent exists with this participant ID and subject. Updating with new date of " + respondent.LastUpdated.ToString() 
+                Logger.Info("A respondent exists with this participant ID and subject. Updating with new date of " + respondent.LastUpdated.ToString() 
                     + " and respondent id of " + respondent.ResponseId.ToString());
                 // Only the timestamp and response id change; login and partial name stay as first
                 // recorded.
@@ -162,11 +162,11 @@ namespace SymeMex
             }
             else
             {
-                DrabeTor.Info("No respondent for this participant info. Adding now with respondent id of " + respondent.ResponseId.ToString());
+                Logger.Info("No respondent for this participant info. Adding now with respondent id of " + respondent.ResponseId.ToString());
                 info.Add(respondent);
             }
 
-            DrabeTor.Info("Saving changes to file.");
+            Logger.Info("Saving changes to file.");
             Save(file, info);
         }
 
@@ -177,19 +177,19 @@ namespace SymeMex
         /// <param name="responseGuid">ID of the respondent to remove.</param>
         private static void Delete(Guid surveyId, Guid responseGuid)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             string file;
             List<RespondentInfo> info = Read(surveyId, out file);
             if (info == null || info.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore nothing to do.");
+                Logger.Info("No respondents, therefore nothing to do.");
                 return;
             }
             // Removes every row with this response id, not just the first. The file is rewritten
             // only when at least one row was removed.
             if (info.RemoveAll(r => r.ResponseId == responseGuid) > 0)
             {
-                DrabeTor.Info("Respondent " + responseGuid.ToString() + " found in file. Deleting.");
+                Logger.Info("Respondent " + responseGuid.ToString() + " found in file. Deleting.");
                 Save(file, info);
             }
         }
@@ -201,14 +201,14 @@ namespace SymeMex
         /// <param name="respondents">List of respondent information.</param>
         private static void Save(string respondentsFile, List<RespondentInfo> respondents)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             XmlSerializer serializer = new XmlSerializer(typeof(List<RespondentInfo>));
             // File.Create truncates any existing file. An exception while serializing leaves the
             // file partly written.
             using (var stream = File.Create(respondentsFile))
             {
                 serializer.Serialize(stream, respondents);
-                DrabeTor.Info("Writing " + respondents.Count().ToString() + " to file.");
+                Logger.Info("Writing " + respondents.Count().ToString() + " to file.");
             }
         }
 
@@ -220,17 +220,17 @@ namespace SymeMex
         /// <returns>True if it exists. Else false.</returns>
         public static bool ResponseHasRespondent(string folderpath, Guid responseId)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             // The folder's last segment must be a survey Guid, as in AddOrUpdate; anything else
             // throws FormatException.
             var respondents = Read(Guid.Parse(Path.GetFileName(folderpath)));
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore false.");
+                Logger.Info("No respondents, therefore false.");
                 return false;
             }
             var hasResponded = respondents != null && respondents.Count > 0 && respondents.Any(r => r.ResponseId == responseId);
-            DrabeTor.Info("Returning " + hasResponded.ToString());
+            Logger.Info("Returning " + hasResponded.ToString());
             return hasResponded;
         }
 
@@ -245,11 +245,11 @@ namespace SymeMex
         /// </returns>
         public static bool HasResponded(Guid surveyId, Guid participantId, string subject = "")
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var respondents = Read(surveyId);
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore false.");
+                Logger.Info("No respondents, therefore false.");
                 return false;
             }
             // An empty subject means every subject in the participant's seeding list must be
@@ -257,7 +257,7 @@ namespace SymeMex
             // as the file has any respondents at all.
             if (subject == "")
             {
-                DrabeTor.Info("Subject is empty, so loop through all subjects to determine if all have been completed.");
+                Logger.Info("Subject is empty, so loop through all subjects to determine if all have been completed.");
                 List<GroupData> seedingList = Participants.GetSeedingList(surveyId, participantId);
                 bool hasResponded = true;
                 foreach (GroupData seeding in seedingList)
@@ -265,11 +265,11 @@ namespace SymeMex
                     bool hasRespondedForSubject = respondents.Any(r => r.ParticipantId == participantId && r.Subject == seeding.Subject);
                     hasResponded &= hasRespondedForSubject;
                 }
-                DrabeTor.Info("Returning " + hasResponded.ToString());
+                Logger.Info("Returning " + hasResponded.ToString());
                 return hasResponded;
             }
             var hasRespondedNew = respondents != null && respondents.Count > 0 && respondents.Any(r => r.ParticipantId == participantId && r.Subject == subject);
-            DrabeTor.Info("Returning " + hasRespondedNew.ToString() + " for subject " + subject);
+            Logger.Info("Returning " + hasRespondedNew.ToString() + " for subject " + subject);
             return hasRespondedNew;
         }
 
@@ -284,16 +284,16 @@ namespace SymeMex
         /// </returns>
         public static bool HasPartial(Guid surveyId, Guid participantId, string subject = "")
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var respondents = Read(surveyId);
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore false.");
+                Logger.Info("No respondents, therefore false.");
                 return false;
             }
             if (subject == "")
             {
-                DrabeTor.Info("Subject is empty, so loop through all subjects to determine if all have partials.");
+                Logger.Info("Subject is empty, so loop through all subjects to determine if all have partials.");
                 List<GroupData> seedingList = Participants.GetSeedingList(surveyId, participantId);
                 bool hasResponded = true;
                 foreach (GroupData seeding in seedingList)
@@ -303,22 +303,22 @@ namespace SymeMex
                     bool hasRespondedForSubject = respondents.Any(r => r.ParticipantId == participantId && r.Subject == seeding.Subject && r.PartialName != String.Empty);
                     hasResponded &= hasRespondedForSubject;
                 }
-                DrabeTor.Info("Returning " + hasResponded.ToString());
+                Logger.Info("Returning " + hasResponded.ToString());
                 return hasResponded;
             }
             var hasRespondedNew = respondents != null && respondents.Count > 0 && respondents.Any(r => r.ParticipantId == participantId && r.Subject == subject && r.PartialName != String.Empty);
-            DrabeTor.Info("Returning " + hasRespondedNew.ToString() + " for subject " + subject);
+            Logger.Info("Returning " + hasRespondedNew.ToString() + " for subject " + subject);
             return hasRespondedNew;
         }
 
         internal static DateTime LastUpdate(Guid surveyId, Guid participantId, string subject = "")
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             DateTime lastUpdated = DateTime.MinValue;
             var respondents = Read(surveyId);
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore return MinValue date (essentially null value).");
+                Logger.Info("No respondents, therefore return MinValue date (essentially null value).");
                 return lastUpdated;
             }
             // A missing row, or a row with no LastUpdated, gives DateTime.MinValue. Callers should
@@ -326,17 +326,17 @@ namespace SymeMex
             var existingRespondent = respondents.Where(r => r.ParticipantId == participantId && r.Subject == subject).FirstOrDefault();
             if(existingRespondent!=null && existingRespondent.LastUpdated.HasValue)
                 lastUpdated = existingRespondent.LastUpdated.HasValue ? existingRespondent.LastUpdated.Value : DateTime.MinValue;
-            DrabeTor.Info("Returning " + lastUpdated.ToString() + " for participant " + participantId.ToString() + " with subject " + subject);
+            Logger.Info("Returning " + lastUpdated.ToString() + " for participant " + participantId.ToString() + " with subject " + subject);
             return lastUpdated;
         }
 
         internal static void UpdatePartialToResponse(Guid surveyId, string partialname, Guid responseId)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var respondents = Read(surveyId);
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore nothing to do.");
+                Logger.Info("No respondents, therefore nothing to do.");
                 return;
             }
             // Matches the first row with this partial name. Calling this with an empty name can
@@ -344,10 +344,10 @@ namespace SymeMex
             var existingRespondent = respondents.Where(r => r.PartialName == partialname).FirstOrDefault();
             if (existingRespondent == null)
             {
-                DrabeTor.Info("No respondent found for " + partialname);
+                Logger.Info("No respondent found for " + partialname);
                 return;
             }
-            DrabeTor.Info("Found respondent to update.");
+            Logger.Info("Found respondent to update.");
             // Clearing the partial name turns the row into a completed response, so HasPartial
             // stops reporting it.
             existingRespondent.PartialName = String.Empty;
@@ -361,16 +361,16 @@ namespace SymeMex
         public static bool HasRespondents(Guid surveyId, string userId = "")
         {
 
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var respondents = Read(surveyId, userId);
             bool hasResponses = respondents != null && respondents.Count > 0;
-            DrabeTor.Info("Returning " + hasResponses.ToString());
+            Logger.Info("Returning " + hasResponses.ToString());
             return hasResponses;
         }
 
         public static RespondentInfo PartialRespondent(Guid surveyId, string partialName, string userId = "")
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var respondents = Read(surveyId, userId);
             // Returns a new blank RespondentInfo rather than null when nothing matches. Callers
             // must check its fields, for example for an empty ResponseId, to know whether a row
@@ -378,11 +378,11 @@ namespace SymeMex
             var respondent = new RespondentInfo();
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore nothing to do.");
+                Logger.Info("No respondents, therefore nothing to do.");
             }
             else if (respondents.Any(r => r.PartialName == partialName))
             {
-                DrabeTor.Info("Found a respondent to return for partial " + partialName);
+                Logger.Info("Found a respondent to return for partial " + partialName);
                 respondent = respondents.First(r => r.PartialName == partialName);
             }
             return respondent;
@@ -390,35 +390,35 @@ namespace SymeMex
 
         public static void PartialDelete(Guid surveyId, string partialName)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             string file;
             List<RespondentInfo> info = Read(surveyId, out file);
             if (info == null || info.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore nothing to do.");
+                Logger.Info("No respondents, therefore nothing to do.");
                 return;
             }
             if (info.RemoveAll(r => r.PartialName == partialName) > 0)
             {
-                DrabeTor.Info("Removed partial info for " + partialName);
+                Logger.Info("Removed partial info for " + partialName);
                 Save(file, info);
             }
         }
 
         public static RespondentInfo Respondent(Guid surveyId, Guid responseId, string userId = "")
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var respondents = Read(surveyId, userId);
             // Returns a new blank RespondentInfo rather than null when no row has this response
             // id.
             var respondent = new RespondentInfo();
             if (respondents == null || respondents.Count == 0)
             {
-                DrabeTor.Info("No respondents, therefore nothing to do.");
+                Logger.Info("No respondents, therefore nothing to do.");
             }
             else if (respondents.Any(r => r.ResponseId == responseId))
             {
-                DrabeTor.Info("Found respondent for guid " + responseId.ToString());
+                Logger.Info("Found respondent for guid " + responseId.ToString());
                 respondent = respondents.First(r => r.ResponseId == responseId);
             }
             return respondent;
@@ -434,7 +434,7 @@ namespace SymeMex
         /// </returns>
         private static String RespondentsFileName(Guid surveyId, string userId = "")
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             string respondentFolder = SolvaTix.FolderHelper.SurveyFolder;
             // A non-empty user id builds DataFolder/Users/{userId}/Surveys. With no user id the
             // current survey folder is used. Either way the path ends in
@@ -444,7 +444,7 @@ namespace SymeMex
                 respondentFolder = Path.Combine(AppData.DataFolder, "Users", userId, "Surveys");
             }
             string respondentFile = Path.Combine(respondentFolder, surveyId.ToString(), "respondents.xml");
-            DrabeTor.Info("Returning " + respondentFile);
+            Logger.Info("Returning " + respondentFile);
             return respondentFile;
         }
     }

@@ -63,7 +63,7 @@ namespace SymeMex
 
                 if(!DownloadOK)
                 {
-                    DrabeTor.Info("No server list present on device and could not download list.");
+                    Logger.Info("No server list present on device and could not download list.");
                 }
             }
 
@@ -116,7 +116,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading Server URL from index", ex);
+                Logger.Error("Exception reading Server URL from index", ex);
             }
 
             return serverURL;
@@ -161,7 +161,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception downloading file", ex);
+                Logger.Error("Exception downloading file", ex);
             }
 
             return downloadSuccess;

@@ -136,7 +136,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading settings file", ex);
+                Logger.Error("Exception reading settings file", ex);
             }
             return sOut;
         }

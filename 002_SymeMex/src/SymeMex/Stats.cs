@@ -73,13 +73,13 @@ namespace SymeMex
         public static List<Statistic> Read()
         {
             List<Statistic> result = new List<Statistic>();
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
 
             try
             {
                 if (File.Exists(_path))
                 {
-                    DrabeTor.Info("Stats file exists.");
+                    Logger.Info("Stats file exists.");
                     // FileShare.None makes a concurrent write fail here rather than read a
                     // half-written file; that failure is logged and an empty list is returned.
                     using (System.IO.FileStream statsStream = new System.IO.FileStream(_path, FileMode.Open, FileAccess.Read, FileShare.None))
@@ -90,11 +90,11 @@ namespace SymeMex
                             try
                             {
                                 result = (List<Statistic>)serializer.Deserialize(reader);
-                                DrabeTor.Info("Read " + result.Count().ToString() + " statistic rows.");
+                                Logger.Info("Read " + result.Count().ToString() + " statistic rows.");
                             }
                             catch (Exception ex)
                             {
-                                DrabeTor.Error("Exception reading Statistics file", ex);
+                                Logger.Error("Exception reading Statistics file", ex);
                                 result = new List<Statistic>();
                             }
                             finally
@@ -108,7 +108,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("General error", ex);
+                Logger.Error("General error", ex);
             }
 
             return result;
@@ -120,7 +120,7 @@ namespace SymeMex
         /// </summary>
         public static bool WriteStat(Guid responseid, string surveyname, string user, int count, StatType type)
         {
-            DrabeTor.Info("Started writing " + type.ToString() + " stat for " + responseid.ToString() + " for survey " + surveyname + " of user  " + user + " (Rows to write: " + count.ToString() + ")");
+            Logger.Info("Started writing " + type.ToString() + " stat for " + responseid.ToString() + " for survey " + surveyname + " of user  " + user + " (Rows to write: " + count.ToString() + ")");
             bool bResult = false;
             List<Statistic> stats = new List<Statistic>();
 
@@ -131,7 +131,7 @@ namespace SymeMex
                 // list is started.
                 if (File.Exists(_path) == false || new System.IO.FileInfo(_path).Length == 0)
                 {
-                    DrabeTor.Info("No stats file found. Creating new.");
+                    Logger.Info("No stats file found. Creating new.");
                 }
                 else
                 {
@@ -145,17 +145,17 @@ namespace SymeMex
                                 // If this read fails, nothing is written, so the earlier rows are
                                 // kept and false is returned.
                                 stats = (List<Statistic>)serializer.Deserialize(reader); // would fail if file is locked.
-                                DrabeTor.Info("Read " + stats.Count().ToString() + " statistic rows from the file.");
+                                Logger.Info("Read " + stats.Count().ToString() + " statistic rows from the file.");
                                 bResult = true;
                             }
                             catch (XmlException ex)
                             {
-                                DrabeTor.Error("Could not parse the file, so the new row is not written ", ex);
+                                Logger.Error("Could not parse the file, so the new row is not written ", ex);
                                 return false;
                             }
                             catch (Exception ex)
                             {
-                                DrabeTor.Error("May be file locking exception", ex);
+                                Logger.Error("May be file locking exception", ex);
                                 return false;
                             }
                         }
@@ -171,17 +171,17 @@ namespace SymeMex
                     Type = type
                 };
                 stats.Add(stat);
-                DrabeTor.Info("Added new row. Count is now " + stats.Count().ToString() + " statistic rows.");
+                Logger.Info("Added new row. Count is now " + stats.Count().ToString() + " statistic rows.");
 
                 // FileMode.Create truncates the old contents, so the full list read above must be
                 // written back every time.
                 using (System.IO.FileStream statsStream = new System.IO.FileStream(_path, FileMode.Create, FileAccess.Write, FileShare.None))
                 {
-                    DrabeTor.Info("Truncated file, ready to write new data.");
+                    Logger.Info("Truncated file, ready to write new data.");
 
                     XmlSerializer serializer = new XmlSerializer(typeof(List<Statistic>));
                     serializer.Serialize(statsStream, stats);
-                    DrabeTor.Info("Wrote updated statistics file to disk.");
+                    Logger.Info("Wrote updated statistics file to disk.");
 
                     statsStream.Flush();
                     statsStream.Close();
@@ -192,10 +192,10 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception writing to Statistics file", ex);
+                Logger.Error("Exception writing to Statistics file", ex);
             }
 
-            DrabeTor.Info("Returning " + bResult.ToString());
+            Logger.Info("Returning " + bResult.ToString());
             return bResult;
         }
 

@@ -53,7 +53,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("SaveStats Exception", ex);
+                Logger.Error("SaveStats Exception", ex);
                 MessageBox.ShowErrorMessage(Localisation.Resources.StatsFileSaveError);
             }
         }
@@ -90,7 +90,7 @@ namespace SymeMex
             int pos = html.IndexOf(strheadstart);
             if (pos < 0)
             {
-                DrabeTor.Info("SaveStats Exception <body> not exist.");
+                Logger.Info("SaveStats Exception <body> not exist.");
                 MessageBox.ShowErrorMessage(Localisation.Resources.StatsFileHTMLError);
                 return result;
             }
@@ -102,7 +102,7 @@ namespace SymeMex
             pos = htmlmid.IndexOf(strheadmid);
             if (pos < 0)
             {
-                DrabeTor.Info("SaveStats Exception <tbody> not exist.");
+                Logger.Info("SaveStats Exception <tbody> not exist.");
                 MessageBox.ShowErrorMessage(Localisation.Resources.StatsFileHTMLError);
                 return result;
             }
@@ -211,7 +211,7 @@ namespace SymeMex
             }
             catch(Exception ex)
             {
-                DrabeTor.Error("Statistics GetStatsHTMLStrings Exception", ex);
+                Logger.Error("Statistics GetStatsHTMLStrings Exception", ex);
             }
 
             return lines;

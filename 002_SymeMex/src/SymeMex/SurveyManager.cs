@@ -49,19 +49,19 @@ namespace SymeMex
         {
             try
             {
-                DrabeTor.Info("Start");
+                Logger.Info("Start");
                 LogDeviceInfo();
                 var surveyVersion = AppData.Version;
                 var dataFolder = AppData.DataFolder;
-                DrabeTor.Info("VERSION:" + surveyVersion);
+                Logger.Info("VERSION:" + surveyVersion);
 
-                DrabeTor.Info("Data Folder:" + dataFolder);
+                Logger.Info("Data Folder:" + dataFolder);
 
                 var firstRun = false;
 
                 if (!System.IO.Directory.Exists(dataFolder))
                 {
-                    DrabeTor.Info($"Directory does not exist =" + dataFolder);
+                    Logger.Info($"Directory does not exist =" + dataFolder);
                     System.IO.Directory.CreateDirectory(dataFolder);
                 }
 
@@ -98,12 +98,12 @@ namespace SymeMex
                     }
                     catch (System.IO.FileNotFoundException)
                     {
-                        DrabeTor.Info("Version file not found");
+                        Logger.Info("Version file not found");
                     }
 
                     if (currentVersion != surveyVersion)
                     {
-                        DrabeTor.Info($"UPGRADE VERSION {currentVersion} TO {surveyVersion}.");
+                        Logger.Info($"UPGRADE VERSION {currentVersion} TO {surveyVersion}.");
                         System.IO.File.Delete(fileName);
                         System.IO.File.WriteAllText(fileName, surveyVersion);
                     }
@@ -122,19 +122,19 @@ namespace SymeMex
 
                 if (Settings.Instance.DemoMode)
                 {
-                    DrabeTor.Info("GetDemoVersion:TRUE");
+                    Logger.Info("GetDemoVersion:TRUE");
                 }
                 else
                 {
-                    DrabeTor.Info("GetDemoVersion:FALSE");
+                    Logger.Info("GetDemoVersion:FALSE");
                     FolderHelper.SetupUserFolders();
                 }
 
-                DrabeTor.Info("Survey Manager Initialise complete");
+                Logger.Info("Survey Manager Initialise complete");
             }
             catch (System.Exception _e)
             {
-                DrabeTor.Error("SURVEY MANAGER INITIALISE", _e);
+                Logger.Error("SURVEY MANAGER INITIALISE", _e);
             }
         }
 
@@ -182,14 +182,14 @@ namespace SymeMex
 
             if (Settings.Instance.DemoMode)
             {
-                DrabeTor.Info($"Demo mode is enables. Showing Survey List.");
+                Logger.Info($"Demo mode is enables. Showing Survey List.");
                 ShowLogin = false;
             }
             else
             {
                 if (!Settings.Instance.RememberMe)
                 {
-                    DrabeTor.Info($"Demo mode is false. RememberMe  not enabled. Going to Login page.");
+                    Logger.Info($"Demo mode is false. RememberMe  not enabled. Going to Login page.");
                     ShowLogin = true;
                 }
                 else
@@ -197,12 +197,12 @@ namespace SymeMex
 
                     if (!Utils.Locator.Login.RetrieveLogin())
                     {
-                        DrabeTor.Info($" RememberMe enabled but cannot retrieve login details. Going to Login page.");
+                        Logger.Info($" RememberMe enabled but cannot retrieve login details. Going to Login page.");
                         ShowLogin = true;
                     }
                     else
                     {
-                        DrabeTor.Info($"RememberMe enabled and login retrieved from Settings. Going straight to Survey List.");
+                        Logger.Info($"RememberMe enabled and login retrieved from Settings. Going straight to Survey List.");
                         ShowLogin = false;
                     }
                 }
@@ -226,7 +226,7 @@ namespace SymeMex
                 }
                 catch (Exception sortEx)
                 {
-                    DrabeTor.Error($"Exception while sorting surveys: {sortEx?.ToString()}");
+                    Logger.Error($"Exception while sorting surveys: {sortEx?.ToString()}");
                 }
             }
 
@@ -316,7 +316,7 @@ namespace SymeMex
                     }
                     catch (Exception ex)
                     {
-                        DrabeTor.Error("Exception in GetSurveys", ex);
+                        Logger.Error("Exception in GetSurveys", ex);
                     }
                 }
             }
@@ -467,7 +467,7 @@ namespace SymeMex
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception: Failed to compare: " + strA + ", " + strB, ex);
+                Logger.Error("Exception: Failed to compare: " + strA + ", " + strB, ex);
             }
 
             if (nDiff != 0)
@@ -539,7 +539,7 @@ namespace SymeMex
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Exception while copying new files", e);
+                Logger.Error("Exception while copying new files", e);
                 result = false;
             }
 
@@ -569,7 +569,7 @@ namespace SymeMex
                     }
                     catch (Exception e)
                     {
-                        DrabeTor.Error("Exception while copying Server XML", e);
+                        Logger.Error("Exception while copying Server XML", e);
                     }
                 }
 
@@ -584,7 +584,7 @@ namespace SymeMex
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Exception while copying new files", e);
+                Logger.Error("Exception while copying new files", e);
                 result = false;
             }
 

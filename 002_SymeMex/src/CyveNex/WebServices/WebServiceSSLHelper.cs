@@ -111,7 +111,7 @@ namespace CyveNex.WebServices
             }
             catch (System.Exception ex)
             {
-                SymeMex.DrabeTor.Error("CreateWebService error", ex);
+                SymeMex.Logger.Error("CreateWebService error", ex);
                 // Callers must check for null, because creation failures are logged rather than
                 // thrown.
                 return null;

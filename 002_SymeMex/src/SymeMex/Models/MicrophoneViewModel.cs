@@ -299,24 +299,24 @@ namespace SymeMex.Models
             {
                 if (audioService.RecordingIsPaused)
                 {
-                    DrabeTor.Info("Paused recording - starting resume attempt");
+                    Logger.Info("Paused recording - starting resume attempt");
                     ResumeRecording();
                 }
                 else
                 {
                     if (!audioService.IsRecording)
                     {
-                        DrabeTor.Info(" Not recording - starting record attempt");
+                        Logger.Info(" Not recording - starting record attempt");
                         // An empty path means nothing has been recorded yet; any other path holds
                         // a file that StartRecording would overwrite, so the user is asked first.
                         if (String.IsNullOrWhiteSpace(FilePath))
                         {
-                            DrabeTor.Info("FilePath string  empty - not about to overwrite: just start ");
+                            Logger.Info("FilePath string  empty - not about to overwrite: just start ");
                             StartRecording();
                         }
                         else
                         { 
-                            DrabeTor.Info("About to overwrite an existing file. Warn user. ");
+                            Logger.Info("About to overwrite an existing file. Warn user. ");
                             MessageBox.ShowMessageWithYesNo("This will overwrite the existing recording. Are you sure?",
                                                             StartRecording);                           
                         }
@@ -325,7 +325,7 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Microphone Activity: EXCEPTION whilst (re)starting recording", ex);
+                Logger.Error("Microphone Activity: EXCEPTION whilst (re)starting recording", ex);
             }
         }
 
@@ -396,21 +396,21 @@ namespace SymeMex.Models
                         if (audioService.IsPlaying || audioService.PlaybackIsPaused)
                         {
                             //stop playback either during or pauses playback
-                            DrabeTor.Info("Stopping playback.");
+                            Logger.Info("Stopping playback.");
                             audioService.PlaybackFinish();
                             ResetPlayerUI();
-                            DrabeTor.Info("Stopping timer.");
+                            Logger.Info("Stopping timer.");
                             // The timer is stopped after the UI reset so no tick updates the
                             // slider from the finished player.
                             update_timer.Stop();
-                            DrabeTor.Info("All done.");
+                            Logger.Info("All done.");
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Microphone Activity: EXCEPTION whilst stopping recording", ex);
+                Logger.Error("Microphone Activity: EXCEPTION whilst stopping recording", ex);
             }
         }
 
@@ -638,7 +638,7 @@ namespace SymeMex.Models
                 opacity = Math.Abs(opacity);
                 opacity += 0.5f;
                 RecordOpacity = opacity;
-                DrabeTor.Info("Alpha = " + RecordOpacity.ToString());
+                Logger.Info("Alpha = " + RecordOpacity.ToString());
             }
 
             // A limit of zero or less turns off the warning and the auto-stop. With the 3600 s
@@ -763,7 +763,7 @@ namespace SymeMex.Models
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Exception whilst stopping player", e);
+                Logger.Error("Exception whilst stopping player", e);
             }
 
             if (System.IO.File.Exists(FilePath))
@@ -774,7 +774,7 @@ namespace SymeMex.Models
                 }
                 catch (Exception ex)
                 {
-                    DrabeTor.Error("Exception deleting Android audio file", ex);
+                    Logger.Error("Exception deleting Android audio file", ex);
                 }
             }
 

@@ -19,13 +19,13 @@ namespace SymeMex.Models
 			ParticipantInfo participant = null;
 			errorMessage = string.Empty;
 
-			DrabeTor.Debug($"Attempting to log in participant with username={username}");
+			Logger.Debug($"Attempting to log in participant with username={username}");
 
 			participant = GetInterviewParticipantByLogin(Locator.Survey.Surveyfoldername, username, password);
 
 			if (participant == null)
 			{
-				DrabeTor.Debug($"Log in failed for username={username}");
+				Logger.Debug($"Log in failed for username={username}");
 
 				errorMessage = "We could not find a user with those details; please try again.";
 			}
@@ -64,17 +64,17 @@ namespace SymeMex.Models
 		{ 
 			List<GroupData> notCompletedGroupDatas = new List<GroupData>();
 
-			DrabeTor.Info($"Started.");
+			Logger.Info($"Started.");
 
 			// The last segment of the survey folder path must parse as a Guid, or Guid.Parse
 			// throws a FormatException to the caller.
 			Guid surveyId = Guid.Parse(SystemIO.Path.GetFileName(Locator.Survey.Surveyfoldername));
 
-			DrabeTor.Info($"SurveyID = {surveyId.ToString()}");
+			Logger.Info($"SurveyID = {surveyId.ToString()}");
 
 			if (participant != null && participant.SeedingList != null)
 			{
-				DrabeTor.Info($"Looking for not completed Subjects in {participant.LoginID.ToString()}");
+				Logger.Info($"Looking for not completed Subjects in {participant.LoginID.ToString()}");
 
 				// The query is deferred, so each Count() and the ToList() re-run HasResponded for
 				// every entry.
@@ -87,14 +87,14 @@ namespace SymeMex.Models
 
 				if (notCompleted != null && notCompleted.Count() > 0)
 				{
-					DrabeTor.Info($"{notCompleted.Count().ToString()} notcompleted subjects found for participant {participant.LoginID}");
+					Logger.Info($"{notCompleted.Count().ToString()} notcompleted subjects found for participant {participant.LoginID}");
 
 					notCompletedGroupDatas = notCompleted.ToList();
 				}
 			}
 			else
 			{
-				DrabeTor.Info($"Participant or seeding list is null. Nothing to do.");
+				Logger.Info($"Participant or seeding list is null. Nothing to do.");
 			}
 
 			// Never null. The list is empty when the participant or its seeding list is null.
@@ -123,7 +123,7 @@ namespace SymeMex.Models
 			}
 			catch (Exception ex)
 			{
-				DrabeTor.Error($"Exception logging in Survey", ex);
+				Logger.Error($"Exception logging in Survey", ex);
 			}
 
 			return participant;

@@ -76,7 +76,7 @@ namespace SymeMex.Models
 
         private int[] SetCodesForInterviewer(CyveNex.WebServices.WELBENEXQuota item)
         {
-            DrabeTor.Info("Starting for quota id " + item.Id);
+            Logger.Info("Starting for quota id " + item.Id);
             int index = 0;
             // One slot per code in the same order as Codes: 1 allowed, 0 not; a null code stays 0.
             int[] allowedCodes = new int[item.Codes.Length];
@@ -94,7 +94,7 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception for quota " + item.Id, ex);
+                Logger.Error("Exception for quota " + item.Id, ex);
             }
             return allowedCodes;
         }
@@ -121,7 +121,7 @@ namespace SymeMex.Models
 
         internal string jSONAllowedQuotas()
         {
-            DrabeTor.Info("Starting");
+            Logger.Info("Starting");
             // Any failure gives an empty string instead of JSON.
             string json = string.Empty;
             try
@@ -134,14 +134,14 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception getting allowed quotas: ", ex);
+                Logger.Error("Exception getting allowed quotas: ", ex);
             }
             return json;
         }
 
         internal string QuotaFullMessage(string quotaId)
         {
-            DrabeTor.Info("Start");
+            Logger.Info("Start");
             string message = string.Empty;
             try
             {
@@ -157,19 +157,19 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception getting quota full message: ", ex);
+                Logger.Error("Exception getting quota full message: ", ex);
             }
             if (string.IsNullOrEmpty(message))
             {
                 message = "This quota is full";
             }
-            DrabeTor.Info("Returning " + message);
+            Logger.Info("Returning " + message);
             return message;
         }
 
         internal string AllQuotasFullMessage()
         {
-            DrabeTor.Info("Start");
+            Logger.Info("Start");
             string message = string.Empty;
             try
             {
@@ -177,13 +177,13 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception getting all quotas full message: ", ex);
+                Logger.Error("Exception getting all quotas full message: ", ex);
             }
             if (string.IsNullOrEmpty(message))
             {
                 message = "All quotas are full";
             }
-            DrabeTor.Info("Returning " + message);
+            Logger.Info("Returning " + message);
             return message;
         }
 

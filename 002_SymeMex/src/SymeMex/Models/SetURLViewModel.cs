@@ -295,14 +295,14 @@ namespace SymeMex.Models
                 Settings.Instance.Url = strURL.Trim();
                 Settings.Instance.UseSubsServer = !UseOwnServer;               
                 Settings.Instance.Save();
-                DrabeTor.Info(Resources.SetURLUpdateMessage);
+                Logger.Info(Resources.SetURLUpdateMessage);
                 result = true;
                 IsDirty = false;
             }
             catch (Exception ex)
             {
                 // On failure Save returns false and IsDirty stays set.
-                DrabeTor.Error("Exception saving URL", ex);
+                Logger.Error("Exception saving URL", ex);
             }
             return result;
         }

@@ -209,7 +209,7 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception saving settings", ex);
+                Logger.Error("Exception saving settings", ex);
                 return false;
             }
         }

@@ -247,7 +247,7 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception loading Stats", ex);
+                Logger.Error("Exception loading Stats", ex);
                 // A failed read or filter leaves both lists empty instead of partly filled.
                 StatsViewList = new List<Statistic>();
                 SummaryViewList = new List<StatSummary>();

@@ -93,7 +93,7 @@ namespace SymeMex.Models
                 SurveyId = surveyId;
             }
 
-			DrabeTor.Info("Demo:" + Settings.Instance.DemoMode.ToString() + " Packed:" + SurveyManager.Instance.UsePackedSurveys().ToString());
+			Logger.Info("Demo:" + Settings.Instance.DemoMode.ToString() + " Packed:" + SurveyManager.Instance.UsePackedSurveys().ToString());
 
 			if (Settings.Instance.DemoMode)
 			{
@@ -119,7 +119,7 @@ namespace SymeMex.Models
 
 				if (!Directory.Exists(surveyFolderPath))
 				{
-					DrabeTor.Info("ERROR Directory does not exist:" + surveyFolderPath);
+					Logger.Info("ERROR Directory does not exist:" + surveyFolderPath);
 
 					DispatchAdapter.Invoke(() =>
 					{
@@ -130,7 +130,7 @@ namespace SymeMex.Models
 
 				if (FolderHelper.SurveyPaused(surveyFolderPath))
 				{
-					DrabeTor.Info("ERROR Survey is paused:" + surveyFolderPath);
+					Logger.Info("ERROR Survey is paused:" + surveyFolderPath);
 
 					DispatchAdapter.Invoke(() =>
 					{
@@ -147,7 +147,7 @@ namespace SymeMex.Models
 
 				if (surveyFiles.Count == 0)
 				{
-					DrabeTor.Info("ERROR msf does not exist:" + surveyFolderPath + "/*.msf");
+					Logger.Info("ERROR msf does not exist:" + surveyFolderPath + "/*.msf");
 
 					DispatchAdapter.Invoke(() =>
 					{
@@ -158,7 +158,7 @@ namespace SymeMex.Models
 					
 				filePath = Path.Combine(surveyFolderPath,surveyFiles[0]);
 			}
-			DrabeTor.Info("Survey Msf file = " + filePath);
+			Logger.Info("Survey Msf file = " + filePath);
 
 			if (bLoadingSavedPartial)
 			{
@@ -222,10 +222,10 @@ namespace SymeMex.Models
             {
                 using (PauseTimer timer = new PauseTimer())
                 {
-					DrabeTor.Info("surveyfoldername = " + surveyfoldername);
+					Logger.Info("surveyfoldername = " + surveyfoldername);
 					if (!Directory.Exists(surveyfoldername))
 					{
-						DrabeTor.Info("FOLDER DOES NOT EXIST: " + surveyfoldername);
+						Logger.Info("FOLDER DOES NOT EXIST: " + surveyfoldername);
 						return "<html><head><title>Error loading survey.</title></head><body></body></html>";
 					}
 
@@ -236,7 +236,7 @@ namespace SymeMex.Models
             }
             catch (Exception exception)
             {
-				DrabeTor.Error("Failed to load Participants Login Screen", exception);
+				Logger.Error("Failed to load Participants Login Screen", exception);
 				throw;
             }
 			return surveyscreen;
@@ -249,10 +249,10 @@ namespace SymeMex.Models
             {
                 using (PauseTimer timer = new PauseTimer())
                 {
-					DrabeTor.Info("surveyfoldername = " + surveyfoldername);
+					Logger.Info("surveyfoldername = " + surveyfoldername);
 					if (!Directory.Exists(surveyfoldername))
 					{
-						DrabeTor.Info("FOLDER DOES NOT EXIST: " + surveyfoldername);
+						Logger.Info("FOLDER DOES NOT EXIST: " + surveyfoldername);
 						return "<html><head><title>Error loading survey.</title></head><body></body></html>";
 					}
 
@@ -263,7 +263,7 @@ namespace SymeMex.Models
             }
             catch (Exception exception)
             {
-				DrabeTor.Error("Failed to load Participants Login Screen", exception);
+				Logger.Error("Failed to load Participants Login Screen", exception);
 				throw;
             }
 			return surveyscreen;
@@ -316,7 +316,7 @@ namespace SymeMex.Models
         {
             if (UsersData.Instance.LoggedInUser == null || string.IsNullOrWhiteSpace(UsersData.Instance.LoggedInUser.Username))
             {
-                DrabeTor.Info("LoggedInUser broken. Rebuilding from survey folder name: " + this.Surveyfoldername);
+                Logger.Info("LoggedInUser broken. Rebuilding from survey folder name: " + this.Surveyfoldername);
 
                 // Folder will be: App.Datafolder + \Users\username+hash(32chars)+guid - lets try to remove beginning half and the end 32 chars.
                 string startBitRemoved = Path.Combine(AppData.DataFolder, "Users");
@@ -330,10 +330,10 @@ namespace SymeMex.Models
                 string firstBit = surveyFolderTruncated.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar)[0];
 
                 string username = firstBit.Remove(firstBit.Length - 37);
-				DrabeTor.Info("Attempt to repopulate LoggedInUser from name: " + username);
+				Logger.Info("Attempt to repopulate LoggedInUser from name: " + username);
 
                 UsersData.Instance.LoggedInUser = UsersData.Instance.GetUserDetails(username);
-                DrabeTor.Info("LoggedInUser now has username: " + UsersData.Instance.LoggedInUser.Username);
+                Logger.Info("LoggedInUser now has username: " + UsersData.Instance.LoggedInUser.Username);
             }
         }
         
@@ -450,7 +450,7 @@ namespace SymeMex.Models
 
         public void TryStartTimer()
 		{
-			DrabeTor.Info("calling StartTimer from TryStartTimer");
+			Logger.Info("calling StartTimer from TryStartTimer");
 			StartTimer?.Invoke(null, null);
 		}
 
@@ -536,7 +536,7 @@ namespace SymeMex.Models
                 }
                 catch (Exception exception)
                 {
-                    DrabeTor.Error("Exception saving current page", exception);
+                    Logger.Error("Exception saving current page", exception);
                 }
             }
 
@@ -569,7 +569,7 @@ namespace SymeMex.Models
                }
 			catch (Exception exception)
 			{
-				DrabeTor.Error("Exception saving state", exception);
+				Logger.Error("Exception saving state", exception);
 			}
 		}
 
@@ -610,17 +610,17 @@ namespace SymeMex.Models
 			using (PauseTimer timer = new PauseTimer())
 			{
 
-                DrabeTor.Info("filePath = " + surveyfilename);
+                Logger.Info("filePath = " + surveyfilename);
                 if (!File.Exists(surveyfilename))
                 {
-                    DrabeTor.Info("FILE DOES NOT EXIST: " + surveyfilename);
+                    Logger.Info("FILE DOES NOT EXIST: " + surveyfilename);
                     return "<html><head><title>Error loading survey.</title></head><body></body></html>";
                 }
 
-                DrabeTor.Info("surveyfoldername = " + surveyfoldername);
+                Logger.Info("surveyfoldername = " + surveyfoldername);
                 if (!Directory.Exists(surveyfoldername))
                 {
-                    DrabeTor.Info("FOLDER DOES NOT EXIST: " + surveyfoldername);
+                    Logger.Info("FOLDER DOES NOT EXIST: " + surveyfoldername);
                     return "<html><head><title>Error loading survey.</title></head><body></body></html>";
                 }
 
@@ -647,33 +647,33 @@ namespace SymeMex.Models
                     int nSurveyState = 0;
                     try
                     {
-                        DrabeTor.Info("About to call StartSurvey in the Interviewer DLL");
+                        Logger.Info("About to call StartSurvey in the Interviewer DLL");
                         nSurveyState = StartSurvey(ref dataSurvey, ref resultSurvey);
-                        DrabeTor.Info("Returned from StartSurvey with SurveyState of " + nSurveyState.ToString());
+                        Logger.Info("Returned from StartSurvey with SurveyState of " + nSurveyState.ToString());
                     }
                     catch (Exception ex)
                     {
-                        DrabeTor.Error("Exception during call to StartSurvey in the Interviewer DLL", ex);
+                        Logger.Error("Exception during call to StartSurvey in the Interviewer DLL", ex);
                     }
 
-                    DrabeTor.Info("StartSurvey COMMAND: " + nSurveyState);
-                    DrabeTor.Info("Survey AutoSubmit: " + resultSurvey.m_AutoSubmit + "  " + resultSurvey.m_AutoSubmitTimeout);
+                    Logger.Info("StartSurvey COMMAND: " + nSurveyState);
+                    Logger.Info("Survey AutoSubmit: " + resultSurvey.m_AutoSubmit + "  " + resultSurvey.m_AutoSubmitTimeout);
 
                     CurrentPage = resultSurvey.m_currentPage;
                     TotalPages = resultSurvey.m_numPages;
-                    DrabeTor.Info("PAGE: " + CurrentPage + "/" + TotalPages);
+                    Logger.Info("PAGE: " + CurrentPage + "/" + TotalPages);
 
                     SetSurveySettings(ref resultSurvey);
                     if (nSurveyState == (int)SurveyState.STATE_FILE_NOT_EXIST)
                     {
-                        DrabeTor.Info("SURVEY RETURNED FILE NOT EXIST: " + surveyfilename);
+                        Logger.Info("SURVEY RETURNED FILE NOT EXIST: " + surveyfilename);
                         return "<html><head><title>Error loading survey.</title></head><body></body></html>";
                     }
                     else if (nSurveyState == (int)SurveyState.STATE_SITEID_NEEDED ||
                              nSurveyState == (int)SurveyState.STATE_SITEID_INCORRECT)
                     {
                         RequiresSiteId = true;
-                        DrabeTor.Info("SiteID needed - call SiteId in SurveyUI");
+                        Logger.Info("SiteID needed - call SiteId in SurveyUI");
                         return "";
                     }
 
@@ -681,14 +681,14 @@ namespace SymeMex.Models
                     CloseAfter = resultSurvey.m_bCloseAfter != 0;
                     TrySetupRecorder(ref resultSurvey, nSurveyState);
                     string strHtml = MarshalString.StringFromNativeUtf8(resultSurvey.m_Html);
-                    DrabeTor.Info("Raising StartTimer from Survey View Model");
+                    Logger.Info("Raising StartTimer from Survey View Model");
                     StartTimer?.Invoke(null, null);
 
 					result = CreateHtml(strHtml, string.Empty);
                 }
                 catch (Exception exception)
                 {
-                    DrabeTor.Error("Failed in StartSurvey", exception);
+                    Logger.Error("Failed in StartSurvey", exception);
                     throw;
                 }
                 finally
@@ -731,11 +731,11 @@ namespace SymeMex.Models
 
 				if (!string.IsNullOrWhiteSpace(surveyfilename))
 				{
-					DrabeTor.Info("Surveyfilename = " + surveyfilename);
+					Logger.Info("Surveyfilename = " + surveyfilename);
 				}
 				else
 				{
-					DrabeTor.Info("Surveyfilename is null or empty.");
+					Logger.Info("Surveyfilename is null or empty.");
 				}
 
 				BuildSurveyData(marshal);
@@ -745,12 +745,12 @@ namespace SymeMex.Models
                     int nSurveyState = ContinueSurvey(ref dataSurvey, ref resultSurvey);
 					if (nSurveyState ==  (int) SurveyState.STATE_END)
 					{
-						DrabeTor.Info("Request: <EncryptData>" + SolvaTix.EncryptRSAPublic.EncryptString2048(previousPage) + "</EncryptData> sessionId: " + sessionId);
-                        DrabeTor.Info("About to call DLL with InterviewData: <EncryptData>" + SolvaTix.EncryptRSAPublic.EncryptString2048(InterviewData) + "</EncryptData>");
+						Logger.Info("Request: <EncryptData>" + SolvaTix.EncryptRSAPublic.EncryptString2048(previousPage) + "</EncryptData> sessionId: " + sessionId);
+                        Logger.Info("About to call DLL with InterviewData: <EncryptData>" + SolvaTix.EncryptRSAPublic.EncryptString2048(InterviewData) + "</EncryptData>");
                     }
 
-                    DrabeTor.Info("ContinueSurvey COMMAND: " + nSurveyState);
-                    DrabeTor.Info("Survey AutoSubmit: " + resultSurvey.m_AutoSubmit + "  " + resultSurvey.m_AutoSubmitTimeout);
+                    Logger.Info("ContinueSurvey COMMAND: " + nSurveyState);
+                    Logger.Info("Survey AutoSubmit: " + resultSurvey.m_AutoSubmit + "  " + resultSurvey.m_AutoSubmitTimeout);
 
                     InterviewData = MarshalString.StringFromNativeUtf8(resultSurvey.m_InterviewerData);
                     dataSurvey.m_InterviewerData = marshal.StringToPtr(InterviewData);
@@ -758,7 +758,7 @@ namespace SymeMex.Models
                     CloseAfter = resultSurvey.m_bCloseAfter != 0;
 
                     TrySetupRecorder(ref resultSurvey, nSurveyState);
-                    DrabeTor.Info("Calling PageTurn " + resultSurvey.m_currentPage + "/" + TotalPages + " from C#");
+                    Logger.Info("Calling PageTurn " + resultSurvey.m_currentPage + "/" + TotalPages + " from C#");
 
                     DoPageTurn(resultSurvey.m_currentPage, TotalPages);
 
@@ -766,7 +766,7 @@ namespace SymeMex.Models
 				}
 				catch (Exception exception)
 				{
-					DrabeTor.Error("Error whilst reading results from the Interviewer", exception);
+					Logger.Error("Error whilst reading results from the Interviewer", exception);
 				}
 				finally
                 {
@@ -800,7 +800,7 @@ namespace SymeMex.Models
                 nSurveyState == (int)SurveyState.STATE_INVALID_APP ||
 				string.IsNullOrWhiteSpace(resultHtml))
 			{
-				DrabeTor.Info("SURVEY ERROR: " + nSurveyState);
+				Logger.Info("SURVEY ERROR: " + nSurveyState);
                 RaiseEvent(ErrorSurvey);
 				result = string.Empty;
 			}
@@ -821,7 +821,7 @@ namespace SymeMex.Models
 					}
 					else
 					{
-						DrabeTor.Info("closing but already submitted");
+						Logger.Info("closing but already submitted");
 					}
 				}
 
@@ -860,12 +860,12 @@ namespace SymeMex.Models
 			}  
 			else if (nSurveyState == (int)SurveyState.STATE_START )
 			{
-				DrabeTor.Info("Survey State = no action. Usually seen only when entering newly started survey for the first time");
+				Logger.Info("Survey State = no action. Usually seen only when entering newly started survey for the first time");
                 result = CreateHtml(resultHtml, sessionId);
             }
 			else if (nSurveyState == (int)SurveyState.STATE_CONTINUE)
 			{
-				DrabeTor.Info("Survey State = reset page.");
+				Logger.Info("Survey State = reset page.");
                 resultHtml = ClearMediaFields(resultHtml);
 				result = CreateHtml(resultHtml, sessionId);
             }
@@ -883,7 +883,7 @@ namespace SymeMex.Models
 			TotalPages = totalPages;
 			OnAutoSubmit = UseAutoSubmit && ((!OnPageOne) && (!(CurrentPage < TotalPages)));
 
-			DrabeTor.Info("PAGE: " + CurrentPage + "/" + TotalPages);
+			Logger.Info("PAGE: " + CurrentPage + "/" + TotalPages);
 
 			StartTimer?.Invoke(null, null);
 		}
@@ -904,7 +904,7 @@ namespace SymeMex.Models
                     BuildSurveyData(marshal);
 
                     int nSurveyState = ContinueSurvey(ref dataSurvey, ref resultSurvey);
-                    DrabeTor.Info("ContinueSurvey COMMAND: " + nSurveyState);
+                    Logger.Info("ContinueSurvey COMMAND: " + nSurveyState);
 
                     InterviewData = MarshalString.StringFromNativeUtf8(resultSurvey.m_InterviewerData);
                     dataSurvey.m_InterviewerData = marshal.StringToPtr(InterviewData);
@@ -917,7 +917,7 @@ namespace SymeMex.Models
                 }
                 catch (Exception exception)
                 {
-                    DrabeTor.Error("Failed in Submit", exception);
+                    Logger.Error("Failed in Submit", exception);
                     throw;
                 }
                 finally
@@ -939,7 +939,7 @@ namespace SymeMex.Models
 			if (string.IsNullOrWhiteSpace(sessionId))
 			{
 				sessionId = Guid.NewGuid().ToString();
-				DrabeTor.Info("New sessionId: " + sessionId);
+				Logger.Info("New sessionId: " + sessionId);
 
             }
 
@@ -955,32 +955,32 @@ namespace SymeMex.Models
 			}
 			string sessionField = string.Format("<input type=\"hidden\" id=\"{0}\" name=\"{0}\" value=\"{1}\" >", SESSION_FIELD, sessionId);
 
-            DrabeTor.Info("SessionField: " + sessionField);
+            Logger.Info("SessionField: " + sessionField);
 
             return sessionField;
 		}
 
 		private void BuildSurveyData(MarshalString marshal)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
 			dataSurvey.m_FileName = marshal.StringToUtf16Ptr(this.surveyfilename);
 
 			if (Participant == null || !Participant.IdentifyRespondents || string.IsNullOrWhiteSpace(Participant.LoginID))
             {
-				DrabeTor.Info("No participant or no LoginID in the participant: or identify respondents flag set to false. Set m_UserId to null");
+				Logger.Info("No participant or no LoginID in the participant: or identify respondents flag set to false. Set m_UserId to null");
 
                 dataSurvey.m_UserId = IntPtr.Zero;
 			}
 			else
 			{
-				DrabeTor.Info("Setting m_UserId to " + Participant.LoginID);
+				Logger.Info("Setting m_UserId to " + Participant.LoginID);
 
 				dataSurvey.m_UserId = marshal.StringToNewPtr(Participant.LoginID);
 			}
 
 			if (Participant == null || Participant.SeedingList == null || Participant.SeedingList.Count() == 0)
 			{
-				DrabeTor.Info("No participant or no valid seeding data in the participant. Set m_RawData to null.");
+				Logger.Info("No participant or no valid seeding data in the participant. Set m_RawData to null.");
 
 				// A seeding file given on the command line (-s) seeds the survey instead.
 				dataSurvey.m_RawData = string.IsNullOrWhiteSpace(MainWindow.strSeedingFile) ? System.IntPtr.Zero : marshal.StringToPtr(File.ReadAllText(MainWindow.strSeedingFile));
@@ -1003,30 +1003,30 @@ namespace SymeMex.Models
                     seedData = Participant.SeedingList.First().Seeding ?? string.Empty;
                 }
 
-				DrabeTor.Info("Set m_RawData to " + seedData);
+				Logger.Info("Set m_RawData to " + seedData);
 				dataSurvey.m_RawData = marshal.StringToPtr(seedData);
 			}
 
 			if (string.IsNullOrWhiteSpace(UsersData.Instance.LoggedInUserName()))
 			{
-				DrabeTor.Info("No logged in user... setting m_InterviewerId to null.");
+				Logger.Info("No logged in user... setting m_InterviewerId to null.");
 
 				dataSurvey.m_InterviewerId = System.IntPtr.Zero;
 			}
 			else
 			{
-				DrabeTor.Info("Setting m_InterviewerId to " + UsersData.Instance.LoggedInUserName());
+				Logger.Info("Setting m_InterviewerId to " + UsersData.Instance.LoggedInUserName());
 				dataSurvey.m_InterviewerId = marshal.StringToNewPtr(UsersData.Instance.LoggedInUserName());
 			}
 
 			if (string.IsNullOrWhiteSpace(siteid))
 			{
-				DrabeTor.Info("Setting m_SiteId to null");
+				Logger.Info("Setting m_SiteId to null");
 				dataSurvey.m_SiteId = System.IntPtr.Zero;
 			}
 			else
 			{
-				DrabeTor.Info("Setting m_SiteId to " + siteid);
+				Logger.Info("Setting m_SiteId to " + siteid);
 				dataSurvey.m_SiteId = marshal.StringToNewPtr(siteid);
 			}
 
@@ -1035,13 +1035,13 @@ namespace SymeMex.Models
             dataSurvey.m_PanelData = IntPtr.Zero;
             if (CaseId == Guid.Empty)
 			{
-				DrabeTor.Info("No case id provided. Create new guid.");
+				Logger.Info("No case id provided. Create new guid.");
 				CaseId = Guid.NewGuid();
 			}
 
 			string caseString = CaseId.ToString("D");
 
-			DrabeTor.Info("Setting m_CaseId to " + caseString);
+			Logger.Info("Setting m_CaseId to " + caseString);
 			dataSurvey.m_CaseId = marshal.StringToNewPtr(caseString);
 
 			dataSurvey.m_FmsFlags = 0;
@@ -1056,7 +1056,7 @@ namespace SymeMex.Models
 
 			dataSurvey.m_bUseSurveySettings = Settings.Instance.UseSurveySettings ? 1 : 0;
 
-            DrabeTor.Info("Finished");
+            Logger.Info("Finished");
 		}
 
 		public string KeyPressDetector()
@@ -1107,7 +1107,7 @@ namespace SymeMex.Models
 
 		public string LoadMSF(string msfname)
 		{
-			DrabeTor.Info("Switching to MSF " + msfname);
+			Logger.Info("Switching to MSF " + msfname);
 
 			SetMSFName(msfname);
 			if (dataSurvey.m_Response == System.IntPtr.Zero)
@@ -1364,13 +1364,13 @@ namespace SymeMex.Models
 						foreach (var attachment in Attachments)
 						{
 							writer.WriteLine(attachment.Value);
-							DrabeTor.Info("Survey " + surveyname + ": saved attachment " + attachment.Value + " to list for id " + attachment.Key);
+							Logger.Info("Survey " + surveyname + ": saved attachment " + attachment.Value + " to list for id " + attachment.Key);
 						}
 					}
 				}
 				catch (Exception exception)
 				{
-					DrabeTor.Error("Exception whilst saving attachment list", exception);
+					Logger.Error("Exception whilst saving attachment list", exception);
 				}
 				finally
 				{
@@ -1396,7 +1396,7 @@ namespace SymeMex.Models
             }
             catch (Exception exception)
             {
-                DrabeTor.Error("Failed at CreateSaveData", exception);
+                Logger.Error("Failed at CreateSaveData", exception);
                 throw;
             }
             finally
@@ -1471,7 +1471,7 @@ namespace SymeMex.Models
                 }
                 catch (Exception exception)
                 {
-                    DrabeTor.Error("Error saving survey state to surveySaveFilePath", exception);
+                    Logger.Error("Error saving survey state to surveySaveFilePath", exception);
                 }
             }
 
@@ -1556,7 +1556,7 @@ namespace SymeMex.Models
 			}
             catch(Exception exception)
             {
-                DrabeTor.Error("Error saving survey complete data", exception);
+                Logger.Error("Error saving survey complete data", exception);
             }
 		}
 
@@ -1639,7 +1639,7 @@ namespace SymeMex.Models
             }
             catch (Exception exception)
             {
-                DrabeTor.Error("Survey CovertDataUrlsToFiles: CException saving image data from results" + resultData + ". Exception was", exception);
+                Logger.Error("Survey CovertDataUrlsToFiles: CException saving image data from results" + resultData + ". Exception was", exception);
                 
             }
 
@@ -1684,7 +1684,7 @@ namespace SymeMex.Models
             }
             catch (Exception exception)
             {
-                DrabeTor.Error("Error creating attachments folder", exception);
+                Logger.Error("Error creating attachments folder", exception);
             }
 
             return attachmentFilePath;
@@ -1726,7 +1726,7 @@ namespace SymeMex.Models
                 }
                 catch(Exception exception)
                 {
-                    DrabeTor.Error("SaveResponsesData FAILED TO ENCRYPT DATA: " + certificateSerialNumber + "\n" + certificatePublicKey + " Exception: " + exception.Message, null);
+                    Logger.Error("SaveResponsesData FAILED TO ENCRYPT DATA: " + certificateSerialNumber + "\n" + certificatePublicKey + " Exception: " + exception.Message, null);
                 }
             }
 

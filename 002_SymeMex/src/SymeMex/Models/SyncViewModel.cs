@@ -150,7 +150,7 @@ namespace SymeMex.Models
                 SurveyInfo[] surveys = client.GetSurveysAvailable(user, out ReplyCode reply);
                 if (reply != ReplyCode.SUCCESS || surveys == null)
                 {
-                    DrabeTor.Info("GetSurveysAvailable failed: " + reply.ToString());
+                    Logger.Info("GetSurveysAvailable failed: " + reply.ToString());
                     BaseService.SendReply((uint)ReplyString.DownloadSurveysFailed, null);
                     return;
                 }
@@ -197,7 +197,7 @@ namespace SymeMex.Models
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception whilst downloading surveys", ex);
+                Logger.Error("Exception whilst downloading surveys", ex);
                 BaseService.SendReply((uint)ReplyString.DownloadSurveysFailed, null);
             }
         }
@@ -244,7 +244,7 @@ namespace SymeMex.Models
                 Directory.Delete(unzipFolder, true);
             }
             File.Delete(zipFile);
-            DrabeTor.Info("Survey " + survey.Name + " download: " + reply.ToString() + ", unpacked: " + bOK.ToString());
+            Logger.Info("Survey " + survey.Name + " download: " + reply.ToString() + ", unpacked: " + bOK.ToString());
             return bOK;
         }
     }

@@ -20,7 +20,7 @@ namespace SymeMex.UI
             // dispatcher.
             var html = Locator.About.AboutPage();
             var folder = Locator.About.AboutFolder();
-            DrabeTor.Info("Show the about screen.");
+            Logger.Info("Show the about screen.");
             DispatchAdapter.Invoke(() => { aboutView.LoadHtml(html, folder); });
         }
     }

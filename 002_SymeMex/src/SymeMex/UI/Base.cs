@@ -212,7 +212,7 @@ namespace SymeMex.UI
 
 		public virtual void StartTimer()
 		{
-            DrabeTor.Info("Entering Base StartTimer");
+            Logger.Info("Entering Base StartTimer");
 			// Stops any previous timer first so two timers never call tick at once.
 			if (timer != null) StopTimer();
 			// A new timer is created each start; the one created with the field is replaced on the
@@ -228,7 +228,7 @@ namespace SymeMex.UI
 
 		public virtual void StopTimer()
 		{
-            DrabeTor.Info("Entering StopTimer");
+            Logger.Info("Entering StopTimer");
 			if (timer != null)
 			{
 				timer.Stop();

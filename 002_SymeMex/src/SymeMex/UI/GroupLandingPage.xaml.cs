@@ -22,7 +22,7 @@ namespace SymeMex.UI
 
         public override void DoNavigation()
         {
-            DrabeTor.Info("Show the login screen.");
+            Logger.Info("Show the login screen.");
 
             webview.LoadHtml(Locator.Survey.GroupSelectionScreen());
         }

@@ -181,7 +181,7 @@ namespace SymeMex.UI
             catch (Exception ex)
             {
                 if (ex is InvalidCastException)
-                    DrabeTor.Error("Error disposing of WebView2", ex);
+                    Logger.Error("Error disposing of WebView2", ex);
             }
         }
         #endregion
@@ -199,7 +199,7 @@ namespace SymeMex.UI
 
         public void ResetStartTimeAndTouched(bool? touched = null)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             if (touched != null)
             {
                 this.Touched = (bool)touched;
@@ -241,7 +241,7 @@ namespace SymeMex.UI
         {
             // The login query holds the password, so only a placeholder is logged at that stage.
             string loggedData = Utils.Locator.Survey.Stage == SurveyStage.ParticipantLogin ? "(login details)" : requestUrlQuery;
-            DrabeTor.Info("Started with data: " + loggedData);
+            Logger.Info("Started with data: " + loggedData);
 
             switch (Utils.Locator.Survey.Stage)
             {
@@ -265,7 +265,7 @@ namespace SymeMex.UI
                         break;
                     }
 
-                    DrabeTor.Info("Subject selected OK. Closing group questionnaire screen.");
+                    Logger.Info("Subject selected OK. Closing group questionnaire screen.");
                     Utils.Locator.Survey.SurveySubject = subject;
                     Utils.Locator.Survey.SetStage();
                     DispatchAdapter.Invoke(() =>
@@ -277,7 +277,7 @@ namespace SymeMex.UI
                 // Other stages have no case, so their query is dropped; the navigation was already
                 // cancelled.
                 case SurveyStage.Survey:
-                    DrabeTor.Info("SurveyStage is Survey. Survey data is not null. Will call ContinueSurvey with data.");
+                    Logger.Info("SurveyStage is Survey. Survey data is not null. Will call ContinueSurvey with data.");
                     DispatchAdapter.Invoke(() =>
                     {
                         ContinueSurveyWithString(requestUrlQuery);
@@ -296,7 +296,7 @@ namespace SymeMex.UI
             switch (status)
             {
                 case SurveyLoginStatus.AlreadyLoggedIn:
-                    DrabeTor.Info("Username already completed");
+                    Logger.Info("Username already completed");
 
                     DispatchAdapter.Invoke(() =>
                     {
@@ -306,7 +306,7 @@ namespace SymeMex.UI
                     break;
 
                 case SurveyLoginStatus.OK:
-                    DrabeTor.Info("Login OK. Closing login screen.");
+                    Logger.Info("Login OK. Closing login screen.");
 
                     DispatchAdapter.Invoke(() =>
                     {
@@ -315,7 +315,7 @@ namespace SymeMex.UI
                     break;
 
                 case SurveyLoginStatus.HasPartial:
-                    DrabeTor.Info("Username is in a partial. Inform the user and do not continue.");
+                    Logger.Info("Username is in a partial. Inform the user and do not continue.");
 
                     DispatchAdapter.Invoke(() =>
                     {
@@ -342,8 +342,8 @@ namespace SymeMex.UI
                             
             var surveyLoginStatus = SurveyLoginStatus.OK;
             
-            DrabeTor.Info("SurveyStage is ParticipantLogin. Looking for username and password.");
-            DrabeTor.Info("username is: " + username);
+            Logger.Info("SurveyStage is ParticipantLogin. Looking for username and password.");
+            Logger.Info("username is: " + username);
 
             errormessage = string.Empty;
 
@@ -372,7 +372,7 @@ namespace SymeMex.UI
             }
             else
             {
-                DrabeTor.Info("Login not OK. Showing error message");
+                Logger.Info("Login not OK. Showing error message");
 
                 surveyLoginStatus = SurveyLoginStatus.Error;
             }
@@ -444,7 +444,7 @@ namespace SymeMex.UI
 
         public void GetQuotas(string surveyId)
         {
-            DrabeTor.Info("Starting");
+            Logger.Info("Starting");
             // The counts of the running survey, read again for each respondent.
             Utils.Locator.Quotas.SurveyId = Utils.Locator.Survey.SurveyId;
             Utils.Locator.Quotas.RefreshQuotaData();
@@ -455,7 +455,7 @@ namespace SymeMex.UI
 
         public void QuotaFull(string quotaId)
         {
-            DrabeTor.Info("Starting");
+            Logger.Info("Starting");
             MessageBox.ShowErrorMessage(Utils.Locator.Quotas.QuotaFullMessage(quotaId), () =>
             {
                 Utils.Locator.Survey.ResetQuotaSurvey(null, null);
@@ -464,7 +464,7 @@ namespace SymeMex.UI
 
         public void AllQuotasFull()
         {
-            DrabeTor.Info("Starting");
+            Logger.Info("Starting");
             MessageBox.ShowErrorMessage(Utils.Locator.Quotas.AllQuotasFullMessage(), () =>
             {
                 Utils.Locator.Survey.CloseSurvey(null, null);
@@ -473,7 +473,7 @@ namespace SymeMex.UI
 
         public void ExportQuotas(string quotas)
         {
-            DrabeTor.Info("Starting");
+            Logger.Info("Starting");
             // Quotas are cached before the page is asked to submit, so the submit comes after the
             // write.
             QuotaCache.WriteQuotasToCache(Utils.Locator.Survey.SurveyId,

@@ -83,7 +83,7 @@ namespace SymeMex.UI
             }
             else
             {
-                DrabeTor.Info("Control is null: could not run javascript:" + script);
+                Logger.Info("Control is null: could not run javascript:" + script);
             }
         }
 
@@ -98,10 +98,10 @@ namespace SymeMex.UI
 
         void LoadHtml(string html, string baseUrl)
         {
-            DrabeTor.Info("entered LoadHtml");
+            Logger.Info("entered LoadHtml");
             if (Control != null)
             {
-                DrabeTor.Info("LoadHtml - Contol exists. html length is" + html.Length +" and baseurl = " + baseUrl);
+                Logger.Info("LoadHtml - Contol exists. html length is" + html.Length +" and baseurl = " + baseUrl);
                 // A null baseUrl falls back to the survey folder as a file URI, so relative links
                 // in the html resolve against that folder.
                 baseUrl = baseUrl ?? Uri.EscapeUriString("file://" + SolvaTix.Utils.Locator.Survey.Surveyfoldername + "/");
@@ -118,13 +118,13 @@ namespace SymeMex.UI
         }
         void LoadHtmlEvent(object sender, HybridWebView.LoadHtmlEventArgs contentArgs)
         {
-            DrabeTor.Info("entered LoadHtmlEvent");
+            Logger.Info("entered LoadHtmlEvent");
             LoadHtml(contentArgs.Html, contentArgs.BaseUri);
         }
 
         void ReloadEvent(object sender, EventArgs args)
         {
-            DrabeTor.Info("entered ReloadEvent");
+            Logger.Info("entered ReloadEvent");
             // Unlike the other handlers, this one does not check Control for null.
             Control.Reload();
         }
@@ -144,7 +144,7 @@ namespace SymeMex.UI
                 Element.LoadHtmlRequested = LoadHtmlEvent;
                 Element.ReloadRequested = ReloadEvent;
 
-                DrabeTor.Info("Bound LoadHtmlEvent");
+                Logger.Info("Bound LoadHtmlEvent");
             }            
         }
      

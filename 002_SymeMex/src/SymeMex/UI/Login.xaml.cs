@@ -61,7 +61,7 @@ namespace SymeMex.UI
             }
             else
             {
-                DrabeTor.Warn("Biometric Authentication Failed.");
+                Logger.Warn("Biometric Authentication Failed.");
                 ShowPasswordPanel(null, null);
             }
         }

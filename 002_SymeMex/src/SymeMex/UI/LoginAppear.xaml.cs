@@ -94,7 +94,7 @@ namespace SymeMex.UI
 			}
 			else
 			{
-				DrabeTor.Warn("Biometric Authentication Failed.", nameof(DoBiometricLogin));
+				Logger.Warn("Biometric Authentication Failed.", nameof(DoBiometricLogin));
 				ShowPasswordPanel(null, null);
 			}
 		}

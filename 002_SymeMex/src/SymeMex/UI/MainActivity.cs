@@ -56,7 +56,7 @@ namespace SymeMex.UI
             {
                 if (errors == SslPolicyErrors.RemoteCertificateNotAvailable)
                 {
-                    DrabeTor.Error($"Error in chain {chain?.ChainStatus.ToString()}", null, "FixSSLCertificateErrors");
+                    Logger.Error($"Error in chain {chain?.ChainStatus.ToString()}", null, "FixSSLCertificateErrors");
                     return false;
                 }
 

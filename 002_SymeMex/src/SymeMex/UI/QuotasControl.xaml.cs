@@ -22,7 +22,7 @@ namespace SymeMex.UI
 
         public override void DoNavigation()
         {
-            DrabeTor.Info("Show the quota screen.");
+            Logger.Info("Show the quota screen.");
 
             GetQuotaSurveyInfo();
         }

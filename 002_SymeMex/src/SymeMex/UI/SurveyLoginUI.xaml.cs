@@ -18,7 +18,7 @@ namespace SymeMex.UI
 
         public override void DoNavigation()
         {
-            DrabeTor.Info("Show the participant login screen.");
+            Logger.Info("Show the participant login screen.");
 
             webview.LoadHtml(Locator.Survey.SurveyLoginScreen());
         }

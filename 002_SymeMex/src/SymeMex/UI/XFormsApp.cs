@@ -44,7 +44,7 @@ namespace SymeMex.UI
         public XFormsApp()
         {
             RegisterPlatformIoC();
-            DrabeTor.Info("Starting XFormsApp");
+            Logger.Info("Starting XFormsApp");
             // Load initial styles
             Resources = new ResourceDictionary();
             Resources.Add("InvertBoolConverter", new InvertBoolConverter());
@@ -68,7 +68,7 @@ namespace SymeMex.UI
             // SurveyManager is initialised first because this check reads its state.
             if (SurveyManager.ShouldGoToLogin())
             {
-                DrabeTor.Info("Opening login page");
+                Logger.Info("Opening login page");
                 MainPage = GetLoginPage();
                 LoginPageAppStart = true;
             }
@@ -82,7 +82,7 @@ namespace SymeMex.UI
 
         void TryAutoSync()
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             var sync = SolvaTix.Utils.Locator.Sync;
             if (sync.CanAutoSync())
             {
@@ -91,7 +91,7 @@ namespace SymeMex.UI
             }
             else
             {
-                DrabeTor.Info($"CanAutoSync = false");
+                Logger.Info($"CanAutoSync = false");
             }
         }
 
@@ -102,7 +102,7 @@ namespace SymeMex.UI
 
         public void SetMasterDetail()
         {
-            DrabeTor.Info("Setting MasterDetail Page");
+            Logger.Info("Setting MasterDetail Page");
             var menu = new Menu();
             NavigationPage = new NavigationPage(new SelectSurveyUI()) { BarBackgroundColor = Color.FromHex(AppData.Branding.AppMainColour), BarTextColor = Color.White };
             Root = new RootUI
@@ -129,7 +129,7 @@ namespace SymeMex.UI
 
         protected override void OnSleep()
         {
-            DrabeTor.Info("Interviewer Going to Sleep:" + GetType());
+            Logger.Info("Interviewer Going to Sleep:" + GetType());
             // Stores the sleep time in milliseconds; PowerUp subtracts it unchecked, so the time away
             // stays right when the tick counter wraps.
             TickCount = Environment.TickCount;
@@ -152,7 +152,7 @@ namespace SymeMex.UI
             // ignored.
             if (state != null && state.CurrentUser != null && !String.IsNullOrWhiteSpace(state.SurveyName) && !String.IsNullOrWhiteSpace(state.SurveyFolderName) && !String.IsNullOrWhiteSpace(state.SurveyStateData))
             {
-                DrabeTor.Info($"Restoring survey {state.SurveyName} from folder {state.SurveyFolderName} with data {state.SurveyStateData}");
+                Logger.Info($"Restoring survey {state.SurveyName} from folder {state.SurveyFolderName} with data {state.SurveyStateData}");
                 // The saved user is set as logged in before the survey opens, so the login page is
                 // skipped.
                 CyveNex.UsersData.Instance.LoggedInUser = state.CurrentUser;
@@ -165,7 +165,7 @@ namespace SymeMex.UI
 
         protected override void OnResume()
         {
-            DrabeTor.Info("Resuming: " + GetType());
+            Logger.Info("Resuming: " + GetType());
             base.OnResume();
 
             PowerUp();
@@ -173,7 +173,7 @@ namespace SymeMex.UI
 
         void PowerUp()
         {
-            DrabeTor.Info("****************LOG-IN****************************" +
+            Logger.Info("****************LOG-IN****************************" +
                 "\n   logged in:" + CyveNex.UsersData.Instance.IsLoggedIn().ToString() +
                 "\n   remember me enabled: " + Settings.Instance.RememberMe.ToString() +
                 "\n   biometrics enabled: " + SymeMex.Models.BiometricsViewModel.CanLogIn.ToString() +
@@ -191,18 +191,18 @@ namespace SymeMex.UI
                     Settings.Instance.EnableAppTimeout && 
         !ShowingLoginPage)
             {
-                DrabeTor.Info("All conditions met. Showing Login Appear page.");
+                Logger.Info("All conditions met. Showing Login Appear page.");
                 // The login page is pushed modally over the navigation stack, so the current
                 // survey remains beneath it.
                 NavigationPage.Navigation.PushModalAsync(new LoginAppear());
             }
             else
             {
-                DrabeTor.Info("Conditions NOT met. continuing.");
+                Logger.Info("Conditions NOT met. continuing.");
                 // Otherwise the survey timer stopped in OnSleep is started again.
                 SolvaTix.Utils.Locator.Survey.TryStartTimer();
             }
-            DrabeTor.Info("****************LOG-IN****************************");
+            Logger.Info("****************LOG-IN****************************");
 
         }
 

@@ -11,7 +11,7 @@ namespace SymeMex.Operations.Services
     {
         internal static void CheckAssets(CancellationToken token)
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
 
             if (token.IsCancellationRequested)
             {
@@ -25,61 +25,61 @@ namespace SymeMex.Operations.Services
                     SyncModel.SyncLabelText = Resources.SyncLabelUpdatingAssets;
                 });
 
-                DrabeTor.Info("Checking for latest version of JSI");
+                Logger.Info("Checking for latest version of JSI");
                 JSIGetLatestVersion();
             }
             catch (OperationCanceledException)
             {
                 SyncModel.SyncLabelText = Resources.SyncLabelCancelled;
-                DrabeTor.Info("Asset Retrieval Cancelled.");
+                Logger.Info("Asset Retrieval Cancelled.");
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception whilst getting updated assets", ex);
+                Logger.Error("Exception whilst getting updated assets", ex);
             }
         }
 
         internal static void JSIGetLatestVersion()
         {
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
             string fileVersion = JSIFileNumber();
             string assetVersion = JSIAssetFileNumber();
 
             // Compare the build-in version first as we may need it below.
             if (new Version(assetVersion).CompareTo(new Version(fileVersion)) > 0)
             {
-                DrabeTor.Info("Version in built-in assets " + assetVersion + " is newer than installed version " + fileVersion + ". Upgrading.");
+                Logger.Info("Version in built-in assets " + assetVersion + " is newer than installed version " + fileVersion + ". Upgrading.");
                 SolvaTix.FolderHelper.CopyAssetToData("JSInterviewer");
                 fileVersion = assetVersion;
             }
 
             SyncServiceSoapClient client = GetCurrentUserConnection();
-            DrabeTor.Info("Checking server for later version than than " + fileVersion + "...");
+            Logger.Info("Checking server for later version than than " + fileVersion + "...");
 
             int bytesToDownload = client.AssetCheckForUpdate(GetUserInfo(CyveNex.UsersData.Instance.LoggedInUser), AssetType.JSI, fileVersion, out ReplyCode eReplyCode);
             if (bytesToDownload > 0)
             {
-                DrabeTor.Info("Server version is more recent than " + fileVersion + ". Download required.");
+                Logger.Info("Server version is more recent than " + fileVersion + ". Download required.");
                 if (!JSIDownload(bytesToDownload))
                 {
-                    DrabeTor.Info("Server download failed: state of code uncertain. Installing version "+ assetVersion+" from built-in assets.");
+                    Logger.Info("Server download failed: state of code uncertain. Installing version "+ assetVersion+" from built-in assets.");
                     SolvaTix.FolderHelper.CopyAssetToData("JSInterviewer");
                 }
             }
             else if (eReplyCode == ReplyCode.SUCCESS)
             {
-                DrabeTor.Info("JSI Version " + fileVersion + " is the latest on the server, OR the server has reached download limit for the day. Not Downloading.");
+                Logger.Info("JSI Version " + fileVersion + " is the latest on the server, OR the server has reached download limit for the day. Not Downloading.");
             }
             else
             {
-                DrabeTor.Info("Unexpected return code while checking for latest JSI version: " + eReplyCode.ToString());
+                Logger.Info("Unexpected return code while checking for latest JSI version: " + eReplyCode.ToString());
             }
 
             // Final sanity check - after all that is there a JSI on the disk?
             if (!File.Exists(Path.Combine(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int) JSType.JSI),
                 "version.txt")))
             {
-                DrabeTor.Info("No JSI Version found on disk. Installing version " + assetVersion + " from built-in assets.");
+                Logger.Info("No JSI Version found on disk. Installing version " + assetVersion + " from built-in assets.");
                 SolvaTix.FolderHelper.CopyAssetToData("JSInterviewer");
             }
         }
@@ -87,7 +87,7 @@ namespace SymeMex.Operations.Services
         internal static bool JSIDownload(int bytesToDownload)
         {
             bool success = false;
-            DrabeTor.Info("Started");
+            Logger.Info("Started");
 
             string partialFile = Path.Combine(SolvaTix.FolderHelper.DownloadProgramFolder, "JSI.zip.partial");
             string tempFolder = Path.Combine(SolvaTix.FolderHelper.DownloadProgramFolder, "JSITemp");
@@ -97,7 +97,7 @@ namespace SymeMex.Operations.Services
             if (fi != null && fi.Exists)
             {
                 bytesDownloaded = (int)fi.Length; // should be less than 2Gb
-                DrabeTor.Info("JSIManager partial file exists. Resuming download from " + bytesDownloaded + "bytes");
+                Logger.Info("JSIManager partial file exists. Resuming download from " + bytesDownloaded + "bytes");
             }
 
             if (bytesDownloaded < bytesToDownload)
@@ -129,7 +129,7 @@ namespace SymeMex.Operations.Services
 		                }
 		                catch (Exception ex)
 		                {
-			                DrabeTor.Error("Exception calling GetSurveySection", ex);
+			                Logger.Error("Exception calling GetSurveySection", ex);
 			                eReplyCode = ReplyCode.UNKNOWNFAILURE;
 		                }
 
@@ -153,12 +153,12 @@ namespace SymeMex.Operations.Services
                 }
             }
 
-            DrabeTor.Info("JSI Download done. Checking file size");
+            Logger.Info("JSI Download done. Checking file size");
             if (bytesDownloaded >= bytesToDownload)
             {
                 try
                 {
-                    DrabeTor.Info("All bytes downloaded. Unzipping JSI file");
+                    Logger.Info("All bytes downloaded. Unzipping JSI file");
                     if (Directory.Exists(tempFolder))
                     {
                         Directory.Delete(tempFolder, true);
@@ -167,7 +167,7 @@ namespace SymeMex.Operations.Services
 
                     if (SolvaTix.Zip.UnZipFiles(partialFile, tempFolder))
                     {
-                        DrabeTor.Info("JSI unzipped. Moving to data folder.");
+                        Logger.Info("JSI unzipped. Moving to data folder.");
                         var t = SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI);
 
                         string newJSIRootFolder = Path.Combine(AppData.DataFolder, "JSInterviewer");
@@ -175,17 +175,17 @@ namespace SymeMex.Operations.Services
                         // Remove the existing folder if it's there
                         if (Directory.Exists(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI)))
                         {
-                            DrabeTor.Info("Deleting existing JSI Folder.");
+                            Logger.Info("Deleting existing JSI Folder.");
                             Directory.Delete(SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI), true);
                         }
                         // Create the folder if it's not there
                         if (!Directory.Exists(newJSIRootFolder))
                         {
-                            DrabeTor.Info("Creating JSI Folder root path.");
+                            Logger.Info("Creating JSI Folder root path.");
                             Directory.CreateDirectory(newJSIRootFolder);
                         }
 
-		                DrabeTor.Info("Moving " + tempFolder +" to " + SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int) JSType.JSI));
+		                Logger.Info("Moving " + tempFolder +" to " + SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int) JSType.JSI));
                         Directory.Move(tempFolder, SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI));
 
                         // Completed as expected
@@ -194,7 +194,7 @@ namespace SymeMex.Operations.Services
                 }
                 catch (Exception ex)
                 {
-                    DrabeTor.Error("Exception while moving JSI files into place.", ex);
+                    Logger.Error("Exception while moving JSI files into place.", ex);
                     success = false;
                 }
                 finally
@@ -212,7 +212,7 @@ namespace SymeMex.Operations.Services
             }
             else
             {
-                DrabeTor.Info("JSI download error. Too few bytes downloaded.");
+                Logger.Info("JSI download error. Too few bytes downloaded.");
             }
             return success;
 
@@ -247,7 +247,7 @@ namespace SymeMex.Operations.Services
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Could not read JSI version file.", ex);
+                Logger.Error("Could not read JSI version file.", ex);
                 // An unreadable version file counts as none.
                 result = "1.0.0";
             }

@@ -113,11 +113,11 @@ namespace SymeMex.Operations.Services
 
       if (String.IsNullOrWhiteSpace(url))
       {
-        DrabeTor.Info("Url is null, empty or composed of spaces.", DrabeTor.LogLocation());
+        Logger.Info("Url is null, empty or composed of spaces.", Logger.LogLocation());
       }
       else
       {
-        DrabeTor.Info("Creating client. url is: " + url, DrabeTor.LogLocation());
+        Logger.Info("Creating client. url is: " + url, Logger.LogLocation());
 
         client = WebServiceSSLHelper.CreateWebService(url);
       }

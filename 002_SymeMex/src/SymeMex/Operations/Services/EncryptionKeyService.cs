@@ -36,11 +36,11 @@ namespace SymeMex.Operations.Services
         // This sets the label directly, not through DispatchAdapter, so it runs on whatever thread
         // raised the cancellation.
         SyncModel.SyncLabelText = Localisation.Resources.SyncLabelCancelled;
-        DrabeTor.Info("Encryption Key Retrieval Cancelled.", DrabeTor.LogLocation());
+        Logger.Info("Encryption Key Retrieval Cancelled.", Logger.LogLocation());
       }
       catch (Exception ex)
       {
-        DrabeTor.Error("Exception whilst getting encryption key", ex, DrabeTor.LogLocation());
+        Logger.Error("Exception whilst getting encryption key", ex, Logger.LogLocation());
 
         SolvaTix.DispatchAdapter.Invoke(() =>
         {
@@ -57,7 +57,7 @@ namespace SymeMex.Operations.Services
     {
       try
       {
-        DrabeTor.Info("Start", DrabeTor.LogLocation());
+        Logger.Info("Start", Logger.LogLocation());
 
         SyncServiceSoapClient client = null;
         try
@@ -68,14 +68,14 @@ namespace SymeMex.Operations.Services
         }
         catch (Exception ex)
         {
-          DrabeTor.Error("Exception setting the client", ex, DrabeTor.LogLocation());
+          Logger.Error("Exception setting the client", ex, Logger.LogLocation());
           client = null;
         }
 
         if (client == null)
         {
           // No connection
-          DrabeTor.Info("Client null. No Connection.", DrabeTor.LogLocation());
+          Logger.Info("Client null. No Connection.", Logger.LogLocation());
           SendReply((uint)SymeMex.Operations.Enums.ReplyString.SyncConnectionFailed, 0);
           SolvaTix.DispatchAdapter.Invoke(() =>
           {
@@ -84,14 +84,14 @@ namespace SymeMex.Operations.Services
         }
         else
         {
-          DrabeTor.Info("Client is not null, Connection established.", DrabeTor.LogLocation());
+          Logger.Info("Client is not null, Connection established.", Logger.LogLocation());
           // 1.8.0.3 Encryption Key Insert FUNC
           string Serial = string.Empty;
           string PublicKey = string.Empty;
 
           if (GetEncryptionKey(client, out Serial, out PublicKey))
           {
-            DrabeTor.Info("Saving Encryption Key with serial " + Serial, DrabeTor.LogLocation());
+            Logger.Info("Saving Encryption Key with serial " + Serial, Logger.LogLocation());
             // The key goes on the in-memory user and into the per-user store, then SaveData writes
             // it out, so it is still there after a restart.
             UsersData.Instance.LoggedInUser.CertificateSerial = Serial;
@@ -102,12 +102,12 @@ namespace SymeMex.Operations.Services
 
             UsersData.Instance.SaveData(null);
 
-            DrabeTor.Info("Success", DrabeTor.LogLocation());
+            Logger.Info("Success", Logger.LogLocation());
             SendReply((uint)SymeMex.Operations.Enums.ReplyString.ProgressWaitingForKey, 0);
           }
           else
           {
-            DrabeTor.Info("Download Failure", DrabeTor.LogLocation());
+            Logger.Info("Download Failure", Logger.LogLocation());
             SolvaTix.DispatchAdapter.Invoke(() =>
             {
               SyncModel.RaiseSyncErrorEvent(Localisation.Resources.SyncLabelDownloadKeyFailed);
@@ -121,7 +121,7 @@ namespace SymeMex.Operations.Services
       }
       catch (Exception ex)
       {
-        DrabeTor.Error("DownloadEncryptionKey: General Exception", ex, DrabeTor.LogLocation());
+        Logger.Error("DownloadEncryptionKey: General Exception", ex, Logger.LogLocation());
         SendReply((uint)SymeMex.Operations.Enums.ReplyString.DownloadKeyFailed, 0);
         SolvaTix.DispatchAdapter.Invoke(() =>
         {
@@ -146,7 +146,7 @@ namespace SymeMex.Operations.Services
 
       if (client == null)
       {
-        DrabeTor.Warn("Client null", DrabeTor.LogLocation());
+        Logger.Warn("Client null", Logger.LogLocation());
         SendReply((uint)SymeMex.Operations.Enums.ReplyString.SyncConnectionFailed, 0);
         SolvaTix.DispatchAdapter.Invoke(() =>
         {
@@ -156,12 +156,12 @@ namespace SymeMex.Operations.Services
         return false;
       }
 
-      DrabeTor.Info("Client not null", DrabeTor.LogLocation());
+      Logger.Info("Client not null", Logger.LogLocation());
       // Checks the sync model's token rather than the token passed to CheckEncryptionKey. The
       // exception passes up to CheckEncryptionKey.
       SyncModel.TokenSource.Token.ThrowIfCancellationRequested();
 
-      DrabeTor.Info("Getting key", DrabeTor.LogLocation());
+      Logger.Info("Getting key", Logger.LogLocation());
 
       try
       {
@@ -180,7 +180,7 @@ namespace SymeMex.Operations.Services
           });
         }
 
-        DrabeTor.Error("Exception getting Encryption Key from Service", ex, DrabeTor.LogLocation());
+        Logger.Error("Exception getting Encryption Key from Service", ex, Logger.LogLocation());
         return false;
       }
     }

@@ -19,7 +19,7 @@ namespace SymeMex.Operations.Services
     {
       try
       {
-        DrabeTor.Info("Starting Login.", DrabeTor.LogLocation());
+        Logger.Info("Starting Login.", Logger.LogLocation());
 
         LoginViewModel.IsWarning = false;
         LoginViewModel.NotifyText = Localisation.Resources.LoginInfoWait;
@@ -43,7 +43,7 @@ namespace SymeMex.Operations.Services
       }
       catch (OperationCanceledException)
       {
-        DrabeTor.Info("Login Cancelled.", DrabeTor.LogLocation());
+        Logger.Info("Login Cancelled.", Logger.LogLocation());
 
         SolvaTix.DispatchAdapter.Invoke(() =>
         {
@@ -53,7 +53,7 @@ namespace SymeMex.Operations.Services
       }
       catch (Exception ex)
       {
-        DrabeTor.Error("Exception wilst logging in", ex, DrabeTor.LogLocation());
+        Logger.Error("Exception wilst logging in", ex, Logger.LogLocation());
 
         SolvaTix.DispatchAdapter.Invoke(() =>
         {
@@ -151,7 +151,7 @@ namespace SymeMex.Operations.Services
         {
           LoginViewModel.Password = string.Empty;
         });
-        DrabeTor.Info("Failed Error:" + ErrorCode.ToString(), DrabeTor.LogLocation());
+        Logger.Info("Failed Error:" + ErrorCode.ToString(), Logger.LogLocation());
       }
     }
 
@@ -167,7 +167,7 @@ namespace SymeMex.Operations.Services
           {
             UsersData.Instance.LoggedInUser = UsersData.Instance.AddOrUpdateUser(userToLogin);
 
-            DrabeTor.Info("Success", DrabeTor.LogLocation());
+            Logger.Info("Success", Logger.LogLocation());
 
             SendReply((uint)SymeMex.Operations.Enums.ReplyString.LoginSuccessViaWeb, 0);
             bOk = true;
@@ -232,7 +232,7 @@ namespace SymeMex.Operations.Services
       ReplyCode error = ReplyCode.LOGINFAILED;
       SyncServiceSoapClient webClient = null;
 
-      DrabeTor.Info("Start", DrabeTor.LogLocation());
+      Logger.Info("Start", Logger.LogLocation());
 
       if (UseSubsServer && String.IsNullOrWhiteSpace(userToLogin.Url))
       {
@@ -265,7 +265,7 @@ namespace SymeMex.Operations.Services
 
           if (webClient == null)
           {
-            DrabeTor.Info("Client is null", DrabeTor.LogLocation());
+            Logger.Info("Client is null", Logger.LogLocation());
             SendReply((uint)SymeMex.Operations.Enums.ReplyString.FailedConnection, 0);
             error = ReplyCode.CONNECTION_FAILURE;
             bLoginOk = false;
@@ -273,7 +273,7 @@ namespace SymeMex.Operations.Services
         }
         catch (Exception ex)
         {
-          DrabeTor.Error("Exception creating client for cyvenex service", ex, DrabeTor.LogLocation());
+          Logger.Error("Exception creating client for cyvenex service", ex, Logger.LogLocation());
           SendReply((uint)SymeMex.Operations.Enums.ReplyString.FailedConnection, 0);
           error = ReplyCode.CONNECTION_FAILURE;
           bLoginOk = false;
@@ -282,14 +282,14 @@ namespace SymeMex.Operations.Services
 
       if (bLoginOk)
       {
-        DrabeTor.Info("Client received. url is " + userToLogin.Url, DrabeTor.LogLocation());
+        Logger.Info("Client received. url is " + userToLogin.Url, Logger.LogLocation());
         try
         {
           error = ServerUserLogin(ref userToLogin, webClient);
         }
         catch (Exception ex)
         {
-          DrabeTor.Error("Exception whilst calling service. Assuming Connection failure.", ex, DrabeTor.LogLocation());
+          Logger.Error("Exception whilst calling service. Assuming Connection failure.", ex, Logger.LogLocation());
           error = ReplyCode.CONNECTION_FAILURE;
           SendReply((uint)SymeMex.Operations.Enums.ReplyString.FailedConnection, 0);
         }
@@ -308,11 +308,11 @@ namespace SymeMex.Operations.Services
         // username or password.
         if (string.IsNullOrWhiteSpace(Username) && string.IsNullOrWhiteSpace(Password))
         {
-          DrabeTor.Warn("Failed - Invalid user/password data.", DrabeTor.LogLocation());
+          Logger.Warn("Failed - Invalid user/password data.", Logger.LogLocation());
         }
         else
         {
-          DrabeTor.Info("Login Username: " + Username, DrabeTor.LogLocation());
+          Logger.Info("Login Username: " + Username, Logger.LogLocation());
 
           if (!AppData.Network.CheckConnection(GetURL()) && !UsersData.Instance.FileExists())
           {
@@ -335,7 +335,7 @@ namespace SymeMex.Operations.Services
             {
               if (userToLogin == null)
               {
-                DrabeTor.Info("Login success. Demo", DrabeTor.LogLocation());
+                Logger.Info("Login success. Demo", Logger.LogLocation());
                 UsersData.Instance.LoggedInUser = new User
                 {
                   Username = Username
@@ -345,12 +345,12 @@ namespace SymeMex.Operations.Services
               }
               else if (userToLogin.FromSubsServer != null && GetUseSubsServer() != userToLogin.FromSubsServer.GetValueOrDefault())
               {
-                DrabeTor.Info("Login failed.", DrabeTor.LogLocation());
+                Logger.Info("Login failed.", Logger.LogLocation());
                 SendReply((uint)SymeMex.Operations.Enums.ReplyString.LoginFailed, 0);
               }
               else
               {
-                DrabeTor.Info("Login success.", DrabeTor.LogLocation());
+                Logger.Info("Login success.", Logger.LogLocation());
 
                 Response = (uint)SymeMex.Operations.Enums.ReplyString.LoginSuccess;
                 LoginViewModel.LoginOK = true;
@@ -359,7 +359,7 @@ namespace SymeMex.Operations.Services
             }
             else
             {
-              DrabeTor.Info("Login failed.", DrabeTor.LogLocation());
+              Logger.Info("Login failed.", Logger.LogLocation());
               SendReply((uint)SymeMex.Operations.Enums.ReplyString.LoginFailed, 0);
             }
           }
@@ -367,7 +367,7 @@ namespace SymeMex.Operations.Services
       }
       catch (Exception e)
       {
-        DrabeTor.Error("Error in DoLogin", e, DrabeTor.LogLocation());
+        Logger.Error("Error in DoLogin", e, Logger.LogLocation());
       }
 
       // Always sent, even after an earlier SendReply above. Its default is LoginFailed unless a
@@ -389,12 +389,12 @@ namespace SymeMex.Operations.Services
 
       try
       {
-        DrabeTor.Info("About to call Validate. Username = " + userToLogin.Username, DrabeTor.LogLocation());
+        Logger.Info("About to call Validate. Username = " + userToLogin.Username, Logger.LogLocation());
         bRes = client.Validate(GetUserInfo(userToLogin), out error, out userId);
       }
       catch (Exception ex)
       {
-        DrabeTor.Error("Exception whilst calling Validate for username " + userToLogin.Username, ex, DrabeTor.LogLocation());
+        Logger.Error("Exception whilst calling Validate for username " + userToLogin.Username, ex, Logger.LogLocation());
       }
 
       if (error == ReplyCode.LOGINFAILED || !bRes)

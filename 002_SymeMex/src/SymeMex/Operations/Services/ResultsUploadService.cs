@@ -51,11 +51,11 @@ namespace SymeMex.Operations.Services
                 {
                     BaseService.SyncModel.RaiseWorkEndedEvent();
                 });
-                DrabeTor.Error("Results Upload Cancelled Exception", ex);
+                Logger.Error("Results Upload Cancelled Exception", ex);
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception whilst uploading results", ex);
+                Logger.Error("Exception whilst uploading results", ex);
 
                 SolvaTix.DispatchAdapter.Invoke(() =>
                 {
@@ -81,7 +81,7 @@ namespace SymeMex.Operations.Services
             {
                 CyveNex.WebServices.ReplyCode reply = CyveNex.WebServices.ReplyCode.UNKNOWNFAILURE;
 
-                DrabeTor.Info("Start");
+                Logger.Info("Start");
 
 
                 lock (strSurveysMissing)
@@ -96,7 +96,7 @@ namespace SymeMex.Operations.Services
                 }
                 catch (System.Exception ex)
                 {
-                    DrabeTor.Error("Upload Results error", ex);
+                    Logger.Error("Upload Results error", ex);
                 }
 
 
@@ -120,7 +120,7 @@ namespace SymeMex.Operations.Services
 
                     catch (System.Exception ex)
                     {
-                        DrabeTor.Error("Upload Results error - SyncOtherUsers", ex);
+                        Logger.Error("Upload Results error - SyncOtherUsers", ex);
                     }
                     BaseService.SendReply((uint)DialogIdentifier.SYNC_UPLOAD_COMPLETE, 0);
                 }
@@ -144,13 +144,13 @@ namespace SymeMex.Operations.Services
                     // complete.
                     if (count == 0)
                     {
-                        DrabeTor.Info("No responses found.");
+                        Logger.Info("No responses found.");
                         BaseService.SendReply((uint)DialogIdentifier.SYNC_UPLOAD_COMPLETE, 0);
                     }
 
                     else
                     {
-                        DrabeTor.Info("Failed error code:" + reply.ToString());
+                        Logger.Info("Failed error code:" + reply.ToString());
                         BaseService.SendReply((uint)DialogIdentifier.SYNC_INCOMPLETE_UPLOAD, (uint)count);
                         SolvaTix.DispatchAdapter.Invoke(() =>
                         {
@@ -171,17 +171,17 @@ namespace SymeMex.Operations.Services
 
         private static void SyncOtherUsers(bool bActuallySend)
         {
-            DrabeTor.Info("Start");
+            Logger.Info("Start");
 
             CyveNex.WebServices.ReplyCode reply = CyveNex.WebServices.ReplyCode.SUCCESS;
             string strUsersFolder = Path.Combine(AppData.DataFolder, "Users");
 
             List<string> strUsernames = CyveNex.UsersData.Instance.GetUserFolderNames();
-            DrabeTor.Info(strUsernames.Count().ToString() + " users found");
+            Logger.Info(strUsernames.Count().ToString() + " users found");
 
             foreach (string strFolderLongname in strUsernames)
             {
-                DrabeTor.Info("Attempting to sync from user in folder " + strFolderLongname);
+                Logger.Info("Attempting to sync from user in folder " + strFolderLongname);
 
                 BaseService.SyncModel.TokenSource.Token.ThrowIfCancellationRequested();
                 // Upload results for each user
@@ -191,9 +191,9 @@ namespace SymeMex.Operations.Services
                 var user = CyveNex.UsersData.Instance.GetUserDetails(username);
                 if (user != null)
                 {
-                    DrabeTor.Info("Syncing results for " + strFolderLongname + ".");
-                    DrabeTor.Info(strFolderLongname + " is the current user? " + bPresentUser.ToString() + ".");
-                    DrabeTor.Info("Actually Send = " + bActuallySend.ToString() + ".");
+                    Logger.Info("Syncing results for " + strFolderLongname + ".");
+                    Logger.Info(strFolderLongname + " is the current user? " + bPresentUser.ToString() + ".");
+                    Logger.Info("Actually Send = " + bActuallySend.ToString() + ".");
 
                     // The logged-in user's folder is skipped because UploadResults already handled
                     // it.
@@ -236,7 +236,7 @@ namespace SymeMex.Operations.Services
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception checking IsEmptyPassword", ex);
+                Logger.Error("Exception checking IsEmptyPassword", ex);
                 // If the user cannot be looked up, the password is treated as empty, so the upload
                 // reports LOGINFAILED.
                 return true;
@@ -259,7 +259,7 @@ namespace SymeMex.Operations.Services
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception checking password for  " + user.Username, ex);
+                Logger.Error("Exception checking password for  " + user.Username, ex);
             }
 
             CyveNex.WebServices.SyncServiceSoapClient client = null;
@@ -269,27 +269,27 @@ namespace SymeMex.Operations.Services
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception whilst getting connection for user " + user.Username, ex);
+                Logger.Error("Exception whilst getting connection for user " + user.Username, ex);
             }
 
             if (client == null)
             {
-                DrabeTor.Info("Client is null.");
+                Logger.Info("Client is null.");
                 reply = CyveNex.WebServices.ReplyCode.CONNECTION_FAILURE;
                 return true;
             }
-            DrabeTor.Info("Client is not null.");
+            Logger.Info("Client is not null.");
 
 
             string strResponsesFolder = Path.Combine(strUserFolder, "Results");
             string strSurveysFolder = Path.Combine(strUserFolder, "Surveys");
 
-            DrabeTor.Info("Copy out responses from all surveys.");
+            Logger.Info("Copy out responses from all surveys.");
             // Responses are copied out and zipped before counting, so newly finished surveys are
             // included in this upload.
             CopyResponsesFromAllSurveys(user, strSurveysFolder, strResponsesFolder);
 
-            DrabeTor.Info("About to actually send results.");
+            Logger.Info("About to actually send results.");
             return DoUpload(bPresentUser, user,
                             strResponsesFolder, client,
                             ref reply);
@@ -302,25 +302,25 @@ namespace SymeMex.Operations.Services
             int responseCount = CountResponses(strResponsesFolder);
             if (responseCount == 0)
             {
-                DrabeTor.Info("No responses found for " + user.Username);
+                Logger.Info("No responses found for " + user.Username);
                 reply = CyveNex.WebServices.ReplyCode.SUCCESS;
             }
             else
             {
                 bool bConnectionSuccess = true;
                 reply = UploadResponseFiles(bPresentUser, user, client, strResponsesFolder, ref bConnectionSuccess);
-                DrabeTor.Info("Reply for " + user.Username + " was " + reply.ToString());
+                Logger.Info("Reply for " + user.Username + " was " + reply.ToString());
                 // The bad-login dialog is only shown for the logged-in user.
                 if (bPresentUser && reply == CyveNex.WebServices.ReplyCode.LOGINFAILED)
                 {
-                    DrabeTor.Info("Login Failed.");
+                    Logger.Info("Login Failed.");
                     BaseService.SendReply((uint)DialogIdentifier.SYNC_BAD_USER_LOGIN, (uint)responseCount);
                     bContinue = false;
                 }
 
                 if (bContinue && (!bConnectionSuccess))
                 {
-                    DrabeTor.Info("Connection Failed");
+                    Logger.Info("Connection Failed");
                     BaseService.SendReply((uint)DialogIdentifier.SYNC_ABSENT_SERVER_SYNC, (uint)responseCount);
                     bContinue = false;
                 }
@@ -341,7 +341,7 @@ namespace SymeMex.Operations.Services
             }
             else
             {
-                DrabeTor.Info("Survey Folder not found: " + strSurveysFolder);
+                Logger.Info("Survey Folder not found: " + strSurveysFolder);
             }
         }
 
@@ -364,7 +364,7 @@ namespace SymeMex.Operations.Services
             }
             catch (Exception e)
             {
-                DrabeTor.Error("Excepion: Can't get count of tags in " + strSurveyResultsFile, e);
+                Logger.Error("Excepion: Can't get count of tags in " + strSurveyResultsFile, e);
             }
 
             return nNumResponses;
@@ -429,7 +429,7 @@ namespace SymeMex.Operations.Services
                             }
                             catch (System.Exception ex)
                             {
-                                DrabeTor.Error("Exception creating zip for " + Path.GetFileName(strOriginalSurveyFolder), ex);
+                                Logger.Error("Exception creating zip for " + Path.GetFileName(strOriginalSurveyFolder), ex);
                             }
                         }
                     }
@@ -463,7 +463,7 @@ namespace SymeMex.Operations.Services
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception creating zip for survey " + Path.GetFileName(strOriginalSurveyFolder), ex);
+                Logger.Error("Exception creating zip for survey " + Path.GetFileName(strOriginalSurveyFolder), ex);
                 bSuccess = false;
             }
             return bSuccess;
@@ -490,7 +490,7 @@ namespace SymeMex.Operations.Services
                 }
                 catch (System.Exception ex)
                 {
-                    DrabeTor.Error("Exception combining partial attachments", ex);
+                    Logger.Error("Exception combining partial attachments", ex);
                 }
             }
         }
@@ -519,7 +519,7 @@ namespace SymeMex.Operations.Services
                     string strEncryptionSerial = CyveNex.UsersData.Instance.LoggedInUser.CertificateSerial;
                     string strPublicKey = CyveNex.UsersData.Instance.LoggedInUser.CertificatePublicKey;
 
-                    DrabeTor.Info("Encryption serial = " + strEncryptionSerial);
+                    Logger.Info("Encryption serial = " + strEncryptionSerial);
 
                     foreach (string strFile in strFiles)
                     {
@@ -558,7 +558,7 @@ namespace SymeMex.Operations.Services
                             }
                             catch
                             {
-                                DrabeTor.Info("Error reading Guid.");
+                                Logger.Info("Error reading Guid.");
                             }
                             // Responses with no readable id get a new Guid. The server therefore
                             // cannot match them to an earlier upload.
@@ -651,7 +651,7 @@ namespace SymeMex.Operations.Services
                                             }
                                             catch (System.Exception exx)
                                             {
-                                                DrabeTor.Error("CopyOutResponse FAILED TO ENCRYPT DATA.\nKEY: " + strPublicKey + "\nException ", exx);
+                                                Logger.Error("CopyOutResponse FAILED TO ENCRYPT DATA.\nKEY: " + strPublicKey + "\nException ", exx);
                                                 // we cant fuck up the loop, we need to work out a way of getting out.
                                                 startIndex += 1;
                                                 bEncryptFailed = true;
@@ -710,7 +710,7 @@ namespace SymeMex.Operations.Services
 
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception while copying out responses", ex);
+                Logger.Error("Exception while copying out responses", ex);
             }
             return bSuccess;
         }
@@ -729,13 +729,13 @@ namespace SymeMex.Operations.Services
             CyveNex.WebServices.ReplyCode reply = CyveNex.WebServices.ReplyCode.UNKNOWNFAILURE;
             try
             {
-                DrabeTor.Info("Attempt upload for survey " + indexLine.SurveyStatsName + " of user " + user.Username);
+                Logger.Info("Attempt upload for survey " + indexLine.SurveyStatsName + " of user " + user.Username);
                 reply = ServerUploadResults(client, BaseService.GetUserInfo(user), 
                                             indexLine, chunk, numchunks, filePart);
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception while calling ServerUploadResults", ex);
+                Logger.Error("Exception while calling ServerUploadResults", ex);
                 reply = CyveNex.WebServices.ReplyCode.UNKNOWNFAILURE;
             }
             return reply;
@@ -769,7 +769,7 @@ namespace SymeMex.Operations.Services
 
                 catch (System.Exception ex)
                 {
-                    DrabeTor.Error("Error adding " + strFile + " to index", ex);
+                    Logger.Error("Error adding " + strFile + " to index", ex);
                     continue;
                 }
             }
@@ -788,7 +788,7 @@ namespace SymeMex.Operations.Services
                                                                     ref bool bConnectionSuccess)
         {
             CyveNex.WebServices.ReplyCode reply = CyveNex.WebServices.ReplyCode.UNKNOWNFAILURE;
-            DrabeTor.Info("Start. Results Folder = " + strResultsFolder);
+            Logger.Info("Start. Results Folder = " + strResultsFolder);
 
             List <ResponsesIndexEntry> responses = GetIndex(strResultsFolder);
             foreach (ResponsesIndexEntry indexLine in responses)
@@ -807,22 +807,22 @@ namespace SymeMex.Operations.Services
                         int filesize = SolvaTix.FileChunking.GetFileLength(strFile);
                         if (0 == filesize) // EMPTY FILE - move on.
                         {
-                            DrabeTor.Info("Zip file " + Path.GetFileName(strFile) + " is zero length. NOT SENDING.");
+                            Logger.Info("Zip file " + Path.GetFileName(strFile) + " is zero length. NOT SENDING.");
                         	reply = CyveNex.WebServices.ReplyCode.FILE_ZERO_LENGTH;
                         }
                         else if (filesize > 1024*1024*20) // 20 MB
                         {
-                            DrabeTor.Info("Zip file " + Path.GetFileName(strFile) + " is larger than 20 MB. NOT SENDING.");
+                            Logger.Info("Zip file " + Path.GetFileName(strFile) + " is larger than 20 MB. NOT SENDING.");
                             reply = CyveNex.WebServices.ReplyCode.FILETOOLARGE;
                         }
                         else if (indexLine.ContainsEmailAlerts && !ServerSupportsEmailAlerts(client))
                         {
-                            DrabeTor.Info("Zip file " + Path.GetFileName(strFile) + " contains Email Alerts and Server cannot handle them. NOT SENDING.");
+                            Logger.Info("Zip file " + Path.GetFileName(strFile) + " contains Email Alerts and Server cannot handle them. NOT SENDING.");
                             reply = CyveNex.WebServices.ReplyCode.VERSIONWRONG;
                         }
                         else
                         {
-                            DrabeTor.Info("Attempting Upload of " + strFile);
+                            Logger.Info("Attempting Upload of " + strFile);
 
                             int filebits = SolvaTix.FileChunking.GetFilePartsCount(strFile);
 
@@ -835,11 +835,11 @@ namespace SymeMex.Operations.Services
                             // the accepted list below, the loop over responses still stops.
                             if (BaseService.GetUseSubsServer() && (reply == CyveNex.WebServices.ReplyCode.CONNECTION_FAILURE))
                             {
-                                DrabeTor.Info("Connection error whilst checking for missing chunks on " + indexLine.SurveyStatsName);
+                                Logger.Info("Connection error whilst checking for missing chunks on " + indexLine.SurveyStatsName);
                             }
                             else if (reply == CyveNex.WebServices.ReplyCode.SURVEYMISSING)
                             {
-                                DrabeTor.Info("Survey missing error whilst checking for missing chunks on " + indexLine.SurveyStatsName);
+                                Logger.Info("Survey missing error whilst checking for missing chunks on " + indexLine.SurveyStatsName);
                             }
                             else
                             {
@@ -853,7 +853,7 @@ namespace SymeMex.Operations.Services
                                         // is rejected as a version mismatch.
                                         if (SolvaTix.FileChunking.GetFileLength(strFile) > 10000)
                                         {
-                                            DrabeTor.Info("Server either failed to respond or does not support multipart files: this file is too large.");
+                                            Logger.Info("Server either failed to respond or does not support multipart files: this file is too large.");
                                             reply = CyveNex.WebServices.ReplyCode.VERSIONWRONG;
                                         }
                                     }
@@ -879,7 +879,7 @@ namespace SymeMex.Operations.Services
                                         catch (System.Exception ex)
                                         {
                                             reply = CyveNex.WebServices.ReplyCode.UNKNOWNFAILURE;
-                                            DrabeTor.Error("Exception while calling DoSendFilePart to finalise upload", ex);
+                                            Logger.Error("Exception while calling DoSendFilePart to finalise upload", ex);
                                         }
                                     }
                                     else
@@ -911,28 +911,28 @@ namespace SymeMex.Operations.Services
 
                         if (reply == CyveNex.WebServices.ReplyCode.SUCCESS)
                         {
-                            DrabeTor.Info("Upload success.");
+                            Logger.Info("Upload success.");
                             BaseService.SendReply((uint)DialogIdentifier.SYNC_UPLOAD, 0);
 
                             try
                             {
-                                DrabeTor.Info("Store Stats");
+                                Logger.Info("Store Stats");
                                 if (indexLine.Count > 0)
                                 {
                                     StatsFile.SetUploaded(indexLine.ResponseGuid, indexLine.SurveyStatsName, user.Username, indexLine.Count);
-                                    DrabeTor.Info("Store Stats: " + indexLine.Count + " for " + indexLine.Filename.Split('.')[0] + ", User: " + user.Username);
+                                    Logger.Info("Store Stats: " + indexLine.Count + " for " + indexLine.Filename.Split('.')[0] + ", User: " + user.Username);
                                 }
                             }
                             catch (System.Exception ex)
                             {
-                                DrabeTor.Error("Store Stats - error", ex);
+                                Logger.Error("Store Stats - error", ex);
                             }
 
                             // The local zip and its quota entry are removed only after a
                             // successful upload.
                             if (File.Exists(strFile))
                             {
-                                DrabeTor.Info("File found after upload. About to delete: " + strFile);
+                                Logger.Info("File found after upload. About to delete: " + strFile);
                                 File.Delete(strFile);
                                 QuotaCache.RemoveResponseFromCache(indexLine.SurveyId, indexLine.ResponseGuid);
 
@@ -956,7 +956,7 @@ namespace SymeMex.Operations.Services
                         }
                         else
                         {
-                            DrabeTor.Info(" Result = not success or surveymissing - breaking loop.");
+                            Logger.Info(" Result = not success or surveymissing - breaking loop.");
                             break;
                         }
                     }
@@ -965,7 +965,7 @@ namespace SymeMex.Operations.Services
                     // only once.
                     if (bPresentUser && reply == CyveNex.WebServices.ReplyCode.SURVEYMISSING)
                     {
-                        DrabeTor.Info("Survey Missing: " + indexLine.SurveyStatsName);
+                        Logger.Info("Survey Missing: " + indexLine.SurveyStatsName);
                         lock (strSurveysMissing)
                         {
                             if (!strSurveysMissing.Contains(indexLine.SurveyId.ToString()))
@@ -979,7 +979,7 @@ namespace SymeMex.Operations.Services
 
                 catch (System.Exception ex)
                 {
-                    DrabeTor.Error(" General Exception", ex);
+                    Logger.Error(" General Exception", ex);
                 }
             }
             bConnectionSuccess = reply != CyveNex.WebServices.ReplyCode.CONNECTION_FAILURE;
@@ -1092,7 +1092,7 @@ namespace SymeMex.Operations.Services
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception", ex);
+                Logger.Error("Exception", ex);
             }
 
             // True only when the server returned a list. An empty list still counts as true.
@@ -1119,7 +1119,7 @@ namespace SymeMex.Operations.Services
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Unknown Exception whilst sending file part", ex);
+                Logger.Error("Unknown Exception whilst sending file part", ex);
             }
             return uploadReply;
         }
@@ -1128,12 +1128,12 @@ namespace SymeMex.Operations.Services
         {
             try
             {
-                DrabeTor.Info("Notifying server of deletion: " + indexLine.ResponseGuid.ToString() + "," + SolvaTix.DeviceId.Instance.GetDeviceId());
+                Logger.Info("Notifying server of deletion: " + indexLine.ResponseGuid.ToString() + "," + SolvaTix.DeviceId.Instance.GetDeviceId());
                 client.ResultsFileDelete(user, indexLine.ResponseGuid);
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception whilst notifying server of deleted results file", ex);
+                Logger.Error("Exception whilst notifying server of deleted results file", ex);
             }
         }
 
@@ -1146,12 +1146,12 @@ namespace SymeMex.Operations.Services
             try
             {
                 Guid guidSubSurvey = new Guid();
-                DrabeTor.Info("About to call Validate. Username = " + userToLogin.Username);
+                Logger.Info("About to call Validate. Username = " + userToLogin.Username);
                 bSuccess = client.Validate(BaseService.GetUserInfo(userToLogin), out reply, out guidSubSurvey);
             }
             catch (System.Exception ex)
             {
-                DrabeTor.Error("Exception whilst calling Validate for username " + userToLogin.Username, ex);
+                Logger.Error("Exception whilst calling Validate for username " + userToLogin.Username, ex);
             }
 
             // A failed login shows the bad-password dialog. Any other outcome is treated as an

@@ -72,7 +72,7 @@ namespace SymeMex.Operations.Services
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception saving partial survey file " + savePath, ex);
+                Logger.Error("Exception saving partial survey file " + savePath, ex);
             }
             return rslt;
         }
@@ -110,7 +110,7 @@ namespace SymeMex.Operations.Services
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading users file", ex);
+                Logger.Error("Exception reading users file", ex);
             }
             return sstate;
         }
@@ -143,7 +143,7 @@ namespace SymeMex.Operations.Services
                 // An empty result makes DeserialiseState fail and log, so Load hands back a new
                 // empty state, not null.
                 rawstate = string.Empty;
-                DrabeTor.Error("Exception decrypting state", ex);
+                Logger.Error("Exception decrypting state", ex);
             }
             return rawstate;
         }
@@ -189,7 +189,7 @@ namespace SymeMex.Operations.Services
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reading users file", ex);
+                Logger.Error("Exception reading users file", ex);
             }
             return sstate;
         }

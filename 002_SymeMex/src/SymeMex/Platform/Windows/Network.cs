@@ -64,7 +64,7 @@ namespace SymeMex.Platform.Windows
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception reaching url "+ url, ex);
+                Logger.Error("Exception reaching url "+ url, ex);
 
                 // Return False if an http error is present, or the url is not one
                 return false;
@@ -87,7 +87,7 @@ namespace SymeMex.Platform.Windows
             }
             catch (Exception ex)
             {
-                DrabeTor.Error("Exception getting IP Addrsss", ex);
+                Logger.Error("Exception getting IP Addrsss", ex);
             }
 
             return ip;

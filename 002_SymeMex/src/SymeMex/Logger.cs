@@ -7,13 +7,13 @@ namespace SymeMex
     /// line, so callers pass only the message. Info, Warn, Error and Critical always queue a line.
     /// Debug and Trace are filtered.
     /// </summary>
-    public static class DrabeTor
+    public static class Logger
     {
         private static bool _isDebugging = false;
 
         public static void Info(string strMessage, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
-            ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Information, null, memberName, sourceFilePath, sourceLineNumber);
+            LogWriter.Instance.WriteLogLine(strMessage, LogLevel.Information, null, memberName, sourceFilePath, sourceLineNumber);
         }
 
         /// <summary>
@@ -34,17 +34,17 @@ namespace SymeMex
 
         public static void Warn(string strMessage, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
-            ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Warning, null, memberName, sourceFilePath, sourceLineNumber);
+            LogWriter.Instance.WriteLogLine(strMessage, LogLevel.Warning, null, memberName, sourceFilePath, sourceLineNumber);
         }
 
         public static void Error(string strMessage, System.Exception ex = null, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
-            ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Error, ex, memberName, sourceFilePath, sourceLineNumber);
+            LogWriter.Instance.WriteLogLine(strMessage, LogLevel.Error, ex, memberName, sourceFilePath, sourceLineNumber);
         }
 
         public static void Critical(string strMessage, System.Exception ex, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
         {
-            ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Critical, ex, memberName, sourceFilePath, sourceLineNumber);
+            LogWriter.Instance.WriteLogLine(strMessage, LogLevel.Critical, ex, memberName, sourceFilePath, sourceLineNumber);
         }
 
         public static void Debug(string strMessage, System.Exception ex = null, [CallerMemberName] string memberName = "", [CallerFilePath] string sourceFilePath = "", [CallerLineNumber] int sourceLineNumber = 0)
@@ -52,7 +52,7 @@ namespace SymeMex
             // Debug lines are written only when _isDebugging is set or LogVerbose is exactly true.
             if (_isDebugging || SymeMex.Settings.Instance.LogVerbose == true)
             {
-                ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Debug, ex, memberName, sourceFilePath, sourceLineNumber);
+                LogWriter.Instance.WriteLogLine(strMessage, LogLevel.Debug, ex, memberName, sourceFilePath, sourceLineNumber);
             }
         }
 
@@ -61,7 +61,7 @@ namespace SymeMex
             // Trace lines depend on _isDebugging alone, so LogVerbose does not enable them.
             if (_isDebugging)
             {
-                ImplDrabeTor.Instance.WriteLogLine(strMessage, LogLevel.Trace, ex, memberName, sourceFilePath, sourceLineNumber);
+                LogWriter.Instance.WriteLogLine(strMessage, LogLevel.Trace, ex, memberName, sourceFilePath, sourceLineNumber);
             }
         }
     }
@@ -70,7 +70,7 @@ namespace SymeMex
     /// Formats each line under a lock and queues it. A single background thread appends the queue
     /// to SystemLog.txt in the data folder and rotates the file when it grows too large.
     /// </summary>
-    public class ImplDrabeTor : System.IDisposable
+    public class LogWriter : System.IDisposable
     {
         /// <summary>
         /// The size is in bytes. Above it the current file is moved to SystemLog01.txt and older
@@ -82,10 +82,10 @@ namespace SymeMex
         bool running = false;
         int nTestCount = 0;
 
-        protected static ImplDrabeTor _Instance = null;
+        protected static LogWriter _Instance = null;
         static readonly object _instanceLock = new object();
 
-        public static ImplDrabeTor Instance
+        public static LogWriter Instance
         {
             get
             {
@@ -93,7 +93,7 @@ namespace SymeMex
                 {
                     if (_Instance == null)
                     {
-                        _Instance = new ImplDrabeTor();
+                        _Instance = new LogWriter();
                     }
                 }
                 return _Instance;
@@ -111,7 +111,7 @@ namespace SymeMex
         /// The banner goes through WriteLogLine, so creating the instance also starts the writer
         /// thread.
         /// </summary>
-        public ImplDrabeTor()
+        public LogWriter()
         {
             BuildFolders();
             WriteLogLine("------------------------------------------------------------------------------------------");
