@@ -47,10 +47,10 @@ namespace SymeMex
         /// <returns>
         /// List of servers from server xml file.
         /// </returns>
-        public static List<SolvoDor> ReadServersFromXML()
+        public static List<ServerEntry> ReadServersFromXML()
         {
             // Get this in a list of servers: Name/ID/URL
-            List<SolvoDor> serverList = new List<SolvoDor>();
+            List<ServerEntry> serverList = new List<ServerEntry>();
 
             // A servers.xml already on the device is always used as it is. A new list is
             // downloaded only when no local file exists.
@@ -79,7 +79,7 @@ namespace SymeMex
 
                 foreach (XElement element in doc.Root.Descendants("server"))
                 {
-                    SolvoDor server = new SolvoDor();
+                    ServerEntry server = new ServerEntry();
 
                     server.Id = element.Element("id").Value;
                     server.Name = element.Element("name").Value;
@@ -107,7 +107,7 @@ namespace SymeMex
             try
             {
                 // Find the selected server
-                SolvoDor server = ReadServersFromXML().Where(s => s.Id == id).FirstOrDefault();
+                ServerEntry server = ReadServersFromXML().Where(s => s.Id == id).FirstOrDefault();
 
                 if(server != null)
                 {

@@ -26,7 +26,7 @@ namespace SymeMex.Models
 
         #region Properties
 
-        public List<SolvoDor> ServerList { get; set; }
+        public List<ServerEntry> ServerList { get; set; }
 
         protected bool _useOwnServer = false;
         public bool UseOwnServer
@@ -125,7 +125,7 @@ namespace SymeMex.Models
             IsDirty = false;
         }
 
-        internal void SetSelectedItem(SolvoDor selectedItem)
+        internal void SetSelectedItem(ServerEntry selectedItem)
         {
             IsDirty = true;
             // For a hosted server the Id is what gets saved as the URL; ReloadServerList then

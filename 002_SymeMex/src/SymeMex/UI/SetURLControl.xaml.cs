@@ -57,7 +57,7 @@ namespace SymeMex.UI {
 		}
 		private void ServerList_ItemSelected(object sender, System.Windows.Controls.SelectionChangedEventArgs e) {
 			if (ServerList.SelectedItem != null) {
-				Locator.SetURL.SetSelectedItem((SolvoDor)ServerList.SelectedItem);
+				Locator.SetURL.SetSelectedItem((ServerEntry)ServerList.SelectedItem);
 			}
 		}
 		protected void SetPageHeight(object sender, object args) {

@@ -5,7 +5,7 @@ namespace SymeMex.Models
 	/// <summary>
 	/// Server entry with identifier, display name and URL.
 	/// </summary>
-	public class SolvoDor
+	public class ServerEntry
 	{
 		public string Id { get; set; }
 		public string Name { get; set; }
