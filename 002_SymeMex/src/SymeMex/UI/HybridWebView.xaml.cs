@@ -16,7 +16,7 @@ using System.Windows.Media;
 namespace SymeMex.UI
 {
     /// <summary>
-    /// Interaction logic for HybridWebView2.xaml
+    /// Interaction logic for HybridWebView.xaml
     /// </summary>
     public partial class HybridWebView : UserControl, IHybridWebView, IDisposable, IJSInterface
     {
