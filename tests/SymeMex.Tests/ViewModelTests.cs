@@ -169,9 +169,9 @@ namespace SymeMex.Tests
             survey.Finish();
 
             var pads = Enumerable.Range(1, 10);
-            Call(survey, "CovertDataUrlsToFiles", string.Concat(pads.Select(i => "V" + i + "=data:image/png;base64," + Convert.ToBase64String(new[] { (byte)i }) + "\r\n")));
+            Call(survey, "ConvertDataUrlsToFiles", string.Concat(pads.Select(i => "V" + i + "=data:image/png;base64," + Convert.ToBase64String(new[] { (byte)i }) + "\r\n")));
             Assert.All(pads, i => Assert.Equal(new[] { (byte)i }, File.ReadAllBytes(survey.Attachments["V" + i + "_1"])));
-            Assert.Equal("V3=data:image/png;base64,abc", Call(survey, "CovertDataUrlsToFiles", "V3=data:image/png;base64,abc"));
+            Assert.Equal("V3=data:image/png;base64,abc", Call(survey, "ConvertDataUrlsToFiles", "V3=data:image/png;base64,abc"));
         }
 
         [Fact]

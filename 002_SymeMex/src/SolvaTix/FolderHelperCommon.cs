@@ -12,8 +12,7 @@ namespace SolvaTix
         /// </summary>
         public static string GetJavascriptFolderAbsolutePath(int version = 0)
         {
-            string platformRoot = Path.Combine(AppData.DataFolder,"JSInterviewer" , version.ToString());
-            return platformRoot + Path.DirectorySeparatorChar;
+            return Path.Combine(AppData.DataFolder,"JSInterviewer" , version.ToString()) + Path.DirectorySeparatorChar;
         }
 
         public static bool CopyAssetToData(string rootfrom)
@@ -42,9 +41,9 @@ namespace SolvaTix
                 foreach (string file in files)
                 {
                     //see if this is a folder
-                    string[] files2 = AssetManager.ListFiles(Path.Combine(rootfrom, file));
+                    string[] subFiles = AssetManager.ListFiles(Path.Combine(rootfrom, file));
                     // An entry counts as a folder when listing it returns any entries.
-                    if (files2.Length > 0)
+                    if (subFiles.Length > 0)
                     {
                         //it is a folder, recur
                         CopyAssetToData(Path.Combine(rootfrom, Path.GetFileName(file)), Path.Combine(rootto, Path.GetFileName(file)));
@@ -89,7 +88,7 @@ namespace SolvaTix
         /// Returns the page contents, or an empty string if no file is found or an error occurs.
         /// The url always points to the folder, not the file.
         /// </summary>
-        public static string GetHtmlFile(string loadfoldername, string loadfilename2, out string url)
+        public static string GetHtmlFile(string loadfoldername, string loadfilename, out string url)
         {
             string filecontents = "";
             url = "";
@@ -102,18 +101,18 @@ namespace SolvaTix
                 url = Path.Combine(url, loadfoldername);
                 // Tries the exact name with .htm, then lower-case .htm, then lower-case .html,
                 // then the exact name with .html. The first file that exists is used.
-                filename = Path.Combine(url, loadfilename2 + ".htm");
+                filename = Path.Combine(url, loadfilename + ".htm");
                 if (!File.Exists(filename))
                 {
-                    filename = Path.Combine(url, loadfilename2.ToLower() + ".htm");
+                    filename = Path.Combine(url, loadfilename.ToLower() + ".htm");
                 }
                 if (!File.Exists(filename))
                 {
-                    filename = Path.Combine(url, loadfilename2.ToLower() + ".html");
+                    filename = Path.Combine(url, loadfilename.ToLower() + ".html");
                 }
                 if (!File.Exists(filename))
                 {
-                    filename = Path.Combine(url, loadfilename2 + ".html");
+                    filename = Path.Combine(url, loadfilename + ".html");
                 }
                 if (File.Exists(filename))
                 {

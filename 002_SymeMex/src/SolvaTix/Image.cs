@@ -39,7 +39,7 @@ namespace SolvaTix
                 ImageSource imgSource = CreateImage(imageBytes, maxPixels, 0);
                 if (imgSource != null && imgSource.Width > 0)
                 {
-                    ThumbnailHeight = (int)Math.Round((double)imgSource.Height * 50 / imgSource.Width);
+                    ThumbnailHeight = (int)Math.Round(imgSource.Height * 50 / imgSource.Width);
                 }
                 imageBytes = GetEncodedImageData(imgSource);
                 success = true;

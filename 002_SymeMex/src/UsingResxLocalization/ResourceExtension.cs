@@ -46,8 +46,8 @@ namespace UsingResxLocalization
 
             // A new ResourceManager is built for every lookup and reads this assembly's embedded
             // resources.
-            var temp = new ResourceManager(ResourceId, typeof(ResourceExtension).GetTypeInfo().Assembly);
-            var value = temp.GetString(Text, ci);
+            var resourceManager = new ResourceManager(ResourceId, typeof(ResourceExtension).GetTypeInfo().Assembly);
+            var value = resourceManager.GetString(Text, ci);
             // A missing key shows the key text itself rather than an empty string.
             if (value == null)
             {

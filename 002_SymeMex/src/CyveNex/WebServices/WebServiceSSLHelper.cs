@@ -21,7 +21,7 @@ namespace CyveNex.WebServices
             };
             myBinding.Elements.Add(encoding);
             //Http
-            var httpsBindingElement = new HttpTransportBindingElement
+            var httpBindingElement = new HttpTransportBindingElement
             {
                 MaxBufferPoolSize = 2000000L,
                 MaxBufferSize = 2000000,  
@@ -30,7 +30,7 @@ namespace CyveNex.WebServices
                 
             };
 
-            myBinding.Elements.Add(httpsBindingElement);
+            myBinding.Elements.Add(httpBindingElement);
 
             return myBinding;
         }
@@ -99,15 +99,15 @@ namespace CyveNex.WebServices
             // A null or malformed address throws here, including at ToLower or EndpointAddress.
             try
             {
-                bool bSll = false;
+                bool bSsl = false;
                 // The scheme alone picks the binding: any address starting with "https", in any
                 // case, gets the secure one, and everything else gets plain HTTP.
                 if (remoteAddress.ToLower().StartsWith("https"))
                 {
-                    bSll = true;
+                    bSsl = true;
                 }
 
-                syncServiceSoapClient = new SyncServiceSoapClient(CreateBinding(bSll, remoteAddress), new EndpointAddress(remoteAddress));
+                syncServiceSoapClient = new SyncServiceSoapClient(CreateBinding(bSsl, remoteAddress), new EndpointAddress(remoteAddress));
             }
             catch (System.Exception ex)
             {
@@ -120,9 +120,9 @@ namespace CyveNex.WebServices
             return syncServiceSoapClient;
         }
 
-        public static System.ServiceModel.Channels.Binding CreateBinding(bool bSll, string remoteAddress)
+        public static System.ServiceModel.Channels.Binding CreateBinding(bool bSsl, string remoteAddress)
         {
-            if(bSll)
+            if(bSsl)
             {
                 return CreateBindingHttps(remoteAddress);
             }

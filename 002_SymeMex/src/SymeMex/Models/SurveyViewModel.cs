@@ -168,10 +168,10 @@ namespace SymeMex.Models
 				dicAttachments = dicAttachments ?? new AttachmentsDict<string, string>();
 				foreach (var attachment in dicAttachments)
 				{
-					var folder = Path.Combine(partialSaveFolder, Path.GetFileName(attachment.Value));
-					if (File.Exists(folder))
+					var partialCopy = Path.Combine(partialSaveFolder, Path.GetFileName(attachment.Value));
+					if (File.Exists(partialCopy))
 					{
-						File.Copy(folder, Path.Combine(surveyResponsePath, Path.GetFileName(attachment.Value)), true);
+						File.Copy(partialCopy, Path.Combine(surveyResponsePath, Path.GetFileName(attachment.Value)), true);
 					}
 				}
 			}
@@ -708,7 +708,7 @@ namespace SymeMex.Models
                 string sessionId = SessionId(previousPage);
 				if (_containsSignatures)
 				{
-					previousPage = CovertDataUrlsToFiles(HttpUtility.UrlDecode(previousPage));
+					previousPage = ConvertDataUrlsToFiles(HttpUtility.UrlDecode(previousPage));
 				}
 
                 //remove print fields from request, interpret as no submit request.
@@ -1061,21 +1061,21 @@ namespace SymeMex.Models
 
 		public string KeyPressDetector()
 		{
-			string jsMethodDynamo = string.Empty;
+			string keyPressCall = string.Empty;
 
 			switch(AppData.Platform)
 			{
 				case Platform.DeviceType.Android:
-					jsMethodDynamo = "Media.keydown();";
+					keyPressCall = "Media.keydown();";
 					break;
                 case Platform.DeviceType.iOS:
-                    jsMethodDynamo = "window.webkit.messageHandlers.MediaClick.postMessage('csharp://keypress');";
+                    keyPressCall = "window.webkit.messageHandlers.MediaClick.postMessage('csharp://keypress');";
                     break;
 				case Platform.DeviceType.WPF:
-					jsMethodDynamo = "chrome.webview.hostObjects.sync.bridge.KeyPress();";
+					keyPressCall = "chrome.webview.hostObjects.sync.bridge.KeyPress();";
 					break;
 			}
-			return "<script LANGUAGE=\"JavaScript\" charset='utf-8' type='text/javascript'>window.addEventListener('keydown', function(e) {" + jsMethodDynamo + "});</script>";
+			return "<script LANGUAGE=\"JavaScript\" charset='utf-8' type='text/javascript'>window.addEventListener('keydown', function(e) {" + keyPressCall + "});</script>";
 
 		}
 
@@ -1169,7 +1169,7 @@ namespace SymeMex.Models
 			}
 			else
 			{
-				stringHTML = stringHTML.Replace("[[:ExecUrl:]]", new Uri(FolderHelper.GetJavascriptFolderAbsolutePath(0)).AbsoluteUri);
+				stringHTML = stringHTML.Replace("[[:ExecUrl:]]", new Uri(FolderHelper.GetJavascriptFolderAbsolutePath((int)Operations.JSType.JSI)).AbsoluteUri);
             }
             stringHTML = stringHTML.Replace("[[:Url:]]", SurveyFolderUrlPath);
             string sFormAction = "";
@@ -1357,9 +1357,7 @@ namespace SymeMex.Models
 			{
 				try
                 {
-					var aCount = Attachments.Count;
-
-					if (aCount > 0)
+					if (Attachments.Count > 0)
 					{
 						foreach (var attachment in Attachments)
 						{
@@ -1389,7 +1387,7 @@ namespace SymeMex.Models
                 dataSurvey.m_ForcedSubmit = forcedSubmit;
                 EndSurvey(ref dataSurvey, ref resultSurvey);
                 resultData = MarshalString.StringFromNativeUtf8(resultSurvey.m_EmailMsg);
-                resultData = CovertDataUrlsToFiles(resultData);
+                resultData = ConvertDataUrlsToFiles(resultData);
                 resultData = AddMissingAttachments(resultData);
 
                 resultData = FixCacheBusters(resultData);
@@ -1434,14 +1432,14 @@ namespace SymeMex.Models
                             var attachment = Attachments[key];
                             if (File.Exists(attachment))
                             {
-                                var folder = Path.Combine(partialSaveFolder, Path.GetFileName(attachment));
-                                if (attachment != folder)
+                                var partialCopy = Path.Combine(partialSaveFolder, Path.GetFileName(attachment));
+                                if (attachment != partialCopy)
                                 {
-                                    if (File.Exists(folder))
+                                    if (File.Exists(partialCopy))
                                     {
-                                        File.Delete(folder);
+                                        File.Delete(partialCopy);
                                     }
-                                    File.Move(attachment, folder);
+                                    File.Move(attachment, partialCopy);
                                     Attachments[key] = GetFullOSFilePath(Path.GetFileName(attachment));
                                 }
                             }
@@ -1596,7 +1594,7 @@ namespace SymeMex.Models
             return resultData;
         }
 
-        private string CovertDataUrlsToFiles(string resultData)
+        private string ConvertDataUrlsToFiles(string resultData)
         {
             string resultDataConverted = resultData;
             try
@@ -1639,7 +1637,7 @@ namespace SymeMex.Models
             }
             catch (Exception exception)
             {
-                Logger.Error("Survey CovertDataUrlsToFiles: CException saving image data from results" + resultData + ". Exception was", exception);
+                Logger.Error("Survey ConvertDataUrlsToFiles: CException saving image data from results" + resultData + ". Exception was", exception);
                 
             }
 
@@ -1693,8 +1691,7 @@ namespace SymeMex.Models
         public static string EncodeTo64(string toEncode)
         {
             byte[] toEncodeAsBytes = Encoding.UTF8.GetBytes(toEncode);
-            string returnValue = Convert.ToBase64String(toEncodeAsBytes);
-            return returnValue;
+            return Convert.ToBase64String(toEncodeAsBytes);
         }
 
         private void WriteRawData(string savefilename, string resultData)
@@ -1785,7 +1782,7 @@ namespace SymeMex.Models
         {
 			var id = string.Empty;
 			var filename = string.Empty;
-			var url = string.Empty;
+			var elementId = string.Empty;
 			var type = string.Empty;
             string width = string.Empty;
             int finalEnd = -1;
@@ -1860,8 +1857,8 @@ namespace SymeMex.Models
 				if (posid > -1)
 				{
 					int endid = stringHTML.IndexOf("\"", posid + 6);
-					url = stringHTML.Substring(posid + "id=\"".Length, endid - posid - "id=\"".Length);
-					id = url.Replace("_1", "");
+					elementId = stringHTML.Substring(posid + "id=\"".Length, endid - posid - "id=\"".Length);
+					id = elementId.Replace("_1", "");
 				}
 
 				nextSearchPos = inputEnd;
@@ -1899,8 +1896,8 @@ namespace SymeMex.Models
 
                 if (type == "signature" && !isSingleVar)
                 {
-                    responseData = LoadAndConvertToDataUrl(url);
-                    fileButtons = " CreateSignaturePad('" + url + "','" + responseData + "'); ";
+                    responseData = LoadAndConvertToDataUrl(elementId);
+                    fileButtons = " CreateSignaturePad('" + elementId + "','" + responseData + "'); ";
                     int lengthBefore = stringHTML.Length;
                     AddToOnLoad(ref stringHTML, fileButtons);
                     // Code added to oL() ahead of this field moves the field along.
@@ -2004,18 +2001,18 @@ namespace SymeMex.Models
 
         private string LoadAndConvertToDataUrl(string field)
         {
-            var hasValue = string.Empty;
+            var dataUrl = string.Empty;
 			if (Attachments.ContainsKey(field))
 			{
                 string osFilePath = GetFullOSFilePath(Path.GetFileName(Attachments[field]));
 				if (File.Exists(osFilePath))
 				{
 					string fileData = Convert.ToBase64String(File.ReadAllBytes(osFilePath));
-					hasValue = "data:image/png;base64," + fileData;
+					dataUrl = "data:image/png;base64," + fileData;
 				}
 			}
 
-            return hasValue;
+            return dataUrl;
         }
 
         private string FileInsertButtons(string id, string path, string width, string type)

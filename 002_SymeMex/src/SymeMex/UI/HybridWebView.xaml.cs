@@ -88,12 +88,12 @@ namespace SymeMex.UI
 
                     // A mapped folder must exist, or the mapping throws; the runtime folder exists only after a sync.
                     FolderHelper.SetupUserFolders();
-                    FolderHelper.CreateFolder(FolderHelper.GetJavascriptFolderAbsolutePath(0));
+                    FolderHelper.CreateFolder(FolderHelper.GetJavascriptFolderAbsolutePath((int)Operations.JSType.JSI));
 
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("SurveyFolder", FolderHelper.SurveyFolder, CoreWebView2HostResourceAccessKind.Allow);
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("ResultsFolder", FolderHelper.ResponsesFolder, CoreWebView2HostResourceAccessKind.Allow);
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("PartialsFolder", FolderHelper.PartialsFolder, CoreWebView2HostResourceAccessKind.Allow);
-                    view.CoreWebView2.SetVirtualHostNameToFolderMapping("JSIFolder", FolderHelper.GetJavascriptFolderAbsolutePath(0), CoreWebView2HostResourceAccessKind.Allow);
+                    view.CoreWebView2.SetVirtualHostNameToFolderMapping("JSIFolder", FolderHelper.GetJavascriptFolderAbsolutePath((int)Operations.JSType.JSI), CoreWebView2HostResourceAccessKind.Allow);
                     view.CoreWebView2.SetVirtualHostNameToFolderMapping("About", Path.Combine(AssetManager.GetFolder(), "WebPages", "About"), CoreWebView2HostResourceAccessKind.Allow);
                     // Attached only after a successful initialization; if initialization fails, no
                     // navigation is filtered.

@@ -125,7 +125,7 @@ namespace SymeMex.Operations.Services
 		                try
 		                {
 			                buffer = client.AssetDownloadSection(GetUserInfo(CyveNex.UsersData.Instance.LoggedInUser),
-				                AssetType.JSI, bytesDownloaded, 64000, out eReplyCode);
+				                AssetType.JSI, bytesDownloaded, SolvaTix.FileChunking.ChunkSize, out eReplyCode);
 		                }
 		                catch (Exception ex)
 		                {
@@ -168,7 +168,6 @@ namespace SymeMex.Operations.Services
                     if (SolvaTix.Zip.UnZipFiles(partialFile, tempFolder))
                     {
                         Logger.Info("JSI unzipped. Moving to data folder.");
-                        var t = SolvaTix.FolderHelper.GetJavascriptFolderAbsolutePath((int)JSType.JSI);
 
                         string newJSIRootFolder = Path.Combine(AppData.DataFolder, "JSInterviewer");
 

@@ -53,11 +53,7 @@ namespace SymeMex.Operations.Services
     /// </summary>
     internal static string GetCachedUrl(string userName)
     {
-      string url = string.Empty;
-
-      url = UsersData.Instance.GetUserDetails(userName).Url;
-
-      return url;
+      return UsersData.Instance.GetUserDetails(userName).Url;
     }
 
     public static bool GetUseSubsServer()
@@ -72,7 +68,7 @@ namespace SymeMex.Operations.Services
     internal static UserInfo GetUserInfo(User user)
     {
       // 1.8.0.2 We no longer send the url anymore as it has to be pulled from a different location.
-      UserInfo reply = new UserInfo()
+      return new UserInfo()
       {
         UserName = user.Username,
         EncryptedPassword = user.EncryptedPassword,
@@ -80,8 +76,6 @@ namespace SymeMex.Operations.Services
         DeviceWidth = AppData.Device.GetDeviceWidth(),
         SMAClientVersion = AppData.Version
       };
-
-      return reply;
     }
 
     internal static UserInfo Currentuser

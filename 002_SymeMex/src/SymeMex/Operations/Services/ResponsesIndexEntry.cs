@@ -72,26 +72,26 @@ namespace SymeMex.Operations.Services
           if (split.Length >= 2)
           {
             Filename = Path.GetFileName(_filepath);
-            Guid temp;
-            ResultOk = Guid.TryParse(Filename.Split('.')[1], out temp);
+            Guid parsedGuid;
+            ResultOk = Guid.TryParse(Filename.Split('.')[1], out parsedGuid);
             if (ResultOk)
             {
-              ResponseGuid = temp;
+              ResponseGuid = parsedGuid;
             }
             SurveyId = GetSurveyId(Filename);
             SurveyStatsName = GetStatsName(_originalFolder);
           }
 
-          int temp2 = 0;
+          int parsedCount = 0;
           if (split.Length >= 3)
           {
             // When there is no count part, Count stays 0. A bad guid also leaves ResultOk false
             // here, so Count is then not set.
-            ResultOk &= Int32.TryParse(split[2], out temp2);
+            ResultOk &= Int32.TryParse(split[2], out parsedCount);
           }
           if (ResultOk)
           {
-            Count = temp2;
+            Count = parsedCount;
           }
         }
         else

@@ -176,10 +176,10 @@ namespace SymeMex.Operations.Services
             CyveNex.WebServices.ReplyCode reply = CyveNex.WebServices.ReplyCode.SUCCESS;
             string strUsersFolder = Path.Combine(AppData.DataFolder, "Users");
 
-            List<string> strUsernames = CyveNex.UsersData.Instance.GetUserFolderNames();
-            Logger.Info(strUsernames.Count().ToString() + " users found");
+            List<string> strUserFolderNames = CyveNex.UsersData.Instance.GetUserFolderNames();
+            Logger.Info(strUserFolderNames.Count().ToString() + " users found");
 
-            foreach (string strFolderLongname in strUsernames)
+            foreach (string strFolderLongname in strUserFolderNames)
             {
                 Logger.Info("Attempting to sync from user in folder " + strFolderLongname);
 
@@ -1006,12 +1006,12 @@ namespace SymeMex.Operations.Services
         {
             DateTime surveyEndTime = DateTime.UtcNow;
             string loginName = string.Empty, subject = string.Empty;
-            string username = CyveNex.UsersData.Instance.UserFolder(CyveNex.UsersData.Instance.GetUserDetails(user.UserName));
+            string userFolder = CyveNex.UsersData.Instance.UserFolder(CyveNex.UsersData.Instance.GetUserDetails(user.UserName));
             if (!string.IsNullOrWhiteSpace(surveyId) && !string.IsNullOrWhiteSpace(responseId))
             {
                 // This path must match the zip name built when zipping. The file's last write time
                 // is used as the survey end time.
-                FileInfo file = new FileInfo(Path.Combine(AppData.DataFolder, "Users", username, "Results",
+                FileInfo file = new FileInfo(Path.Combine(AppData.DataFolder, "Users", userFolder, "Results",
                                                    surveyId + "." + responseId + "." + noOfCases + ".zip"));
                 // A missing file reports the FILETIME zero date, in 1601. In that case the current
                 // UTC time is kept.
@@ -1023,19 +1023,18 @@ namespace SymeMex.Operations.Services
                 Guid surveyGuid, responseGuid;
                 if (Guid.TryParse(surveyId, out surveyGuid) && Guid.TryParse(responseId, out responseGuid))
                 {
-                    var respondent = Respondents.Respondent(surveyGuid, responseGuid, username);
+                    var respondent = Respondents.Respondent(surveyGuid, responseGuid, userFolder);
                     loginName = respondent.Login ?? string.Empty;
                     subject = respondent.Subject ?? string.Empty;
                 }
             }
 
-            CyveNex.WebServices.MetaData metaData = new CyveNex.WebServices.MetaData()
+            return new CyveNex.WebServices.MetaData()
             {
                 SurveyEndTime = surveyEndTime,
                 LoginName = loginName,
                 Subject = subject
             };
-            return metaData;
         }
 
         private static Guid GetGuidFromUploadFile(string strFileUpload)
