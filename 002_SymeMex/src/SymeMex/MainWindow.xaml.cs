@@ -64,10 +64,10 @@ namespace SymeMex
                 nTimeout = -1;
                 SiteId = "";
                 strSeedingFile = "";
-                this.buttonKiosk.SetImage1("KioskMode.png");
-                this.buttonScreenClose.SetImage1("ScreenClose.png");
-                this.buttonScreenMin.SetImage1("ScreenMin.png");
-                this.buttonScreenNormal.SetImage1("ScreenMax.png");
+                this.buttonKiosk.SetImage("KioskMode.png");
+                this.buttonScreenClose.SetImage("ScreenClose.png");
+                this.buttonScreenMin.SetImage("ScreenMin.png");
+                this.buttonScreenNormal.SetImage("ScreenMax.png");
 
                 // handledEventsToo = true lets these handlers run even after the control has
                 // marked the mouse event handled, as a WPF Button does for a left press.
@@ -383,7 +383,7 @@ namespace SymeMex
 
         public void ScreenToNormal(bool storeState= false)
         {
-            buttonScreenNormal.SetImage1("ScreenMax.png");
+            buttonScreenNormal.SetImage("ScreenMax.png");
             WindowState = System.Windows.WindowState.Normal;
             if (storeState)
             {
@@ -405,12 +405,12 @@ namespace SymeMex
             if (WindowState == System.Windows.WindowState.Normal)
             {
                 WindowState = System.Windows.WindowState.Maximized;
-                buttonScreenNormal.SetImage1("ScreenNormal.png");
+                buttonScreenNormal.SetImage("ScreenNormal.png");
             }
             else
             {
                 WindowState = System.Windows.WindowState.Normal;
-                buttonScreenNormal.SetImage1("ScreenMax.png");
+                buttonScreenNormal.SetImage("ScreenMax.png");
             }
 
             StoreScreenState();
@@ -443,11 +443,11 @@ namespace SymeMex
             WindowState = laststate;
             if (WindowState == System.Windows.WindowState.Normal)
             {
-                buttonScreenNormal.SetImage1("ScreenMax.png");
+                buttonScreenNormal.SetImage("ScreenMax.png");
             }
             else
             {
-                buttonScreenNormal.SetImage1("ScreenNormal.png");
+                buttonScreenNormal.SetImage("ScreenNormal.png");
             }
 
             backButton.Visibility = System.Windows.Visibility.Visible;
@@ -555,7 +555,6 @@ namespace SymeMex
         /// </summary>
         public void InsertPageBeforeCurrent(string strname)
         {
-            string cp = strname;
             Logger.Info("---------------------------", method: "InsertPageBeforeCurrent", lineNumber: 529);
             Logger.Info(strname, method: "InsertPageBeforeCurrent", lineNumber: 530);
             Logger.Info("---------------------------", method: "InsertPageBeforeCurrent", lineNumber: 531);
@@ -573,7 +572,7 @@ namespace SymeMex
                     return;
                 }
                 newScreen.Data = null;
-                Logger.Info("CLASS:"+cp, method: "InsertPageBeforeCurrent", lineNumber: 553);
+                Logger.Info("CLASS:"+strname, method: "InsertPageBeforeCurrent", lineNumber: 553);
 
                 newScreen.Margin = new Thickness(0, 32, 0, 0);
                 // Hidden like any screen below the top one; PopScreen shows it and calls PoppedScreen.

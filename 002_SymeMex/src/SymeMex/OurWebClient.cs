@@ -179,8 +179,8 @@ namespace SymeMex
             Guid.TryParse(System.IO.Path.GetFileName(SolvaTix.Utils.Locator.Survey.Surveyfoldername), out surveyId);
 
             Guid participantId;
-            var canComplete = Participants.HasCompleted(surveyId, username, out participantId, "");
-            var canRespond = Respondents.HasResponded(surveyId, participantId, "");
+            var hasCompleted = Participants.HasCompleted(surveyId, username, out participantId, "");
+            var hasResponded = Respondents.HasResponded(surveyId, participantId, "");
             DateTime completeLastUpdated = Participants.LastUpdate(surveyId, participantId, "") ;
             DateTime respondsLastUpdated = Respondents.LastUpdate(surveyId, participantId, "");
 
@@ -189,9 +189,9 @@ namespace SymeMex
             // && binds tighter than ||. A participant counts as already logged in when completed
             // more recently than responded, or responded more recently than completed. Equal
             // timestamps match neither.
-            if (!canComplete & hasPartial)
+            if (!hasCompleted & hasPartial)
                 loginStatus = SurveyLoginStatus.HasPartial;
-            else if (canComplete && completeLastUpdated > respondsLastUpdated || canRespond && respondsLastUpdated > completeLastUpdated)
+            else if (hasCompleted && completeLastUpdated > respondsLastUpdated || hasResponded && respondsLastUpdated > completeLastUpdated)
                 loginStatus = SurveyLoginStatus.AlreadyLoggedIn;
             else if (SolvaTix.Utils.Locator.Participants.AttemptInterviewLogin(username, password, out errormessage))
                 loginStatus = SurveyLoginStatus.OK;

@@ -91,11 +91,10 @@ namespace SymeMex
 
         public static bool HasQuotas( Guid surveyGuid )
         {
-            var ResultsPath = Quotas.quotasFileName( surveyGuid );
+            var quotasPath = Quotas.quotasFileName( surveyGuid );
             // Only the presence of the file counts; a file that is empty or unreadable still
             // reports true.
-            Boolean hasQuotas = File.Exists( ResultsPath );
-            return hasQuotas;
+            return File.Exists( quotasPath );
         }
 
         public static string QuotaCounts( string surveyId )

@@ -295,20 +295,20 @@ namespace SymeMex
             {
                 Logger.Info("Subject is empty, so loop through all subjects to determine if all have partials.");
                 List<GroupData> seedingList = Participants.GetSeedingList(surveyId, participantId);
-                bool hasResponded = true;
+                bool hasPartial = true;
                 foreach (GroupData seeding in seedingList)
                 {
                     // Only the exact empty string counts as "no partial". A null PartialName
                     // counts as a partial.
-                    bool hasRespondedForSubject = respondents.Any(r => r.ParticipantId == participantId && r.Subject == seeding.Subject && r.PartialName != String.Empty);
-                    hasResponded &= hasRespondedForSubject;
+                    bool hasPartialForSubject = respondents.Any(r => r.ParticipantId == participantId && r.Subject == seeding.Subject && r.PartialName != String.Empty);
+                    hasPartial &= hasPartialForSubject;
                 }
-                Logger.Info("Returning " + hasResponded.ToString());
-                return hasResponded;
+                Logger.Info("Returning " + hasPartial.ToString());
+                return hasPartial;
             }
-            var hasRespondedNew = respondents != null && respondents.Count > 0 && respondents.Any(r => r.ParticipantId == participantId && r.Subject == subject && r.PartialName != String.Empty);
-            Logger.Info("Returning " + hasRespondedNew.ToString() + " for subject " + subject);
-            return hasRespondedNew;
+            var hasPartialNew = respondents != null && respondents.Count > 0 && respondents.Any(r => r.ParticipantId == participantId && r.Subject == subject && r.PartialName != String.Empty);
+            Logger.Info("Returning " + hasPartialNew.ToString() + " for subject " + subject);
+            return hasPartialNew;
         }
 
         internal static DateTime LastUpdate(Guid surveyId, Guid participantId, string subject = "")

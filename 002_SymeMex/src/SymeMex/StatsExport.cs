@@ -31,21 +31,21 @@ namespace SymeMex
                     string end = string.Empty;
                     if (GetHTMLFileParts(out head, out mid, out end))
                     {
-                        using (System.IO.StreamWriter log = new System.IO.StreamWriter(filename, false))
+                        using (System.IO.StreamWriter writer = new System.IO.StreamWriter(filename, false))
                         {
-                            log.Write(head);
+                            writer.Write(head);
                             // The heading is placed immediately after <body>, ahead of the rest of
                             // the template body.
-                            log.Write("<p class=\"style3\">  <strong>Statistics</strong></p>");
-                            log.Write(mid);
+                            writer.Write("<p class=\"style3\">  <strong>Statistics</strong></p>");
+                            writer.Write(mid);
                             // Rows are placed immediately after <tbody>, so they become the first
                             // rows of the template's table.
                             foreach(string line in GetStatsHTMLStrings())
                             {
-                                log.WriteLine(line);
+                                writer.WriteLine(line);
                             }
-                            log.Write(end);
-                            log.Close();
+                            writer.Write(end);
+                            writer.Close();
                         }
                         MessageBox.ShowMessage(Localisation.Resources.StatsFileSaveOK);
                     }

@@ -51,9 +51,9 @@ namespace SymeMex
             {
                 Logger.Info("Start");
                 LogDeviceInfo();
-                var surveyVersion = AppData.Version;
+                var appVersion = AppData.Version;
                 var dataFolder = AppData.DataFolder;
-                Logger.Info("VERSION:" + surveyVersion);
+                Logger.Info("VERSION:" + appVersion);
 
                 Logger.Info("Data Folder:" + dataFolder);
 
@@ -101,11 +101,11 @@ namespace SymeMex
                         Logger.Info("Version file not found");
                     }
 
-                    if (currentVersion != surveyVersion)
+                    if (currentVersion != appVersion)
                     {
-                        Logger.Info($"UPGRADE VERSION {currentVersion} TO {surveyVersion}.");
+                        Logger.Info($"UPGRADE VERSION {currentVersion} TO {appVersion}.");
                         System.IO.File.Delete(fileName);
-                        System.IO.File.WriteAllText(fileName, surveyVersion);
+                        System.IO.File.WriteAllText(fileName, appVersion);
                     }
                 }
 
@@ -252,40 +252,40 @@ namespace SymeMex
                     System.IO.Directory.CreateDirectory(FolderHelper.PartialsFolder);
                 }
 
-                var s = new List<string>(System.IO.Directory.GetDirectories(folder)
+                var surveyFolderNames = new List<string>(System.IO.Directory.GetDirectories(folder)
                         .Select(System.IO.Path.GetFileName)
                         .Union(System.IO.Directory.GetDirectories(FolderHelper.PartialsFolder).Where(d => System.IO.Directory.GetFiles(d).Any()).Select(System.IO.Path.GetFileName))
                     );
 
-                foreach (var file in s)
+                foreach (var folderName in surveyFolderNames)
                 {
                     try
                     {
-                        if (!file.StartsWith("~"))
+                        if (!folderName.StartsWith("~"))
                         {
-                            var hasPartials = Utils.Locator.Partials.HasPartials(file);
+                            var hasPartials = Utils.Locator.Partials.HasPartials(folderName);
                             var paused = false;
                             var hasMsf = false;
                             var hasQuotas = false;
                             var quotaCounts = "";
 
-                            if (System.IO.Directory.Exists(System.IO.Path.Combine(FolderHelper.SurveyFolder, file)))
+                            if (System.IO.Directory.Exists(System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName)))
                             {
-                                paused = FolderHelper.SurveyPaused(System.IO.Path.Combine(FolderHelper.SurveyFolder, file));
-                                hasMsf = System.IO.Directory.GetFiles(System.IO.Path.Combine(FolderHelper.SurveyFolder, file), "*.msf").Count() > 0;
+                                paused = FolderHelper.SurveyPaused(System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName));
+                                hasMsf = System.IO.Directory.GetFiles(System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName), "*.msf").Count() > 0;
 
                                 if (hasPartials || (paused == false && hasMsf == true))
                                 {
-                                    string strSurveyName = file;
+                                    string strSurveyName = folderName;
 
                                     var msf = string.Empty;
                                     var id = System.Guid.Empty;
                                     // Id stays Guid.Empty when the folder name is not a GUID.
-                                    Guid.TryParse(Path.GetFileName(file), out id);
+                                    Guid.TryParse(Path.GetFileName(folderName), out id);
 
-                                    if (System.IO.Directory.Exists(System.IO.Path.Combine(FolderHelper.SurveyFolder, file)))
+                                    if (System.IO.Directory.Exists(System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName)))
                                     {
-                                        var msfs = new List<string>(System.IO.Directory.GetFiles(System.IO.Path.Combine(FolderHelper.SurveyFolder, file), "*.msf"));
+                                        var msfs = new List<string>(System.IO.Directory.GetFiles(System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName), "*.msf"));
                                         // When there are several .msf files, the ones ending
                                         // "_t.msf" are dropped. A single "_t.msf" is kept, and if
                                         // every file ends that way, msf ends up null.
@@ -296,20 +296,20 @@ namespace SymeMex
 
                                         msf = msfs.FirstOrDefault();
 
-                                        strSurveyName = SolvaTix.FolderHelper.Name(System.IO.Path.Combine(FolderHelper.SurveyFolder, file));
+                                        strSurveyName = SolvaTix.FolderHelper.Name(System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName));
                                         if (string.IsNullOrWhiteSpace(strSurveyName))
                                         {
-                                            strSurveyName = file;
+                                            strSurveyName = folderName;
                                         }
 
-                                        hasQuotas = Quotas.HasQuotas(file);
+                                        hasQuotas = Quotas.HasQuotas(folderName);
                                         if (hasQuotas)
                                         {
-                                            quotaCounts = Quotas.QuotaCounts(file);
+                                            quotaCounts = Quotas.QuotaCounts(folderName);
                                         }
                                     }
 
-                                    dataSurveys.Add(new CyveNex.SurveyData { folder = System.IO.Path.Combine(FolderHelper.SurveyFolder, file), name = strSurveyName, displayname = strSurveyName, msf = msf, HasPartials = hasPartials, HasQuotas = hasQuotas, QuotaCounts = quotaCounts, Id = id });
+                                    dataSurveys.Add(new CyveNex.SurveyData { folder = System.IO.Path.Combine(FolderHelper.SurveyFolder, folderName), name = strSurveyName, displayname = strSurveyName, msf = msf, HasPartials = hasPartials, HasQuotas = hasQuotas, QuotaCounts = quotaCounts, Id = id });
                                 }
                             }
                         }

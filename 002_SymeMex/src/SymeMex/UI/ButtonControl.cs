@@ -22,7 +22,7 @@ namespace SymeMex.UI
         /// <summary>
         /// Shows an image from the Resources folder, e.g. "ScreenMax.png".
         /// </summary>
-        public void SetImage1(string fileName)
+        public void SetImage(string fileName)
         {
             image.Source = new BitmapImage(new Uri("/Resources/" + fileName, UriKind.Relative));
         }

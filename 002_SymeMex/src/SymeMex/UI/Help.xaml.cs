@@ -12,10 +12,10 @@ namespace SymeMex.UI {
 		public HelpUI() {
 			this.InitializeComponent();
 			string baseUrl;
-			string htmlfilepath = SolvaTix.FolderHelper.GetHtmlFile("Help", "help", out baseUrl);
+			string html = SolvaTix.FolderHelper.GetHtmlFile("Help", "help", out baseUrl);
 			// The returned string goes into Html, not a URL; the out baseUrl lets the page resolve
 			// its relative links and styles.
-			helpView.Source = new Xamarin.Forms.HtmlWebViewSource() { Html = htmlfilepath, BaseUrl = baseUrl };
+			helpView.Source = new Xamarin.Forms.HtmlWebViewSource() { Html = html, BaseUrl = baseUrl };
 		}
 	}
 }

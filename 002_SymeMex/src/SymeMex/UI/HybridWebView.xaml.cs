@@ -64,8 +64,8 @@ namespace SymeMex.UI
 
             // The first page is loaded only once the core is ready. The host screen, the nearest
             // Base ancestor, chooses what to show.
-            var test = HybridWebView.TryFindParent<Base>(this);
-            test.DoNavigation();
+            var hostScreen = HybridWebView.TryFindParent<Base>(this);
+            hostScreen.DoNavigation();
         }
 
         private void WebView_InitializationCompleted(object sender, CoreWebView2InitializationCompletedEventArgs e)
@@ -291,8 +291,6 @@ namespace SymeMex.UI
         {
             var status = ParticipantAttemptLogin(username, password, out string errormessage);
 
-            var text = string.Empty;
-
             switch (status)
             {
                 case SurveyLoginStatus.AlreadyLoggedIn:
@@ -333,7 +331,7 @@ namespace SymeMex.UI
                     break;
             }
 
-            return text;
+            return string.Empty;
         }
 
         private static SurveyLoginStatus ParticipantAttemptLogin(string username, string password, out string errormessage)
@@ -382,22 +380,17 @@ namespace SymeMex.UI
 
         private void ContinueSurveyWithString(string surveyData)
         {
-            string strurl = Utils.Locator.Survey.ContinueSurvey(surveyData);
-            LoadHtml(strurl);
+            LoadHtml(Utils.Locator.Survey.ContinueSurvey(surveyData));
         }
 
         private void ShowLoginScreen(string errormessage)
         {
-            var strurl = Utils.Locator.Survey.SurveyLoginScreen(errormessage);
-
-            LoadHtml(strurl);
+            LoadHtml(Utils.Locator.Survey.SurveyLoginScreen(errormessage));
         }
 
         private void ShowGroupSelectionScreen()
         {
-            var strurl = Utils.Locator.Survey.GroupSelectionScreen();
-
-            LoadHtml(strurl);
+            LoadHtml(Utils.Locator.Survey.GroupSelectionScreen());
         }
 
         #endregion

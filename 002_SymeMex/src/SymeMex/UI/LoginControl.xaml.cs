@@ -134,8 +134,8 @@ namespace SymeMex.UI {
 			// WorkEnded fires on failure too, so nothing happens unless the login succeeded.
 			if (Locator.Login.LoginOK) {
 				if (Locator.Login.RememberMe) {
-					var le = CyveNex.UsersData.Instance.LoggedInUser;
-					Settings.Instance.RememberMeUser = le.Id;
+					var loggedInUser = CyveNex.UsersData.Instance.LoggedInUser;
+					Settings.Instance.RememberMeUser = loggedInUser.Id;
 					Settings.Instance.RememberMe = true;
 					Settings.Instance.Save();
 				}

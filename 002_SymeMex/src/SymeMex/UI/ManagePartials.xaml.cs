@@ -90,15 +90,13 @@ namespace SymeMex.UI
             var surveyName = Locator.Partials.CurrentItem.Value.SurveyName;
             var folder = Locator.Partials.CurrentItem.Value.SurveyFolderName;
             var data = Locator.Partials.CurrentItem.Value.SurveyStateData;
-            bool isInReview = false;
-            // The null check returns the same value either way, so null attachments pass through
-            // unchanged.
-            var attachments = Locator.Partials.CurrentItem.Value.Attachments == null ? null : Locator.Partials.CurrentItem.Value.Attachments;
-            bool isTpSync = true;
+            bool loadingAutoSave = false;
+            var attachments = Locator.Partials.CurrentItem.Value.Attachments;
+            bool loadingSavedPartial = true;
 
             // The partial's file name and case id are passed along so the survey resumes that same
             // response.
-            if (survey.OpenSurvey(surveyName, folder, data, isInReview, dicAttachments: attachments, bLoadingSavedPartial: isTpSync, partialFileName: Locator.Partials.CurrentItem.Key, caseId: Locator.Partials.CurrentItem.Value.CaseId))
+            if (survey.OpenSurvey(surveyName, folder, data, loadingAutoSave, dicAttachments: attachments, bLoadingSavedPartial: loadingSavedPartial, partialFileName: Locator.Partials.CurrentItem.Key, caseId: Locator.Partials.CurrentItem.Value.CaseId))
             {
                 GoToNextSurveyScreen();
             }

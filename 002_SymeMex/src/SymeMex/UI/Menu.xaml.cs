@@ -15,10 +15,10 @@ namespace SymeMex.UI
 		{
 			InitializeComponent();
 
-			MenuViewModel locator = Locator.Menu;
+			MenuViewModel menu = Locator.Menu;
 			// Registering before the first call means later changes from the view model also reach
 			// this page.
-			locator.UpdateMenu += UpdateMenu;
+			menu.UpdateMenu += UpdateMenu;
 			UpdateMenu(null, null);
 
 			// Removes any recognizers already on the two filler areas, so that only the single

@@ -256,7 +256,7 @@ namespace SymeMex.UI
             }
             get
             {
-                return textBlockMessage.Text.ToString();
+                return textBlockMessage.Text;
             }
         }
 

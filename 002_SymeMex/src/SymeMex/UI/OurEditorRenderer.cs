@@ -4,7 +4,6 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using AEditor = Android.Widget.EditText;
 
 namespace SymeMex.UI
 {
@@ -18,7 +17,7 @@ namespace SymeMex.UI
             {
 
 
-                ((AEditor)Control).ImeOptions = ImeAction.Done;
+                Control.ImeOptions = ImeAction.Done;
 
 
             }

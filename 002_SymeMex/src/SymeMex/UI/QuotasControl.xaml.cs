@@ -56,14 +56,14 @@ namespace SymeMex.UI
             // calls.
             var id = Utils.Locator.Quotas.SurveyId.ToString();
             var data = "";
-            bool isInReview = false;
+            bool loadingAutoSave = false;
             bool surveyIsPartial = false;
             var fileName = "";
             // An empty file name, empty data and an empty case id open a new response, not a saved
             // partial.
             Guid caseId = default(Guid);
 
-            if (survey.OpenSurvey(surveyName, id, data, isInReview, bLoadingSavedPartial: surveyIsPartial, partialFileName: fileName, caseId: caseId))
+            if (survey.OpenSurvey(surveyName, id, data, loadingAutoSave, bLoadingSavedPartial: surveyIsPartial, partialFileName: fileName, caseId: caseId))
             {
                 GoToNextSurveyScreen();
             }

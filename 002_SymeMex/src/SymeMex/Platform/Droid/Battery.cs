@@ -56,7 +56,7 @@ namespace SymeMex.Platform.Droid
                     // A plugged source reports Charging unless the broadcast status says Full or
                     // NotCharging; otherwise the status value is mapped. The broadcast carries
                     // Android's status constants, not the values of our BatteryStatus.
-                    var powerSource = (usbCharge || acCharge || wirelessCharge) && status != (int)Android.OS.BatteryStatus.Full && status != (int)Android.OS.BatteryStatus.NotCharging ? BatteryStatus.Charging :
+                    return (usbCharge || acCharge || wirelessCharge) && status != (int)Android.OS.BatteryStatus.Full && status != (int)Android.OS.BatteryStatus.NotCharging ? BatteryStatus.Charging :
                                     status switch
                                     {
                                         (int)Android.OS.BatteryStatus.Charging => BatteryStatus.Charging,
@@ -65,8 +65,6 @@ namespace SymeMex.Platform.Droid
                                         (int)Android.OS.BatteryStatus.NotCharging => BatteryStatus.NotCharging,
                                         _ => BatteryStatus.Unknown,
                                     };
-
-                    return powerSource;
                 }
                 catch
                 {
@@ -79,7 +77,7 @@ namespace SymeMex.Platform.Droid
             get
             {
                 // Not supported on KitKat
-                if ((int)Android.OS.Build.VERSION.SdkInt <= 19)
+                if ((int)Android.OS.Build.VERSION.SdkInt <= (int)Android.OS.BuildVersionCodes.Kitkat)
                     return false;
 
                 var powerManager = Application.Context.GetSystemService(Context.PowerService) as Android.OS.PowerManager;

@@ -13,9 +13,7 @@ namespace SymeMex.Platform.WPF
         public int GetBuild()
         {
             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
-            int AppBuildNo = versionInfo.FileBuildPart;
-
-            return AppBuildNo;
+            return versionInfo.FileBuildPart;
         }
 
         /// <summary>
@@ -25,9 +23,7 @@ namespace SymeMex.Platform.WPF
         public string GetVersion()
         {
             FileVersionInfo versionInfo = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location);
-            string version = versionInfo.FileVersion;
-
-            return version;
+            return versionInfo.FileVersion;
         }
 
         /// <summary>
