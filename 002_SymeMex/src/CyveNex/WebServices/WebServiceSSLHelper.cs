@@ -38,7 +38,7 @@ namespace CyveNex.WebServices
         public static Binding CreateBindingHttps(string remoteAddress)
         {
             //For the text
-            var bas1 = new BasicHttpBinding
+            var textBasicBinding = new BasicHttpBinding
             {
                 Security =
                 {
@@ -58,10 +58,10 @@ namespace CyveNex.WebServices
                 MaxReceivedMessageSize = 2000000L
             };
 
-            var binding1 = new CustomBinding(bas1);
+            var textBinding = new CustomBinding(textBasicBinding);
 
             //For the sync
-            var bas2 = new BasicHttpBinding
+            var syncBasicBinding = new BasicHttpBinding
             {
                 Security =
                 {
@@ -80,16 +80,16 @@ namespace CyveNex.WebServices
                 MessageEncoding = WSMessageEncoding.Text
             };
 
-            var binding2 = new CustomBinding(bas2);
+            var syncBinding = new CustomBinding(syncBasicBinding);
 
             // Swap in the transport element from the second binding, so the first binding's text
             // encoding runs over a transport set up for message credentials; the last element of a
             // custom binding is always its transport.
-            binding1.Elements[binding1.Elements.Count - 1] = binding2.Elements[binding2.Elements.Count - 1];
+            textBinding.Elements[textBinding.Elements.Count - 1] = syncBinding.Elements[syncBinding.Elements.Count - 1];
             //Change the message version
-            binding1.Elements.Find<MessageEncodingBindingElement>().MessageVersion = MessageVersion.Soap11;
+            textBinding.Elements.Find<MessageEncodingBindingElement>().MessageVersion = MessageVersion.Soap11;
 
-            return binding1;
+            return textBinding;
         }
 
         public static SyncServiceSoapClient CreateWebService(string remoteAddress)

@@ -1316,11 +1316,11 @@ namespace SymeMex.Models
 
         private string CSharpToJSVariables()
         {
-            string jscript1 = "var CanRecordAudio = " + CanRecordAudio.ToString().ToLower() + ";";
+            string canRecordAudioScript = "var CanRecordAudio = " + CanRecordAudio.ToString().ToLower() + ";";
             string responsefolderurl = this.GetHtmlAttachFolderPath();
-            string jscript2 = " var responseFolderPath = '" + responsefolderurl + "'; ";
+            string responseFolderScript = " var responseFolderPath = '" + responsefolderurl + "'; ";
 
-            return jscript1 + jscript2;
+            return canRecordAudioScript + responseFolderScript;
         }
 
         private void AddToOnLoad(ref string stringHTML, string newCode)
