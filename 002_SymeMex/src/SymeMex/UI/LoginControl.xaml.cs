@@ -98,7 +98,7 @@ namespace SymeMex.UI {
 			lblHasPassword.Content = string.IsNullOrWhiteSpace(pbox.Password) ? "" : "yes";
 		}
 
-		void buttonSettings_Click(object sender, RoutedEventArgs e) {
+		void buttonSetURL_Click(object sender, RoutedEventArgs e) {
 			// Cancels any login still running before leaving, so its result does not arrive on
 			// another screen.
 			if (Locator.Login.TokenSource != null) {

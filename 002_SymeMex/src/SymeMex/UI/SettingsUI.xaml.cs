@@ -51,7 +51,7 @@ namespace SymeMex.UI
         /// </summary>
         private bool bGotFocus;
         private void OnTextBoxGotFocus(object sender, RoutedEventArgs e) => bGotFocus = true;
-        private void OnTextBoLostFocus(object sender, RoutedEventArgs e) => bGotFocus = false;
+        private void OnTextBoxLostFocus(object sender, RoutedEventArgs e) => bGotFocus = false;
 
         public override bool Back_Click()
         {
