@@ -112,7 +112,7 @@ namespace JsBuilder.Tests
         }
 
         [Fact]
-        public void MendedSlips_GiveValidValues()
+        public void UnusualLines_GiveValidJavaScript()
         {
             string msf = Write(new[]
             {
